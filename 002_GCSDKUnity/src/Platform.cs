@@ -1,0 +1,99 @@
+using System.Runtime.InteropServices;
+using System;
+using System.Text;
+
+namespace GCSDKUnity
+{
+    public class Platform
+    {
+        /// <summary>
+        /// Cdecl must match the native wrapper's calling convention, or the stack is corrupted when
+        /// native code calls back.
+        /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void MessageReceivedCallback([MarshalAs(UnmanagedType.LPStr)] String _message);
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate void UserStatusCallback(int _userId);
+
+        [DllImport("gcsdkcwrapper.dll", CallingConvention = CallingConvention.Cdecl)]
+        static extern bool clik_initialize();
+
+        [DllImport("gcsdkcwrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
+        static extern void clik_subscribe_for_message(MessageReceivedCallback _callback);
+
+        [DllImport("gcsdkcwrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
+        static extern void clik_subscribe_for_userstatus(UserStatusCallback _connected, UserStatusCallback _disconnected);
+
+        private static MessageReceivedCallback m_MessageReceived;
+        private static UserStatusCallback m_UserConnected;
+        private static UserStatusCallback m_UserDisconnected;
+
+        internal static bool m_ClikAttached = false;
+        private static bool m_Initialized = false;
+
+        [DllImport("gcsdkcwrapper.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
+        static extern int clik_system_get_input_only_pairing_code(out int lifeTimeSeconds, StringBuilder code);
+
+        internal static void Initialize()
+        {
+            if (!m_Initialized)
+            {
+
+                m_ClikAttached = clik_initialize();
+                // Set even when attach fails, so a failed native start is never retried and later
+                // calls take the empty result path.
+                m_Initialized = true;
+
+                if (m_ClikAttached)
+                {
+                    // Method groups become new delegate instances passed to native code; nothing
+                    // here keeps them alive after this call.
+                    clik_subscribe_for_message(OnMessageRecieved);
+                    clik_subscribe_for_userstatus(OnUserConnected, OnUserDisconnected);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Native events are dropped silently while no managed handler is set.
+        /// </summary>
+        static void OnMessageRecieved(String _message)
+        {
+            if (m_MessageReceived != null)
+                m_MessageReceived(_message);
+        }
+
+        static void OnUserConnected(int _userId)
+        {
+            if (m_UserConnected != null)
+                m_UserConnected(_userId);
+        }
+
+        static void OnUserDisconnected(int _userId)
+        {
+            if (m_UserDisconnected != null)
+                m_UserDisconnected(_userId);
+        }
+
+        public static int GetInputOnlyPairingCode(out int lifeTimeSeconds, out String code)
+        {
+            Initialize();
+            if (m_ClikAttached)
+            {
+                // Native code writes the pairing code into this buffer, so the 256 capacity bounds
+                // how many characters it can return.
+                StringBuilder codeBuilder = new StringBuilder (256);
+                int res = clik_system_get_input_only_pairing_code(out lifeTimeSeconds, codeBuilder);
+                code = codeBuilder.ToString();
+                return res;
+            }
+
+            // When the native library is not attached, callers get an empty code, zero lifetime
+            // and result 0.
+            code = "";
+            lifeTimeSeconds = 0;
+            return (0);
+        }
+    }
+}
