@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommonAPI;
 using System.Collections;
 
 public class AchievementVo : NetworkVoBase<AchievementVo>
@@ -31,7 +30,7 @@ public class AchievementVo : NetworkVoBase<AchievementVo>
 			}
 			index++;
 		}
-		CmnSystem.DebugLog (CmnSystem.DEBUG_LEVEL.INFO, paramlog);
+		CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, paramlog);
 
 		ConnectionSupport _cs = new ConnectionSupport (requestApiName, paramList, valueControlCallback, finishCallback);
 		_cs.Run ();

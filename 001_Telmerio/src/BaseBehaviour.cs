@@ -153,7 +153,7 @@ public class BaseBehaviour : MonoBehaviour
 			if (UserDatas.Instance.GConnect) {
 				if (execObj != null) {
 					if (((BaseBehaviour)execObj.GetComponent(typeof(BaseBehaviour))).GetType().FullName == this.GetType().FullName) {
-						CmnSystem.DebugLog(CmnSystem.LOGTYPE_NONE, "Resume!");
+						CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "Resume!");
 						pingCount = execReplyCount+1;
 					}
 				}
@@ -234,7 +234,7 @@ public class BaseBehaviour : MonoBehaviour
 									checkConnected = false;
 								}
 							}
-							CmnSystem.DebugLog(CmnSystem.LOGTYPE_NONE, "recvMessage : " + recvMessage);
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "recvMessage : " + recvMessage);
 						}
 					}
 					else{
@@ -257,7 +257,7 @@ public class BaseBehaviour : MonoBehaviour
 								pingCount = 0;
 								checkConnected = false;
 							}
-							CmnSystem.DebugLog(CmnSystem.LOGTYPE_NONE, "recvMessage : " + recvMessage);
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "recvMessage : " + recvMessage);
 						}
 					}
 
@@ -338,7 +338,7 @@ public class BaseBehaviour : MonoBehaviour
 								}
 							}
 							else{
-								CmnSystem.DebugLog(CmnSystem.LOGTYPE_NONE, "Check OK");
+								CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "Check OK");
 							}
 							// Reset after handling, so the popup or title return fires once per
 							// cycle.

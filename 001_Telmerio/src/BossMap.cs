@@ -101,7 +101,7 @@ public class BossMap
 			// ----------------------------------------------------------------------------
 			
 			for( int i = 0; i < FieldAssetBundle.transform.childCount; ++i ) {
-				CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_TEST_LOG , "[ CheckLog ] FieldAssetBundleInObject : " + FieldAssetBundle.transform.GetChild(i).name);
+				CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ CheckLog ] FieldAssetBundleInObject : " + FieldAssetBundle.transform.GetChild(i).name);
 			}
 
 				TextAsset  FieldSettingBundle      = SingletonMonoBehaviour<ResourceLoader>.Instance.GetLoadedResource ( "Field/FieldSetting_"+ _mapType.ToString(), true ) as TextAsset;

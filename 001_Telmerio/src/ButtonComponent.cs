@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ButtonComponent : MonoBehaviour
 {
-	public SoundController.SOUND _sound = SoundController.SOUND.NONE;
+	public SoundController.SOUND _sound = SoundController.SOUND.NonSound;
 	
 	GotoScene gotoSceneScript;
 	UILabel textLabel;
@@ -52,7 +52,7 @@ public class ButtonComponent : MonoBehaviour
 	}
 	void OnClick()
 	{
-		if ( _sound != SoundController.SOUND.NONE ) {
+		if ( _sound != SoundController.SOUND.NonSound ) {
 			SoundController.getInstance().SoundPlay( SoundController.SOUND_TYPE.TYPE_SE, _sound );
 		}
 		sendDelegate( this );

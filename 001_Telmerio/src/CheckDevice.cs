@@ -51,7 +51,7 @@ public static class CheckDevice
 				}
 			}
 		}catch (System.Exception e){
-			CmnSystem.DebugLog(CmnSystem.LOGTYPE_NONE, e.Message);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, e.Message);
 		}finally{
 			AndroidJNI.PopLocalFrame(System.IntPtr.Zero);
 		}

@@ -166,7 +166,7 @@ public class ConfigData : SingletonMonoBehaviour<ConfigData>
     {
         // The request values are the session id, then the language code. The callback runs only on
         // success; a failure goes to the retry window.
-        var cs = new ConnectionSupport("UserService.setUserLanguage");
+        var cs = new ConnectionSupport("UserService.setUserLanguage", new System.Collections.Generic.List<object>());
         cs.ClearRequestValues();
         cs.ResetFinishCallBack();
         cs.ResetValueControlCallback();

@@ -224,7 +224,7 @@ public class ConnectionSupport
 	private List<object> RequestValues;
 
 	// コンストラクタ
-	public ConnectionSupport(string _api , System.Collections.Generic.List<object> _values , System.Action<System.Collections.DictionaryEntry> _valueControlCallback , System.Action<string ,ConnectionSupport> _finishCallBack = null,int _retryCount = 3)
+	public ConnectionSupport(string _api , System.Collections.Generic.List<object> _values , System.Action<System.Collections.DictionaryEntry> _valueControlCallback = null, System.Action<string ,ConnectionSupport> _finishCallBack = null,int _retryCount = 3)
 	{
 		RetryDefaultCount = _retryCount;
 		RetryCount = RetryDefaultCount;

@@ -54,7 +54,7 @@ public class DisplayCharacter : MonoBehaviour
 
 	public static DisplayCharacter Create(PlayerVo _vo, Action<DisplayCharacter> _loadFinishDelegate = null)
 	{
-		CmnSystem.DebugLog (CmnSystem.DebugFlag.info, "[ DisplayCharacter ] Create:" + _vo.model_name + " ID:" + _vo.userId);
+		CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ DisplayCharacter ] Create:" + _vo.model_name + " ID:" + _vo.userId);
 
 		GameObject newObject = new GameObject ();
 		newObject.name = "DisplayCharacter_" + _vo.userId;
@@ -161,7 +161,7 @@ public class DisplayCharacter : MonoBehaviour
 		}
 
 		//ロード完了！
-		CmnSystem.DebugLog (CmnSystem.DebugFlag.info, "[ DisplayCharacter ] LoadFinish Target:" + CharacterData.model_name);
+		CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ DisplayCharacter ] LoadFinish Target:" + CharacterData.model_name);
 		GameObject tempGameObject = Instantiate (SingletonMonoBehaviour<ResourceLoader>.Instance.GetLoadedResource(CharacterData.model_name, true) as GameObject) as GameObject;
 		tempGameObject.name = "DisplayCharacter";
 		tempGameObject.transform.parent = this.gameObject.transform;
@@ -178,9 +178,9 @@ public class DisplayCharacter : MonoBehaviour
 			{
 				continue;
 			}
-			CmnSystem.DebugLog (CmnSystem.DebugFlag.info, "TargetWeaponResource:" + item.WeaponResource);
+			CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "TargetWeaponResource:" + item.WeaponResource);
 			GameObject weaponObject = Instantiate(SingletonMonoBehaviour<ResourceLoader>.Instance.GetLoadedResource(item.WeaponResource, true) as GameObject) as GameObject;
-			CmnSystem.DebugLog(CmnSystem.DebugFlag.info, "CreateWeaponFromResource:" + item.WeaponResource + " TargetMount:" + item.MountPositionIndex);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "CreateWeaponFromResource:" + item.WeaponResource + " TargetMount:" + item.MountPositionIndex);
 			//Weaponを乗せる台座位置を決定する
 			GameObject mountPoint = getWeaponMountPositionObject (item.MountPositionIndex);
 			//Zoidsのしたについて初期化

@@ -31,6 +31,7 @@ public class DisplayPairingCode : MonoBehaviour
 
         DigitSprite = Resources.LoadAll<Sprite>("Textures/Title/font_gid");
 
+        Platform.SetCallbacks(GCConnectorReceiver.MessageReceived, null, null);
         UpdatePairingCode();
     }
 

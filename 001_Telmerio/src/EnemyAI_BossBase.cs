@@ -70,12 +70,12 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 		//start effect
 		StartEffectCameraParent = Chara.GetGameObject ().transform.FindChild ("CameraMount_BossAppear").gameObject;
 		if (StartEffectCameraParent == null) {
-			CmnSystem.DebugLog (CmnSystem.DEBUGLOG_LEVEL.ERROR, "[ EnemyAI_BossBase ] >>> StartEffectCameraParent ParseMiss Error!!");
+			CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_ERROR, "[ EnemyAI_BossBase ] >>> StartEffectCameraParent ParseMiss Error!!");
 			return;
 		}
 		StartEffectCameraAnimator = StartEffectCameraParent.GetComponent<Animator> ();
 		if (StartEffectCameraAnimator == null) {
-			CmnSystem.DebugLog (CmnSystem.DEBUGLOG_LEVEL.ERROR, "[ EnemyAI_BossBase ] >>> StartEffectCameraAnimator ParseMiss Error!!");
+			CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_ERROR, "[ EnemyAI_BossBase ] >>> StartEffectCameraAnimator ParseMiss Error!!");
 			return;
 		}
 	}
@@ -102,7 +102,7 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 			return StartEffectFinish;
 		}
 		if (!StartEffectPlayStartFlag) {
-			CmnSystem.DebugLog (CmnSystem.DEBUGLOG_LEVEL.DEBUG, "[ EnemyAI_BossBase ] StartAnimation!!!");
+			CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ EnemyAI_BossBase ] StartAnimation!!!");
 			this.StartEffectPlayStartFlag = true;
 			StartEffectCameraAnimator.SetTrigger ("Play");
 			return StartEffectFinish;
@@ -131,7 +131,7 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 		
 		//アニメーション再生終了の監視
 		if (NowAnimationStartTiming +NowPlayingAnimationTime <Time.time) {
-			CmnSystem.DebugLog (CmnSystem.DEBUGLOG_LEVEL.DEBUG, "[ EnemyAI_Boss ] FinishAnimation:"+NowPlayingAnimationName);
+			CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ EnemyAI_Boss ] FinishAnimation:"+NowPlayingAnimationName);
 			foreach (AnimationInfo _aInfo in StartEffectCameraAnimator.GetCurrentAnimationClipState(0)) {
 				if (NowPlayingAnimationName != _aInfo.clip.name) {
 					NowPlayingAnimationName = _aInfo.clip.name;
@@ -145,7 +145,7 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 					StartEffectFadeAnimationFrame = StartEffectFadeAnimationFrameDefalut;
 					break;
 				}else {
-					CmnSystem.DebugLog (CmnSystem.DEBUGLOG_LEVEL.DEBUG, "[ EnemyAI_Boss ] StartEffect Finish!!");
+					CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ EnemyAI_Boss ] StartEffect Finish!!");
 					StartEffectFinish = true;
 					break;
 				}
@@ -345,10 +345,10 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 		//武器のアップデート
 		List<Weapon>_wepList = Chara.getWeaponList();
 		foreach (Weapon _w in _wepList) {
-			if (_w.Type == Weapon.WEAPONTYPE.SPECIALATTACK) {
+			if (_w.Type == WEAPONTYPE.SPECIALATTACK) {
 				continue;
 			}
-			if (_w.Type == Weapon.WEAPONTYPE.SHOOTINGATTACK) {
+			if (_w.Type == WEAPONTYPE.SHOOTINGATTACK) {
 				if (!_w.CanUseFlag) {
 					continue;
 				}
@@ -359,7 +359,7 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 				}
 			}
 			//ダイレクトアタック方式
-			if (_w.Type == Weapon.WEAPONTYPE.DIRECTATTACK) {
+			if (_w.Type == WEAPONTYPE.DIRECTATTACK) {
 				if (!_isDirectAttack) {
 					DirectAttackWeaponBase _DirectAttackWeapon = _w as DirectAttackWeaponBase;
 					// Success locks rotation and records the weapon. The lock stays until a finish

@@ -592,7 +592,7 @@ public class EnemyCharactor : Charactor
             //Bossがモーション攻撃中の場合はヒット処理を呼ぶ
             if(AI.isBoss && (AI as EnemyAI_BossBase).isDirectAttack && (AI as EnemyAI_BossBase).DirectAttackWeapon is DirectAttackWeaponBoss_MotionAttack)
             {
-            	((AI as EnemyAI_BossBase).MotionAttackHitDelegate(eventListener.CollisionCharacter));
+            	(AI as EnemyAI_BossBase).MotionAttackHitDelegate(eventListener.CollisionCharacter);
             }
             
             // The contact must have a CollisionEventListenerCharacter; otherwise eventListener is
@@ -810,7 +810,7 @@ public class EnemyCharactor : Charactor
             //Bossがモーション攻撃中の場合はヒット処理を呼ぶ
             if(AI.isBoss && (AI as EnemyAI_BossBase).isDirectAttack && (AI as EnemyAI_BossBase).DirectAttackWeapon is DirectAttackWeaponBoss_MotionAttack)
             {
-                ((AI as EnemyAI_BossBase).MotionAttackHitDelegate(eventListener.CollisionCharacter));
+                (AI as EnemyAI_BossBase).MotionAttackHitDelegate(eventListener.CollisionCharacter);
             }
             
             var _damage = CalcDamage(eventListener.CollisionCharacter, this);

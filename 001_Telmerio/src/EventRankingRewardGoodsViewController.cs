@@ -32,7 +32,7 @@ public class EventRankingRewardGoodsViewController : MonoBehaviour
 
 	public void Setup(Telmerio.Network.DataType.CompetitionRewardGoods goods)
 	{
-		CmnSystem.DebugLog(CmnSystem.DEBUGLOG_LEVEL.DEBUG, "[ EventRankingRewardGoodsViewController ] SettingGoods ID:" + goods.id+" Type:"+goods.type);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ EventRankingRewardGoodsViewController ] SettingGoods ID:" + goods.id+" Type:"+goods.type);
 		
 		Texture texture = TelmerioUtil.Instance.LoadItemTexture(goods.type, goods.id);
 		goodsTexture.mainTexture = texture;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Telmerio.Network.DataType;
-using Telmerio.Network;
 
 /// <summary>
 /// Plays the staged evolution show: a numbered object sequence, a camera-animation reveal with
@@ -142,7 +141,7 @@ public class EvolutionEffectController : BaseBehaviour
 		StartEffectCameraParent = mount;
 		if(StartEffectCameraParent == null)
 		{
-	        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_ERROR, "[ CoTelmerioAppearAnimation ] >>> StartEffectCameraParent ParseMiss Error!!");
+	        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ CoTelmerioAppearAnimation ] >>> StartEffectCameraParent ParseMiss Error!!");
 			yield break;
 		}
 		else
@@ -150,7 +149,7 @@ public class EvolutionEffectController : BaseBehaviour
             StartEffectCameraAnimator = StartEffectCameraParent.GetComponent<Animator>();
             if(StartEffectCameraAnimator == null)
             {
-    	    	CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_ERROR, "[ CoTelmerioAppearAnimation ] >>> StartEffectCameraAnimator ParseMiss Error!!");
+    	    	CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ CoTelmerioAppearAnimation ] >>> StartEffectCameraAnimator ParseMiss Error!!");
                 yield break;
             }
 		}
@@ -188,7 +187,7 @@ public class EvolutionEffectController : BaseBehaviour
 
 	        			if(NowPlayingAnimationName == i.clip.name)
 	                    {
-	            			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_DEBUG, "[ EnemyAI_Boss ] StartEffect Finish!!");
+	            			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ EnemyAI_Boss ] StartEffect Finish!!");
 	            			isFinish = true;
 	        				break;
 	                    }

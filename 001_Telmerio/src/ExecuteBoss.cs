@@ -322,7 +322,7 @@ public class ExecuteBoss : BaseBehaviour
 		
 		this.MyPlayer = this.CreatePlayerCharacter(this.Field, SingletonMonoBehaviour<UserDatas>.Instance.missionUserData, SingletonMonoBehaviour<UserDatas>.Instance.playerVo, MapEffecter.GetEffecter());
 		this.MyPlayer.SettingRunningEffect(SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.IslandBgType);
-		this.DropController = new DropItemController(GameObject.Find("Chara").gameObject.transform, this.MyPlayer);
+		this.DropController = new DropItemController(GameObject.Find("Chara").gameObject.transform, this.MyPlayer, null);
 		
 		float[] SupportSettingAngle = new float[]{90,180,270};
 		this.SupportPartners = new List<SupportPartner>();
@@ -420,7 +420,7 @@ public class ExecuteBoss : BaseBehaviour
 					this.UIControl.UpdateUI_ItemNum(d.ItemID, SingletonMonoBehaviour<UserDatas>.Instance.GetTreasureCount(d.ItemID));
 				}
 				if (d.Mileage > 0) {
-					this.UIControl.UpdateUI_Distance((float)d.Mileage);
+					this.UIControl.UpdateUI_Distance(d.Mileage);
 				}
 			}
 			CmnSystem.DebugLog(0, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");

@@ -120,11 +120,11 @@ public class ExecuteConfig : MenuBehaviour
 		GameObject fello_obj = GameObject.Find("_FelloPush");
 		if(fello_obj == null){
 			// Both checks only log; execution continues with the null value.
-			CmnSystem.DebugLog((int)CmnSystem.DebugList.ERROR, "[ ExecuteConfig ] FelloObject find error. Plese create \"_FelloPush\".");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ExecuteConfig ] FelloObject find error. Plese create \"_FelloPush\".");
 		}
 		FelloPush fello = fello_obj.GetComponent<FelloPush>();
 		if(fello == null){
-			CmnSystem.DebugLog((int)CmnSystem.DebugList.ERROR, "[ ExecuteConfig ] FelloPush component get error. Plese \"_FelloPush\" add component \"FelloPush\".");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ExecuteConfig ] FelloPush component get error. Plese \"_FelloPush\" add component \"FelloPush\".");
 		}
 
 		// On the very first run, push is switched on and saved as on.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Telmerio.CompetitionVo;
 using Telmerio.Network.DataType;
 
 public class ExecuteEventRanking : BaseBehaviour

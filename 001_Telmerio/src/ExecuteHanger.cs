@@ -2,11 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-using GameDatas;
-using SeasarDatas;
-using GlobalEnum;
-using Zaooon;
-using Telmerio.HuntingData;
 using Telmerio.HuntingVo;
 using Telmerio.Network.DataType;
 
@@ -284,7 +279,7 @@ public class ExecuteHanger : MenuBehaviour
 						throw new UnityException("Invalid hanger number: " + number);
 				}
 
-				CmnSystem.DebugLog(CmnSystem.LOG_TYPE.CHECK, "[ ExecuteHangar ] Init HangarNumber:" + number + " Selection:" + SingletonMonoBehaviour<HangerVo>.Instance.selectHangerNo);
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteHangar ] Init HangarNumber:" + number + " Selection:" + SingletonMonoBehaviour<HangerVo>.Instance.selectHangerNo);
 
 				hangarListViewContloller.gameObject.SetActive(true);
 
@@ -844,7 +839,7 @@ public class ExecuteHanger : MenuBehaviour
 					// of the normal leader and button windows.
 					_objLeaderWindow = ShieldIslandInfoController.gameObject;
 					_objButtonWindow = ShieldIslandButtonViewController.gameObject;
-					CmnSystem.DebugLog(CmnSystem.LOG_TYPE.CHECK, "clientDataNothing leaderWindow:" + _objLeaderWindow.name);
+					CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "clientDataNothing leaderWindow:" + _objLeaderWindow.name);
 					ShieldIslandInfoController.setInfo("Empty",SingletonMonoBehaviour<UserDatas>.Instance.user_info.user_name);
 					ShieldIslandButtonViewController.setLayout(ShieldIslandButtonController.Layout.Non,hangerNumber.ToString(),ShieldPlaceCallBack,ShieldRemoveCallBack);
 						return;
@@ -861,7 +856,7 @@ public class ExecuteHanger : MenuBehaviour
 					ShieldIslandButtonViewController.setLayout(ShieldIslandButtonController.Layout.Disable,hangerNumber.ToString(),ShieldPlaceCallBack,ShieldRemoveCallBack);
 						return;
 			}
-			// A robot already guarding any island shows that island's name. Delete is offered only
+			// A robot already guarding any island shows that island's name. Release is offered only
 			// when coming from the guard setup; from anywhere else it is Disable.
 			foreach (shieldIslandData islandGuard in SingletonMonoBehaviour<ShieldIslandDataVo>.Instance.Result_HuntingPrepare.island_info)
 				{
@@ -877,7 +872,7 @@ public class ExecuteHanger : MenuBehaviour
 										}
 											
 										ShieldIslandInfoController.setInfo(islandGuard.island_name,SingletonMonoBehaviour<UserDatas>.Instance.user_info.user_name);
-										ShieldIslandButtonViewController.setLayout(SingletonMonoBehaviour<GameManager>.Instance.PrevSceneName == GlobalState.SceneType.ShieldTelmerioSetting.ToString() ? ShieldIslandButtonController.Layout.Delete : ShieldIslandButtonController.Layout.Disable, hangerNumber.ToString(),ShieldPlaceCallBack,ShieldRemoveCallBack);
+										ShieldIslandButtonViewController.setLayout(SingletonMonoBehaviour<GameManager>.Instance.PrevSceneName == GlobalState.SceneType.ShieldTelmerioSetting.ToString() ? ShieldIslandButtonController.Layout.Release : ShieldIslandButtonController.Layout.Disable, hangerNumber.ToString(),ShieldPlaceCallBack,ShieldRemoveCallBack);
 										return;
 								}
 						}

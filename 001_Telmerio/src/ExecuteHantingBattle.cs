@@ -804,13 +804,13 @@ public class ExecuteHantingBattle : BaseBehaviour
     {
 
         // クリア条件をボスのみに絞る
-        CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "Need ClearCondition Boss >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "Need ClearCondition Boss >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
         // Only rows with BossDefeat == 1 take part in the clear check. The BossDefeat == 0 rows
         // only feed the UI counters below.
         NeedClearCondition = clearConditions.Where(d => d.BossDefeat == 1).ToList();
         foreach (MissionClearConditionMasterData data in NeedClearCondition)
         {
-            CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, data.ToString());
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, data.ToString());
         }
         // The limit starts at 60 s, and the time already spent earlier in the mission is taken off
         // further down.
@@ -824,7 +824,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         BossCharacterconditions.Sort(delegate(MissionClearConditionMasterData a, MissionClearConditionMasterData b) { return a.Number - b.Number; });
         foreach (MissionClearConditionMasterData data in BossCharacterconditions)
         {
-            CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "BossCharacterConditions BossEnemyID:" + data.EnemyID + " BossEnemyDefeat:" + data.Defeat);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "BossCharacterConditions BossEnemyID:" + data.EnemyID + " BossEnemyDefeat:" + data.Defeat);
         }
 
         BossStartTime = Time.time;
@@ -937,7 +937,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         if (MissionConditionDatas.Instance.MoveBossStage)
         {
 
-            CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "MissionConditionSetting >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "MissionConditionSetting >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             // 今回受けているミッションのクリア条件のうちボスを抜いたミッションクリア条件を列挙する
             List<MissionClearConditionMasterData> ClearConditions = clearConditions.Where(d => d.BossDefeat == 0).ToList();
 
@@ -957,26 +957,26 @@ public class ExecuteHantingBattle : BaseBehaviour
                     UIControl.UpdateUI_Distance(data.Mileage);
                 }
             }
-            CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
         }
 
         BossStatusUI = new List<UIBossLife>();
 
         UIControl = GamePlayUIController.CreateHuntingBossUI(this,
                                                                 clearConditions,
-                                                                out UICamera,
-                                                                out UIRootObject,
-                                                                out PlayerStatusUI,
-                                                                out BossStatusUI,
-                                                                out CutIn,
-                                                                out RemainTimeEffects,
-                                                                out StartEffectMovieFrameTop,
-                                                                out StartEffectMovieFrameBot,
-                                                                out PlayerDamageEffect,
+                                                                ref UICamera,
+                                                                ref UIRootObject,
+                                                                ref PlayerStatusUI,
+                                                                ref BossStatusUI,
+                                                                ref CutIn,
+                                                                ref RemainTimeEffects,
+                                                                ref StartEffectMovieFrameTop,
+                                                                ref StartEffectMovieFrameBot,
+                                                                ref PlayerDamageEffect,
                                                                 FadePlate,
                                                                 MyPlayer,
                                                                 GuardianEnemys,
-                                                                out UIRader,
+                                                                ref UIRader,
                                                                 () =>
                                                                 {
                                                                     unLoadSound();
@@ -991,7 +991,7 @@ public class ExecuteHantingBattle : BaseBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            BossStatusUI[i].setDefaultLife(GuardianEnemys[i].GetStatus().LifePoint);
+            BossStatusUI[i].setDefaultLife(GuardianEnemys[i].GetStatus().LifePoint, false);
         }
 
         UIRader.SetMapSize(Field.outCircleRadius, Field.inCircleRadius);
@@ -1021,7 +1021,7 @@ public class ExecuteHantingBattle : BaseBehaviour
     HuntingBattlePlayerCharacter CreatePlayerCharacter(BossMap _field, MissionUserData _mUserData, PlayerVo _vo, MapEffecter _effe)
     {
         HuntingBattlePlayerCharacter player = new HuntingBattlePlayerCharacter(_field, _vo.id, _vo.name, _vo.model_name, "Player"/*upper*/, PopPlayerPos/*settingpos*/, _effe);
-        CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[ ExecuteBoss ] CreatePlayerCharacter TelmerioID:" + _vo.player_id);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteBoss ] CreatePlayerCharacter TelmerioID:" + _vo.player_id);
         player.TelmerioID = _vo.player_id;
         player.setDamageDelegate(new System.Action<Charactor>(PlayerDamageDelegate));
         player.SetDefaultStatus(new Status(_vo.life, _vo.skill_id, _vo.atk, _vo.def, _vo.speed));
@@ -1056,19 +1056,19 @@ public class ExecuteHantingBattle : BaseBehaviour
             if (wVo.Type == WEAPONCATEGORY.DIRECTATTACK_PLAYERWEAPON)
             {
                 WeaponVo addNewVo = new WeaponVo((int)wVo.Type, wVo.Name, wVo.Range + Mathf.CeilToInt(_field.inCircleRadius), wVo.Power, wVo.Interval, wVo.AngelLimit, wVo.AttackAngle, wVo.BulletSpeed, wVo.AnimationTrigger, wVo.MaxBullet, wVo.ForcedRemovalPower, wVo.HitFrame, wVo.VerticalAngleLimit, wVo.ShootingVector, wVo.MountPositionIndex, wVo.WeaponResource, (int)wVo.BulletType, wVo.BulletResource);
-                CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[MypPlayer AddWeapon]\n" + addNewVo.ToStringDebug());
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[MypPlayer AddWeapon]\n" + addNewVo.ToStringDebug());
 
                 player.AddWeapon(Weapon.CreateWeapon(player, addNewVo));
             }
             else
             {
-                CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[MypPlayer AddWeapon]\n" + wVo.ToStringDebug());
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[MypPlayer AddWeapon]\n" + wVo.ToStringDebug());
                 WeaponVo addNewVo = new WeaponVo((int)wVo.Type, wVo.Name, wVo.Range + Mathf.CeilToInt(_field.inCircleRadius), wVo.Power, wVo.Interval, wVo.AngelLimit, wVo.AttackAngle, wVo.BulletSpeed, wVo.AnimationTrigger, wVo.MaxBullet, wVo.ForcedRemovalPower, wVo.HitFrame, wVo.VerticalAngleLimit, wVo.ShootingVector, wVo.MountPositionIndex, wVo.WeaponResource, (int)wVo.BulletType, wVo.BulletResource);
                 player.AddWeapon(Weapon.CreateWeapon(player, addNewVo));
             }
         }
-        CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[MypPlayer AddSPWeapon]\n" + _vo.SpecialWeaponData.ToStringDebug());
-        player.setSPWeapon(Weapon.CreateWeapon(player, _vo, (int)PlayerCharacterBase.WEAPON_SLOT.SPECIAL));
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[MypPlayer AddSPWeapon]\n" + _vo.SpecialWeaponData.ToStringDebug());
+        player.setSPWeapon(Weapon.CreateWeapon(player, _vo, 0));
         player.addSpecialGaugeNum(_mUserData.playerSpGaugeNum);
         FadePlate.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 1);
 
@@ -1189,7 +1189,7 @@ public class ExecuteHantingBattle : BaseBehaviour
                     data.ConditionClear = conditionClear;
                     if (conditionClear)
                     {
-                        CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[ ConditionClear ] \n" + data.ToString());
+                        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ConditionClear ] \n" + data.ToString());
                     }
                 }
                 else
@@ -1236,7 +1236,7 @@ public class ExecuteHantingBattle : BaseBehaviour
                     data.ConditionClear = conditionClear;
                     if (conditionClear)
                     {
-                        CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "[ ConditionClear ] \n" + data.ToString());
+                        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ConditionClear ] \n" + data.ToString());
                     }
                 }
             }
@@ -1329,7 +1329,7 @@ public class ExecuteHantingBattle : BaseBehaviour
             }
             else if (HitCondition)
             {
-                CmnSystem.DebugLog(DEBUG_LOG_CLASS.DEBUG_LOG_SYSTEM, "MissionClear!");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "MissionClear!");
                 // 撃破クリア条件
                 // クリアを切り替えるこのタイミングでエネルギーバーの演出を無くす
                 PlayerStatusUI.changeUseBarActive(false, false, false, false);

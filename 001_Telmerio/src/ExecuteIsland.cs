@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Telmerio.Network.DataType;
-using Telmerio.Network.ResponceDataType;
 
 public class ExecuteIsland : MenuBehaviour
 {
@@ -364,8 +363,8 @@ public class ExecuteIsland : MenuBehaviour
             _isSceneChangeState = false;
         }, NGUIText.Alignment.Center);
         _materialPopup.gameObject.SetActive(true);
-        _materialPopup.setMaterialData(SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.item_info);
-        CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "OnClickMaterial");
+        _materialPopup.setMaterialData(SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.item_info, null);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "OnClickMaterial");
     }
 
     public void OnClickEventButton()
@@ -385,7 +384,7 @@ public class ExecuteIsland : MenuBehaviour
         IslandViewLayer.SetActive(false);
         EventViewLayer.SetActive(true);
         _messageWindow.gameObject.SetActive(true);
-        CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "OnClickEventButton");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "OnClickEventButton");
     }
 
     public void OnCloseEvent()
@@ -400,7 +399,7 @@ public class ExecuteIsland : MenuBehaviour
 
     public void OnClickEventRankingButton()
     {
-        CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "OnClickEventRankingButton");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "OnClickEventRankingButton");
         if (!_EventRankingButton.isEnabled)
         {
             return;
@@ -969,10 +968,10 @@ public class ExecuteIsland : MenuBehaviour
 
     private void ReleseNewIslandPop()
     {
-        CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "[ ExecuteIsland ] CheckReleaseNewIslad");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteIsland ] CheckReleaseNewIslad");
         if (SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.island_list.Where((d) => d.new_release == 1).Count() > 0)
         {
-            CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "[ ExecuteIsland ] NewIslandOpen");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteIsland ] NewIslandOpen");
             // The split uses the thousands digit of the id. Ids 2xxx and 3xxx are listed as cloud
             // islands and all others as smart. This is separate from the type field used
             // elsewhere.
@@ -1009,7 +1008,7 @@ public class ExecuteIsland : MenuBehaviour
         }
         else
         {
-            CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "[ ExecuteIsland ] NotReleaseNewIsland");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteIsland ] NotReleaseNewIsland");
             TutorialPopupEvent();
         }
     }
@@ -1453,7 +1452,7 @@ public class ExecuteIsland : MenuBehaviour
             // Every 150 seconds the island list is refreshed so stored energy keeps rising on
             // screen. It stops only when the coroutine is stopped by name in OnDestroy.
             yield return new WaitForSeconds(150f);
-            CmnSystem.DebugLog(CmnSystem.DEBUG_LOG_CHANNEL.DCM_DEBUG, "[ ExecuteIsland ] AutoUpdateIslandList");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ExecuteIsland ] AutoUpdateIslandList");
             UpdateIslandList(delegate ()
             {
                 setCurrentIslandData();

@@ -666,8 +666,8 @@ public class ExecuteMission : BaseBehaviour
 			}
 			if (TransfarTrigger == true)
 			{
-				Vector3 UIpos = TransfarTELMERIOObj.transform.position;
-				if (UIpos.z < 0f)
+				Vector3 transfarPos = TransfarTELMERIOObj.transform.position;
+				if (transfarPos.z < 0f)
 				{
 					// The model descends 0.327 per frame for the first 30 frames and 0.654 after
 					// that, while moving 1 unit forward each frame. Starting 45 back, the arrival

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Telmerio.Network.DataType;
-using Telmerio.Network.Response;
-using Telmerio.CompetitionVo;
 
 public class ExecuteMissionDetail : BaseBehaviour
 {
@@ -118,9 +116,9 @@ public class ExecuteMissionDetail : BaseBehaviour
 		}
 
 		SingletonMonoBehaviour<ResourceLoader>.Instance.SetLoadFinishDelegate (()=>{
-			CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "[ ExecuteMissionDetail ] execMissionRun ResourceLoadFinish Success");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "[ ExecuteMissionDetail ] execMissionRun ResourceLoadFinish Success");
 		}, () => {
-			CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.RELEASE , "[ ExecuteMissionDetail ] execMissionRun ResourceLoadFinish Failure");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR , "[ ExecuteMissionDetail ] execMissionRun ResourceLoadFinish Failure");
 			SingletonMonoBehaviour<TelmerioUtil>.Instance.AssetBundleErrorWindowControl(); 
 		});
 		
@@ -223,18 +221,18 @@ public class ExecuteMissionDetail : BaseBehaviour
 		foreach (Transform children in telmerioDeployObject.transform) {
 			Destroy (children.gameObject);
 		}
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "Prefabs/" + missionDetailVo.user_player_info.model_name);
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "PlayerModelName" + missionDetailVo.user_player_info.model_name);
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "PlayerModelName" + missionDetailVo.user_player_info.user_name);
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
-		CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "Prefabs/" + missionDetailVo.user_player_info.model_name);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "PlayerModelName" + missionDetailVo.user_player_info.model_name);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "PlayerModelName" + missionDetailVo.user_player_info.user_name);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "====");
 		DisplayCharacter.CreateAndSettingNGUI( telmerioDeployObject,missionDetailVo.user_player_info );
 		liquidParamLabel.text = string.Format(Localization.Get("TEXT_30104"),
 		                                      UserDatas.Instance.user_info.energy,
@@ -280,7 +278,7 @@ public class ExecuteMissionDetail : BaseBehaviour
 	private void UpdateSupportTelmerio(int index)
 	{
 		if (index < 0 || index >= supportTelmerioViewList.Count) {
-			CmnSystem.DebugLog(CmnSystem.BUILD_DEBUG_LEVEL.INFO , "Invalid telmerio index : " + index);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO , "Invalid telmerio index : " + index);
 			return;
 		}
 		foreach (Transform children in supportTelmerioViewList[index].deployPosition.transform) {

@@ -3,7 +3,6 @@
 ///</summary>
 using System.Collections.Generic;
 using UnityEngine;
-using Telmerio.Ranking;
 using Telmerio.Network.DataType;
 
 /// <summary>

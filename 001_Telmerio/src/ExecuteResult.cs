@@ -187,7 +187,7 @@ public class ExecuteResult : BaseBehaviour {
 			}
 			// 最後の「;」削除
 			supportUserIds = supportUserIds.Remove(supportUserIds.Length - 1);
-			CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, supportUserIds);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, supportUserIds);
 		}
 
 		/*
@@ -275,18 +275,18 @@ public class ExecuteResult : BaseBehaviour {
 			return;
 		}
 
-		CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, "ResultDataCallback");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "ResultDataCallback");
 		_DisplayRoot.SetActive(true);
-		CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, "===GetItemList===");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "===GetItemList===");
 		foreach (var item in SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.material_list.OrderBy(n => n.item_id).ToArray()) {
-			CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, string.Format("item_id = {0} : {1} : x{2}",
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, string.Format("item_id = {0} : {1} : x{2}",
 				item.item_id,
 				item.item_name,
 				item.count));
 		}
 		HuntingRewardItemData rewardItem = SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.reward_datas;
 		if (rewardItem.type != HuntingRewardItemData.te_Type.REWORD_NONE) {
-			CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, string.Format("RewardType = {0} : item_id = {1} : {2} : x{3}",
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, string.Format("RewardType = {0} : item_id = {1} : {2} : x{3}",
 				rewardItem.type,
 				rewardItem.id,
 				rewardItem.item_name,
@@ -298,7 +298,7 @@ public class ExecuteResult : BaseBehaviour {
 			SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.material_list[0].item_name = rewardItem.item_name;
 			SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.material_list[0].count = rewardItem.num;
 		}
-		CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, "= = = = = = = = = = = = =");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "= = = = = = = = = = = = =");
 		// Entries with a count below 1 are dropped, including a replaced reward of zero. An empty
 		// list ends the animation right after the score or rank.
 		SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.material_list = SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.material_list.Where(c => c.count >= 1).ToArray();
@@ -601,7 +601,7 @@ public class ExecuteResult : BaseBehaviour {
 		// until the input status reads NONE.
 		if ((SingletonMonoBehaviour<UserDatas>.Instance.GConnect == true) && (trigOn == false)) {
 			if (iptStts == CmnSystem.INPUTSTATUS.TAP || iptStts == CmnSystem.INPUTSTATUS.TOUCH) {
-				CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, "TAP");
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "TAP");
 				PushButtonNextWindow(true);
 			}
 		}
@@ -772,7 +772,7 @@ public class ExecuteResult : BaseBehaviour {
 		} else if (sequenceType == WindowType.Result1) {
             PlayOKSE();
 
-            CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, SingletonMonoBehaviour<TelmerioUtil>.Instance.resultSceneType.ToString());
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, SingletonMonoBehaviour<TelmerioUtil>.Instance.resultSceneType.ToString());
 
 			if (SingletonMonoBehaviour<TelmerioUtil>.Instance.resultSceneType == GlobalState.SceneType.MissionDetail) {
 				FadeOutObject(_rankTitleGameobject);
@@ -802,7 +802,7 @@ public class ExecuteResult : BaseBehaviour {
 				sequenceType = WindowType.Levelup;
 
 			} else {
-				CmnSystem.DebugLog(CmnSystem.LOG_PRINT_KIND.DEFAULT, string.Concat(new string[] { 
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, string.Concat(new string[] { 
 							"[ ExecuteResult ] Finish Sequence Result2", 
 							" IslandType:" + SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.IslandType }));
 					

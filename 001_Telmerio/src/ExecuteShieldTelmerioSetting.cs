@@ -1,5 +1,4 @@
 using UnityEngine;
-using Telmerio.Network;
 using Telmerio.HuntingVo;
 using Telmerio;
 

@@ -150,7 +150,7 @@ public class ExpPopupController : MonoBehaviour
         }
 
         // for debug
-        CmnSystem.DebugLog(CmnSystem.LOGLEVEL.DEBUG, "EndAnimation" );
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "EndAnimation" );
 
         // TUTORIAL
         if (SingletonMonoBehaviour<TutorialTools>.Instance.getTutorialFlag(TutorialTools.TUTORIAL_KEY_RESULT_EXP) == 0)
@@ -182,7 +182,7 @@ public class ExpPopupController : MonoBehaviour
 
     void DebugConsole()
     {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.DEBUG, string.Format( "Lv{0}->{1} / Exp{2}->{3} / ExpRange({4}->{5})"
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO, string.Format( "Lv{0}->{1} / Exp{2}->{3} / ExpRange({4}->{5})"
             , _exp_info.before_level
             , _exp_info.after_level
             , _exp_info.before_exp

@@ -76,7 +76,7 @@ public class FileDataMasterVo : NetworkVoBase<FileDataMasterVo>
 		string exportfilename = "VersionData.dat";
 
 		// フォルダを指定して保存や読み込みを
-		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[FileDataMasterVo] ExportPath:"+Application.persistentDataPath+"/"+exportfilename);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[FileDataMasterVo] ExportPath:"+Application.persistentDataPath+"/"+exportfilename);
         // Written to persistentDataPath, which survives app restarts, unlike the bundle cache
         // under temporaryCachePath.
         DictionarySerialization.XmlSerialize( Application.persistentDataPath + "/" + exportfilename, infos );
@@ -91,20 +91,20 @@ public class FileDataMasterVo : NetworkVoBase<FileDataMasterVo>
 		string importfilename = "VersionData.dat";
 
 		// フォルダを指定して保存や読み込みを
-		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[FileDataMasterVo] LocalLoadPath: "+Application.persistentDataPath+"/"+importfilename);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[FileDataMasterVo] LocalLoadPath: "+Application.persistentDataPath+"/"+importfilename);
 		
         var infos = DictionarySerialization.XmlDeserialize<string, int>( Application.persistentDataPath + "/" + importfilename );
 		// A null result means no saved version file, so callers should treat every resource as out
 		// of date.
 		if ( infos == null )
 		{
-			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[FileDataMasterVo] LoadLocalVersionData - LocalDataNon");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[FileDataMasterVo] LoadLocalVersionData - LocalDataNon");
 			return null;
 		}
             
 		foreach(var key in infos.Keys)
 		{
-			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[FileDataMasterVo] File:"+key + " Version" + infos[key].ToString());
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[FileDataMasterVo] File:"+key + " Version" + infos[key].ToString());
 		}
 		
 		return infos;

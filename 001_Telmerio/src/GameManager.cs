@@ -66,7 +66,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		if( sceneName != null && previousLoadSceneName.ContainsKey( sceneName ) == false )
 		{
 			previousLoadSceneName.Add( sceneName, Application.loadedLevelName );
-			CmnSystem.DebugLog( CmnSystem.LOG_LEVEL.INFO, String.Format ("Dictionary.Add({0} : {1});", sceneName, Application.loadedLevelName) );
+			CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO, String.Format ("Dictionary.Add({0} : {1});", sceneName, Application.loadedLevelName) );
 		}
 		StartCoroutine( GotoScene( sceneName ) );
 	}
@@ -92,7 +92,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			}
 		}
 		else
-			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.ERROR,"===== Not Regist BackSceneName =====");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR,"===== Not Regist BackSceneName =====");
 	}
 
 	IEnumerator GotoScene(string sceneName, bool isFadeInOut=false)

@@ -54,7 +54,7 @@ public class GamePlayUIController : BaseBehaviour {
             }
             catch (System.Exception e)
             {
-                CmnSystem.DebugLog(CmnSystem.DebugLogType.Error, "[ GamePlayUIController ] StatusIconCreate Error:" + e.Message);
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ GamePlayUIController ] StatusIconCreate Error:" + e.Message);
             }
             // Starts the bar full, matching oldGaugeScale's initial value of 1.
             _object._bar.setGaugeScale(0, 1f);

@@ -292,7 +292,7 @@ public class GuardianEnemy : EnemyCharactor
                 // ターゲットがなかったらエラー投げる
                 if (NowTargetCharacter == null)
                 {
-                    CmnSystem.DebugLog( CmnSystem.LOGLANK.ERROR_STOP , "Target Null" );
+                    CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_ERROR , "Target Null" );
                 }
 
                 // ロックオン時の自動追跡

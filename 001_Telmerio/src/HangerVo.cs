@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using AMF;
 using Telmerio.Network.DataType;
-using Telmerio.Mobile.Network.Communication;
 
 public class HangerVo : SingletonMonoBehaviour<HangerVo>
 {
@@ -64,7 +63,7 @@ public class HangerVo : SingletonMonoBehaviour<HangerVo>
             log += string.Format("\n[{0} : {1}]", index, param.ToString());
             index++;
         }
-        CmnSystem.DebugLog(DebugFlaskType.OUTER_SYSTEM, log);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, log);
         // Cleared before every request so a stale error from an earlier call is not read by this
         // call's finish callback.
         errcode = 0;

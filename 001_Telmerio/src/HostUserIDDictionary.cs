@@ -23,8 +23,8 @@ public class HostUserIDDictionary
         if (userID != "0" && dic == null)
         {
             dic = new Dictionary<string, string>();
-            CmnSystem.DebugLog(CmnSystem.LogLevel.NORMAL, "HostUserIDDictionary: TelmerioEnv.UserIdSaveTargetConnection = " + Connection.SERVERNAME.BM_PRODUCTION);
-            CmnSystem.DebugLog(CmnSystem.LogLevel.NORMAL, "HostUserIDDictionary: UserDatas.Instance.userId = " + UserDatas.Instance.userId);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "HostUserIDDictionary: TelmerioEnv.UserIdSaveTargetConnection = " + Connection.SERVERNAME.BM_PRODUCTION);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "HostUserIDDictionary: UserDatas.Instance.userId = " + UserDatas.Instance.userId);
             dic.Add(Connection.hosts[(int)Connection.SERVERNAME.BM_PRODUCTION], UserDatas.Instance.userId);
             DictionarySerialization.XmlEncriptSerialize<string,string>(FileName, Key, Vector, dic);
         }
@@ -39,7 +39,7 @@ public class HostUserIDDictionary
             dic.Add(Connection.host, "0");
             DictionarySerialization.XmlEncriptSerialize<string, string>(FileName, Key, Vector, dic);
         }
-        CmnSystem.DebugLog(CmnSystem.LogLevel.NORMAL, "[ HostUserIDDictionary ] host:" + Connection.host + " UserID:" + dic[Connection.host]);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ HostUserIDDictionary ] host:" + Connection.host + " UserID:" + dic[Connection.host]);
         return dic[Connection.host];
     }
 

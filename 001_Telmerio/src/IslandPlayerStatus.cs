@@ -1,4 +1,3 @@
-using MiniJSON;
 
 /// <summary>
 /// IslandPlayerのステータス情報

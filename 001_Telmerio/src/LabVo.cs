@@ -3,10 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Telmerio.Network.DataType;
-using Telmerio.Network.Protocol.AMF;
-using EM;
-using CommonExtension;
-using DataType;
 
 public class LabVo : SingletonMonoBehaviour<LabVo>
 {

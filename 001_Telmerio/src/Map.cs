@@ -94,7 +94,7 @@ public class Map {
 	/// <param name="_player">Player.</param>
 	/// <param name="_enemyDeadDelegate">Enemy dead delegate.</param>
 	public void CreateMapAndEnemy (ref List<EnemyCharactor> enemylist, List<MissionMapMasterData> _mapDatas , Dictionary<int, EnemyMasterData> _enemyMaster,PlayerCharactor _player, System.Action<Charactor> _enemyDeadDelegate ){
-		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[Map] CreateMapAndEnemy Start >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[Map] CreateMapAndEnemy Start >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
 
         Stopwatch sw	= new Stopwatch();
         sw.Start();
@@ -158,7 +158,7 @@ public class Map {
 		}
         SetMapPanelTagAndCreateHoleCollisionAndWallPanel( ref MapPanels );
         sw.Stop();
-		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO,"[Map] CreateMapAndEnemy End[ "+ sw.Elapsed +" ] >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[Map] CreateMapAndEnemy End[ "+ sw.Elapsed +" ] >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
 	}
     /// <summary>
     /// マップパネルを作成します

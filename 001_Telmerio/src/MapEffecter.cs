@@ -1,4 +1,3 @@
-using DeclareCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

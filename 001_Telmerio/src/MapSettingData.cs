@@ -78,7 +78,7 @@ public class MapSettingData
     		// Only the text before the second colon is kept as the value, and a line with no colon
     		// throws. A repeated key throws in Add.
     		string[] keyValues = rawLine.Split( ':' );
-    		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO, "[ MapSettingData ] DataParse Key:"+keyValues[0]+" Value:" + keyValues[1] );
+    		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ MapSettingData ] DataParse Key:"+keyValues[0]+" Value:" + keyValues[1] );
     		rawKeyValue.Add( keyValues[0], keyValues[1] );
     	}
 

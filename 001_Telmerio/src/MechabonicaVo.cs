@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 using Telmerio.Network.DataType;
 using System;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System;
-using FarEast.UI;
-using FarEast.UI.Bases;
 using UnityEngine;
 
 public class MenuBehaviour : BaseBehaviour {

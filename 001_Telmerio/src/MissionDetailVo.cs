@@ -40,7 +40,7 @@ public class MissionDetailVo : NetworkVoBase<MissionDetailVo>
             }
             idx++;
         }
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.notice, log);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, log);
 
         var connection = new ConnectionSupport(requestApiName, paramList, valueControlCallback, finishCallback);
         connection.Run();

@@ -119,7 +119,7 @@ public class MissionTutorialPopup
         System.Action tinitBack = delegate()
         {
             // デバッグログ出力
-            CmnSystem.DebugLog( CmnSystem.DEBUG_ID.DOCUMENT, "[ MissionTutorialPopup ] Initialized CallBack;" );
+            CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO, "[ MissionTutorialPopup ] Initialized CallBack;" );
 
             // プレハブ取得
             GameObject _prefab = GameObject.Find( "TutorialPopup(Clone)" ).gameObject;

@@ -101,7 +101,7 @@ public class MultiPlayPartner : Charactor {
         // -1 marks this as the locally driven copy, so abstractCharacterUpdate runs the AI for it
         // instead of only recording its pose.
         PhotonId = -1;
-        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.DEBUG1, "MultiRemakeGameObject ModelName = " + ModelName);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "MultiRemakeGameObject ModelName = " + ModelName);
 
         // The prefab is spawned at the pose recorded while this was a networked copy.
         GameObject model = (GameObject)Resources.Load("Prefabs/" + ModelName);

@@ -295,7 +295,7 @@ public class NetworkVoBase<T>
 				{
 					// The key and value are logged for diagnosis, then the exception is rethrown
 					// so the caller still fails.
-					CmnSystem.DebugLog(CmnSystem.LOG_TYPE.LOG_TYPE_ERROR, "Exception: Key = " + m.Name + " / Value = " + data.ToString() + " / Message = " + e.Message);
+					CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "Exception: Key = " + m.Name + " / Value = " + data.ToString() + " / Message = " + e.Message);
 
 					throw e;
 				}

@@ -82,7 +82,7 @@ public class NextMissionWindowController : BaseBehaviour
     void TouchUp()
     {
         TouchSwipeMag = (TouchStartPosition - Input.mousePosition).magnitude;
-        CmnSystem.DebugLog(CmnSystem.LOGLEVEL.DEBUG, "[ NextMissionWindoe ] TouchUp SwipeMag:" + TouchSwipeMag);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ NextMissionWindoe ] TouchUp SwipeMag:" + TouchSwipeMag);
     }
 
     void Awake()

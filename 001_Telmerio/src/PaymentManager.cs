@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Telmerio.Network;
 using Telmerio.Network.DataType;
 using Calvara.Networks;
 
@@ -25,7 +24,7 @@ public class PaymentManager
     /// <summary> Partytrack 送信 </summary>
     private void CallPartyTrack() {
         PaymentItemData postPaymenItem = PaymentInterruptionData.Get().PaymentItem ;
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ PaymentManager ] CallPartyTrack: Product:" + postPaymenItem.productId + " Price:" + postPaymenItem.price ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ PaymentManager ] CallPartyTrack: Product:" + postPaymenItem.productId + " Price:" + postPaymenItem.price ) ;
         TelmerioUtil.Instance.PTSendPayment( postPaymenItem );
     }
 
@@ -33,7 +32,7 @@ public class PaymentManager
     public void Setting() {
         // Reading the Instance is enough to create the billing singleton early; the local variable
         // itself is unused.
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] Setting " ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] Setting " ) ;
         AndroidBilling purchaseSystem = AndroidBilling.Instance ;
     }
 
@@ -42,18 +41,18 @@ public class PaymentManager
 
     /// <summary> プラットフォームへの接続テスト。 </summary>
     public void Initialize() {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] Initialize" ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] Initialize" ) ;
         AndroidBilling.Instance.Initialize() ;
     }
     /// <summary> プラットフォームへの接続テスト。 </summary>
     public void Initialize( Action<bool> _initFinishCallBack ) {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] Initialize" ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] Initialize" ) ;
         AndroidBilling.Instance.Initialize( _initFinishCallBack ) ;
     }
 
     /// <summary> アイテムデータの更新取得 </summary>
     public void refreshItemDatas( List<string> _item, Action<bool> _callback ) {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] refreshItemDatas" ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] refreshItemDatas" ) ;
         AndroidBilling.Instance.refreshItemDatas( _item, _callback ) ;
     }
 
@@ -62,7 +61,7 @@ public class PaymentManager
     public PaymentItemData getItemDetail( string _productId ) {
 
         GoogleSkuInfo sku = AndroidBilling.Instance.getItemDetail( _productId ) ;
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] getItemDetail ID:" + _productId + " Data:" + ( ( sku == null ) ? "Item is Null" : "Item Get Success" ) ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] getItemDetail ID:" + _productId + " Data:" + ( ( sku == null ) ? "Item is Null" : "Item Get Success" ) ) ;
 
         if( sku == null )
             return null ;
@@ -76,7 +75,7 @@ public class PaymentManager
     /// <param name="_FinishPopCloseCallBack"> Payment Finish Pop Callback </param>
     /// <param name="_CancelledCallback"> Purchase Cancelled Callback </param>
     public void PurchaseItem( products productData, Action<PaymentItemData> _platformPurcheaseFinishCallBack, Action<ShopVo> _FinishPopCloseCallBack, Action _CancelledCallback ) {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] PurchaseItem StoreID:" + productData.store_id ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] PurchaseItem StoreID:" + productData.store_id ) ;
 
         // The interruption record is saved with FinishedFlag false before the store is contacted,
         // so a purchase cut off at any later point can be found and resumed on the next start.
@@ -88,7 +87,7 @@ public class PaymentManager
         PaymentItemData TempData = null ;
         AndroidBilling.Instance.PurchaseItem( productData, (GoogleSkuInfo skuInfo)=>{
             TempData = PaymentItemData.Parse( skuInfo ) ;
-            CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] Platform Purchase Finish CallBack" ) ;
+            CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] Platform Purchase Finish CallBack" ) ;
             PaymentItemData postPaymenItem = PaymentItemData.Parse( skuInfo ) ;
             _platformPurcheaseFinishCallBack( postPaymenItem ) ;
             // The platform receipt is stored only after the caller's callback runs; if that
@@ -97,7 +96,7 @@ public class PaymentManager
             paymentLocalData.OutPutData() ;
         }, 
         ( purchaseResult result ) =>{
-            CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] SuccededCallback Result:" + result.store_id ) ;
+            CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] SuccededCallback Result:" + result.store_id ) ;
             ShopVo ConnectionDummyVo = new ShopVo() ;
             ConnectionDummyVo.PurchaseByChargeExecute( ()=>{
                 // The server round trip is over whatever its error code, so the record is marked
@@ -105,7 +104,7 @@ public class PaymentManager
                 // start.
                 paymentLocalData.FinishedFlag = true ;
                 paymentLocalData.OutPutData() ;
-                CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] ReturnServerPurchease ErrorCode:" + ConnectionDummyVo.errcode ) ;
+                CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] ReturnServerPurchease ErrorCode:" + ConnectionDummyVo.errcode ) ;
                 // Error code 0 is a confirmed purchase, 2 means the account is not yet linked to
                 // TorraVia, and every other code shows the receipt error popup.
                 switch( ConnectionDummyVo.errcode ) {
@@ -149,7 +148,7 @@ public class PaymentManager
             } , result.item_id, result ) ;
         },
         () =>{
-            CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] CancelledCallback" ) ;
+            CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] CancelledCallback" ) ;
             // Input is re-enabled here because a cancelled purchase never reaches the server step
             // that would otherwise return control to the caller.
             UICamera.enableInput = true;
@@ -172,7 +171,7 @@ public class PaymentManager
     /// <param name="_finishCallBack"> Finish Callback </param>
     /// <param name="_popCloseCallBack"> Payment Pop Callback </param>
     public void PurchaseResumption( Action _finishCallBack, Action<int> _popCloseCallBack ) {
-        CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] PurchaseResumption" ) ;
+        CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] PurchaseResumption" ) ;
         PaymentInterruptionData LocalData = PaymentInterruptionData.Get() ;
         List<string> TempData = new List<string>() ;
         // Resumption trusts the saved PaymentProduct; it must have been stored by PurchaseItem
@@ -183,7 +182,7 @@ public class PaymentManager
         AndroidBilling.Instance.refreshItemDatas( TempData, (bool Success)=>{
             //-- 購入有無の確認
             AndroidBilling.Instance.CheckResumPurchesItem( LocalData.PaymentProduct.store_id, (GooglePurchase purchase)=>{
-                CmnSystem.DebugLog( CmnSystem.LOGLEVEL.LOGLEVEL_INFORMATION , "[ Payment:PaymentManager ] PurchaseResumption ItemCheckFinish" ) ;
+                CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ Payment:PaymentManager ] PurchaseResumption ItemCheckFinish" ) ;
                 // No pending purchase for the saved product means nothing can be confirmed, so the
                 // record is closed and the receipt error is shown with result 1.
                 if( purchase == null ) {

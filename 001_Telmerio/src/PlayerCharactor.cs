@@ -31,7 +31,7 @@ public class PlayerCharactor : PlayerCharacterBase
 		SpeedUpEffect.Effect.SetActive( false );
 
 
-		CollisionEventListener.setCollisionDelegate(MissionPlayerCpllisionEvent_Enter);
+		CollisionEventListener.setCollisionDelegate(MissionPlayerCpllisionEvent_Enter, null, null);
 
 		IgnoreCheckDirectAttackWeapon = true;
 

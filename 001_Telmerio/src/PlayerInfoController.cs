@@ -66,7 +66,7 @@ public class PlayerInfoController : MonoBehaviour
 	// テキストの描画
 	// key   KEYの文字列
 	// value VALUEの文字列
-	public void SetDisplayText(string key, string value, string value2 = "", bool drawstar = false)
+	public void SetDisplayText(string key, string value = "", string value2 = "", bool drawstar = false)
 	{
 		// キーの文字列
 		UILabel label = NGUITools.AddChild(this.gameObject).AddComponent<UILabel>();
@@ -162,14 +162,14 @@ public class PlayerInfoController : MonoBehaviour
 			}
 			else
 			{// 矢印追加
-				GameObject parent2 = NGUITools.AddChild(this.gameObject);
+				GameObject arrowParent = NGUITools.AddChild(this.gameObject);
 				
 				// Three arrows sit 8 apart and pulse with staggered 0.2s delays, which gives a
 				// moving-chevron effect.
 				for(int i = 0; i < 3;i++)
 				{
 					GameObject obj = new GameObject("arrow"+i);
-					obj.transform.parent = parent2.transform;
+					obj.transform.parent = arrowParent.transform;
 					
 					UISprite _arrow = obj.AddComponent<UISprite>();
 					_arrow.atlas = Resources.Load<UIAtlas>("Atlas/Common/GUI");
@@ -186,7 +186,7 @@ public class PlayerInfoController : MonoBehaviour
 					twa.style = UITweener.Style.Loop;
 					twa.delay = 0.2f*i;
 				}
-				parent2.transform.localPosition = Vector3.zero;
+				arrowParent.transform.localPosition = Vector3.zero;
 			}
 			
 			

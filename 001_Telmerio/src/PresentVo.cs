@@ -36,7 +36,7 @@ public class PresentVo : NetworkVoBase<AchievementVo>
             }
             i++;
         }
-        CmnSystem.DebugLog(CmnSystem.LogType.INFO, paramLogText);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, paramLogText);
         var conn = new ConnectionSupport(requestApiName, paramList, valueControlCallback, finishCallback); 
         conn.Run();
     }

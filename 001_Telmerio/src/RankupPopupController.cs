@@ -22,7 +22,7 @@ public class RankupPopupController : MonoBehaviour
 	/// データの初期化
 	/// </summary>
 	/// <param name="ruleInfo"></param>
-	public void InitData(Network.DataType.ruleSituation ruleInfo)
+	public void InitData(Telmerio.Network.DataType.ruleSituation ruleInfo)
 	{
 		//ハンターランク表示
 		beforeRank.spriteName = "rankup_font_number_" + ((ruleInfo == null) ? 0 : ruleInfo.b_hunter_rank);
@@ -34,7 +34,7 @@ public class RankupPopupController : MonoBehaviour
 		//解放島名前リスト
 		List<string> smartIslandNames = new List<string>();
 		List<string> cloudIslandNames = new List<string>();
-		foreach( Network.DataType.releasedIslands itm in ruleInfo.released_islands ) {
+		foreach( Telmerio.Network.DataType.releasedIslands itm in ruleInfo.released_islands ) {
 			// Island ids are grouped by thousands: 1xxx go to the smart list, 2xxx and 3xxx to the
 			// cloud list, and any other range falls back to smart. For example, id 2005 / 1000 =
 			// 2, so it goes to cloud.

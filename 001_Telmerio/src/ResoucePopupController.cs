@@ -30,14 +30,14 @@ public class ResoucePopupController : MonoBehaviour
 	/// <summary>
 	/// ルール
 	/// </summary>
-	private Network.DataType.ruleSituation _ruleSituation;
+	private Telmerio.Network.DataType.ruleSituation _ruleSituation;
 
 	public bool isFinishAnimation;
 
 	/// <summary>
 	/// 初期化
 	/// </summary>
-	public void Init( Network.DataType.ruleSituation rule_situation )
+	public void Init( Telmerio.Network.DataType.ruleSituation rule_situation )
 	{
 		_ruleSituation = rule_situation;		
 		//島名

@@ -65,7 +65,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
                                           .Select(d => d.Key).ToList();
         foreach (var r in removes)
         {
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] RemoveResource : " + r);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] RemoveResource : " + r);
             LoadedResource.Remove(r);
             ResourceLastLoadTime.Remove(r);
             FinishDelegates.Remove(r);
@@ -105,7 +105,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
 			}
 			if (_obj == null)
             {
-                CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader] LoadFailed:" + _target);
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader] LoadFailed:" + _target);
             }
 
 
@@ -129,7 +129,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
     /// <param name="_loadFinishCallBack"></param>
     public  void  AddLoadResource(string _target, System.Action<AssetBundle> _loadFinishCallBack = null, bool _asyncOnMemoryCreate = true, bool _isPrefabLoad = true)
     {
-        CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] AddLoadResource Target:" + _target);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] AddLoadResource Target:" + _target);
         // Local entries match on the bare file name, so "Sounds/SE/01_SE_OK.wav" resolves to
         // "01_SE_OK". They load synchronously and never set isLoadStart.
         if (LocalLoadFiles.ContainsKey(Path.GetFileNameWithoutExtension(_target)))
@@ -144,7 +144,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
                 return;
             }
 
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] AddLoadResource isLocalLoad Target:" + _targetName);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] AddLoadResource isLocalLoad Target:" + _targetName);
             // The entry is added even if Resources.Load returns null. That null is then
             // indistinguishable from a pending download.
             LoadedResource.Add(_targetName, UnityEngine.Resources.Load(LocalLoadFiles[_targetName]));
@@ -185,7 +185,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
 
         }
 
-        CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] AddLoadResource isMobaile Target:" + _target);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] AddLoadResource isMobaile Target:" + _target);
 		// A null value marks a download in flight. Later requests for the same name attach their
 		// callbacks to FinishDelegates instead of starting a second request.
 		LoadedResource.Add(_target, null);
@@ -194,14 +194,14 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
 
         var _req = new AssetBundleRequest(_target
         ,delegate(HTTPRequest request ){
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] AssetBundleRequest RequestFinish Target:" + _target + " Status:" + request.Status.ToString());
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] AssetBundleRequest RequestFinish Target:" + _target + " Status:" + request.Status.ToString());
 
         }
         ,delegate(AssetBundle _asset ){
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ ResourceLoader ] AssetBundleRequest AssetLoadFinish Target::" + _target);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ResourceLoader ] AssetBundleRequest AssetLoadFinish Target::" + _target);
             if (_asset == null)
             {
-                CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader ] AssetError! Target:" + _target);
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AssetError! Target:" + _target);
 				// On failure the entry stays null and no callback runs. isAllLoadComplete then
 				// stays false, and the error count checked in Update reports the failure.
 				isLoadError = true;
@@ -287,7 +287,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
     {
         if (_vo == null)
         {
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader ] AdditionLoadResourceFromPlayerVo Error : VoData is Null");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AdditionLoadResourceFromPlayerVo Error : VoData is Null");
             return;
         }
         // The model is requested before weapons. All requests go through AddLoadResource, so
@@ -311,7 +311,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
     {
         if (_vo == null)
         {
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader ] AdditionLoadResourceFromWeaponVo Error : VoData is Null");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AdditionLoadResourceFromWeaponVo Error : VoData is Null");
             return;
         }
 
@@ -378,10 +378,10 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
     /// <param name="_data"></param>
     public void AdditionLoadResourceFromEnemyData(EnemyMasterData _data, bool _asyncOnMemoryCreate = true)
     {
-		CmnSystem.DebugLog(CmnSystem.eUSER_LOG.DEFAULT, "[ AdditionLoadResourceFromEnemyData ] >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ AdditionLoadResourceFromEnemyData ] >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
         if (_data == null)
         {
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader ] AdditionLoadResourceFromEnemyData Error : MasterData is Null");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AdditionLoadResourceFromEnemyData Error : MasterData is Null");
             return;
         }
 
@@ -400,7 +400,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
         if (_data == null)
 
         {
-            CmnSystem.DebugLog(CmnSystem.eUSER_LOG.ERROR, "[ ResourceLoader ] AdditionLoadResourceFromBossMasterData Error : MasterData is Null");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AdditionLoadResourceFromBossMasterData Error : MasterData is Null");
             return;
         }
 

@@ -48,7 +48,7 @@ public class ResultVo : NetworkVoBase<ResultVo> {
 			count++;
 		}
 
-		CmnSystem.DebugLog (CmnSystem.DebugLogType.API, logOutputKey);
+		CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, logOutputKey);
 		ConnectionSupport connection_ = new ConnectionSupport (requestApiName, paramList, valueControlCallback, finishCallback, MaintenanceSystem.ConnectionErrorDialogType.ACTION_RETURN);
 		connection_.Run ();
 	}

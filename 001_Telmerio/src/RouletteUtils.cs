@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using DeviceKit;
 using System;
-using Telmerio.RouletteVo;
 using System.Collections.Generic;
-using Telmerio.Network;
 using Telmerio.Network.DataType;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using GameDataProperty;
 using System.Text;
 using Telmerio.Network.DataType;
 
@@ -50,7 +49,7 @@ public class SerialCodePopupController : PopupViewController {
     {
         CampainData = _data;
         // Reads campainId before any null check, so a null campaign throws here.
-        CmnSystem.DebugLog(CmnSystem.LogType.INFO,"[ SerialCodePopupController ] DisplayText! CampainData:" + CampainData.campainId);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[ SerialCodePopupController ] DisplayText! CampainData:" + CampainData.campainId);
         if (null != titleTextLabel &&  _data !=null && _data.comment !=null)
         {
             titleTextLabel.text = string.Format(Localization.Get("INPUT_SIREALCODE_TITLE"),_data.comment ,_data.expiration_time);
@@ -66,7 +65,7 @@ public class SerialCodePopupController : PopupViewController {
                 {
                     if (null != _submitCallback)
                     {
-                        CmnSystem.DebugLog(CmnSystem.LogType.INFO,"[ SerialCodePopupController ] Submit! CampainData:" + CampainData.campainId);
+                        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO,"[ SerialCodePopupController ] Submit! CampainData:" + CampainData.campainId);
                         _submitCallback(CampainData ,CreateSerialCode() );
                     }
                     Destroy(gameObject);

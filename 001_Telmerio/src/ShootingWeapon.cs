@@ -143,7 +143,7 @@ public class ShootingWeapon : Weapon
         {
             // Every transform of the weapon model is moved to its owner's layer.
             trans.gameObject.layer = LayerMaskSupport.getLayerNumber(
-                ParentObject is EnemyCharactor ? LayerMaskSupport.LAYERMASK.DUMMY_ENEMY_OBJECT : LayerMaskSupport.LAYERMASK.PLAYER);
+                ParentObject is EnemyCharactor ? LayerMaskSupport.LAYERMASK.DUMMY_ENEMY_OBJECT : LayerMaskSupport.LAYERMASK.PLAYER_OBJECT);
         }
 
         WeaponChargeEffects = new List<GameObject>();

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Telmerio.Network.DataType;
-using Telmerio.Network.Manager;
-using Norbevik.Telmerio.UserDataManagement;
 
 /// <summary>
 /// Panel for buying hangar and engineer slot extensions with gold.
@@ -136,7 +134,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 				                                                                 null,
 				                                                                 null,
 				                                                                 PopupViewController.ButtonType.OK,
-				                                                                 allowCloseOutside: true);
+				                                                                 closeButtonEnabled: true);
 				exec_shop.updateUserData ();
 				
 				// Fetches extend info again so the level view moves on, for example from 3→4 to
@@ -153,7 +151,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 				                                                                 null,
 				                                                                 null,
 				                                                                 PopupViewController.ButtonType.OK,
-				                                                                 allowCloseOutside: true);
+				                                                                 closeButtonEnabled: true);
 			} 
 			else if(_shopVo.errcode == 2)
 			{
@@ -172,7 +170,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 		                                                                  null,
 		                                                                  null,
 		                                                                  PopupViewController.ButtonType.OK,
-		                                                                  allowCloseOutside: true);
+		                                                                  closeButtonEnabled: true);
 	}
 	
 	public void DisplayEngineerSlotUpPopupWindow()
@@ -203,7 +201,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 				                                                                 null,
 				                                                                 null,
 				                                                                 PopupViewController.ButtonType.OK,
-				                                                                 allowCloseOutside: true);
+				                                                                 closeButtonEnabled: true);
 				// The engineer view is not refreshed after a purchase here.
 				exec_shop.updateUserData ();
 			} 
@@ -215,7 +213,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 				                                                                 null,
 				                                                                 null,
 				                                                                 PopupViewController.ButtonType.OK,
-				                                                                 allowCloseOutside: true);
+				                                                                 closeButtonEnabled: true);
 			} 
 			else if(_shopVo.errcode == 2)
 			{
@@ -233,7 +231,7 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 		                                                                 null,
 		                                                                 null,
 		                                                                 PopupViewController.ButtonType.OK,
-		                                                                 allowCloseOutside: true);
+		                                                                 closeButtonEnabled: true);
 	}
 	
 	

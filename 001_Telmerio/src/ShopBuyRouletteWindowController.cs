@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Telmerio.Network.DataType;
-using Telmerio.Network.Manager;
-using Norbevik.Telmerio.UserDataManagement;
 
 /// <summary>
 /// Lists gacha roulette offers and rebuilds the whole list on every load or retry.

@@ -94,13 +94,13 @@ public class ShopBuyTelmerioWindowController : BaseShopWindowController
             }
             else if (product.payment_type == 1)
             {
-                CmnSystem.DebugLog("===== type:1 =====");
-                CmnSystem.DebugLog("ShopVo.PaymentType.MONNEY");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "===== type:1 =====");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "ShopVo.PaymentType.MONNEY");
             }
             else if (product.payment_type == 2)
             {
-                CmnSystem.DebugLog("===== type:2 =====");
-                CmnSystem.DebugLog("ShopVo.PaymentType.GOLD");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "===== type:2 =====");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "ShopVo.PaymentType.GOLD");
                 buyTelmerioViewController.SetButtonAction(delegate(products p)
                 {
                     _shopVo.GetShopPlayerInfoExecute(delegate
@@ -110,7 +110,7 @@ public class ShopBuyTelmerioWindowController : BaseShopWindowController
                         SingletonMonoBehaviour<TelmerioUtil>.Instance._resultHookNextScene = GlobalState.SceneType.Shop.ToString();
                         SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data = new telmerioData(_shopVo.player_info);
                         SingletonMonoBehaviour<TelmerioUtil>.Instance._shopTelmerioRouletteId = (int)p.id;
-                        SingletonMonoBehaviour<GameManager>.Instance.GotoNextScene(GlobalState.SceneType.GachaTelmerio.ToString());
+                        SingletonMonoBehaviour<GameManager>.Instance.GotoNextScene("GachaTelmerio");
                     }, p.product_id.ToInt());
                 });
             }

@@ -133,16 +133,16 @@ public class ShopBuyWindowController : BaseShopWindowController
         // success or not, so the wait loop below always ends once the callback runs.
         bool isInitBilling = true;
 
-        CmnSystem.DebugLog("[ ShopBuyWindowController ] PaymentManagerInitialize >>>>>>>>>>>>>>>>>>>>>>>>>>");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] PaymentManagerInitialize >>>>>>>>>>>>>>>>>>>>>>>>>>");
         PaymentManager Manager = new PaymentManager();
         Manager.Initialize();
         while (!Manager.InitializeFinished)
         {
-            CmnSystem.DebugLog("[ ShopBuyWindowController ] WaitingInitialize >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] WaitingInitialize >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             yield return null;
         }
 
-        CmnSystem.DebugLog("[ ShopBuyWindowController ] RefreshItemDatas >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] RefreshItemDatas >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
         isInitBilling = false;
         List<string> _itemLists = new List<string>();
 
@@ -166,7 +166,7 @@ public class ShopBuyWindowController : BaseShopWindowController
 
         }
         Manager.refreshItemDatas(_itemLists, (bool Success) => {
-            CmnSystem.DebugLog("[ ShopBuyWindowController ] Refresh Finish >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] Refresh Finish >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             isInitBilling = true;
 
             if (!Success)
@@ -187,7 +187,7 @@ public class ShopBuyWindowController : BaseShopWindowController
 
         while (!isInitBilling)
         {
-            CmnSystem.DebugLog("[ ShopBuyWindowController ] WaitingRefresh >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] WaitingRefresh >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             yield return null;
         }
 
@@ -218,7 +218,7 @@ public class ShopBuyWindowController : BaseShopWindowController
                     product.name = data.title;
                 }
                 else {
-                    CmnSystem.DebugLog("[ ShopBuyWindowController ] ItemData is Null! StoreID:" + product.store_id);
+                    CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] ItemData is Null! StoreID:" + product.store_id);
                 }
             }
 
@@ -257,7 +257,7 @@ public class ShopBuyWindowController : BaseShopWindowController
 			}
 			else if (product.payment_type == 1)
 			{
-				CmnSystem.DebugLog("===== type:1 =====");
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "===== type:1 =====");
 				buyItemViewController.SetButtonAction(delegate(products p)
 				{
 					if (buying || !CanBuy(p))
@@ -271,12 +271,12 @@ public class ShopBuyWindowController : BaseShopWindowController
                                 // it and re-enable UI input.
                                 buying = true;
                             }, (ShopVo purchaseResult) => {
-                                CmnSystem.DebugLog("[ ShopBuyWindowController ] FinishPopCloseCallBack");
+                                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] FinishPopCloseCallBack");
                                 exec_shop.updateUserData();
                                 buying = false;
                                 UICamera.enableInput = true;
                             }, () => {
-                                CmnSystem.DebugLog("[ ShopBuyWindowController ] CancelledCallback");
+                                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopBuyWindowController ] CancelledCallback");
                                 buying = false;
                                 UICamera.enableInput = true;
                             });

@@ -89,7 +89,7 @@ public class ShopVo : NetworkVoBase<ShopVo>
                 TelmerioUtil.Instance.RetryWindowControl(cs, null);
                 return;
             }
-            CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "[ ShopVo ] GetLimited List : " + limited_roulette);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopVo ] GetLimited List : " + limited_roulette);
             if (s == ConnectionSupport.Success && successCallBack != null)
             {
                 successCallBack.Invoke();
@@ -320,7 +320,7 @@ public class ShopVo : NetworkVoBase<ShopVo>
     /// <param name="_result"></param>
     public void PurchaseByChargeExecute(Action sucsessCallback, long itemId, purchaseResult _result)
     {
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "[ Payment:ShopVo ] PurchaseByChargeExecute ItemID:" + itemId);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ Payment:ShopVo ] PurchaseByChargeExecute ItemID:" + itemId);
         // The shared default timeout is raised by 5 for this purchase, and finishedCallback lowers
         // it by 5 on every status. Each increase must be matched by exactly one finishedCallback
         // call, or the default drifts for later requests.
@@ -333,10 +333,10 @@ public class ShopVo : NetworkVoBase<ShopVo>
         rpcArg.Add(_result.platform);
         rpcArg.Add(_result.signature);
         rpcArg.Add(SystemInfo.deviceModel);
-        // -1 fills the slot when GConnect is off or IsJcomDevice is false, so the later positions
+        // -1 fills the slot when GConnect is off or IsRenteviaDevice is false, so the later positions
         // stay fixed.
         rpcArg.Add(UserDatas.Instance.GConnect ? GCConnector.Instance.GetAccessUrlCode() : -1);    //torravia:マルチクラスタ対応
-        rpcArg.Add(CheckDevice.IsJcomDevice() ? (int)GCSDKUnity.Misc.AfterPaymentType.POP_JCOM_STOREURL : -1);
+        rpcArg.Add(CheckDevice.IsRenteviaDevice() ? (int)GCSDKUnity.Misc.AfterPaymentType.POP_JCOM_STOREURL : -1);
 
         // レスポンス処理
         System.Action<System.Collections.DictionaryEntry> dicCallback = (data) =>
@@ -365,12 +365,12 @@ public class ShopVo : NetworkVoBase<ShopVo>
 
     /// <summary>
     /// Uses the same arguments and timeout pairing as PurchaseByChargeExecute, but is sent under
-    /// ConnectionSupport.PURCHASE_SERVICE.
+    /// ConnectionSupportParent.PURCHASE_SERVICE.
     /// </summary>
     public void PurchaseByChargeWithIgnoringTorraVia(Action sucsessCallback, long itemId, purchaseResult _result)
     {
         UCSSconfig.requestDefaultTimeOut += 5;
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "[ Payment:ShopVo ] PurchaseByChargeWithIgnoringTorraVia ItemID:" + itemId);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ Payment:ShopVo ] PurchaseByChargeWithIgnoringTorraVia ItemID:" + itemId);
         var rpcArg = new List<object>();
         rpcArg.Add(UserSaveData.GetSessionId());
         rpcArg.Add(itemId);
@@ -378,22 +378,22 @@ public class ShopVo : NetworkVoBase<ShopVo>
         rpcArg.Add(_result.signature);
         rpcArg.Add(SystemInfo.deviceModel);
         rpcArg.Add(UserDatas.Instance.GConnect ? GCConnector.Instance.GetAccessUrlCode() : -1);    //torravia:マルチクラスタ対応
-        rpcArg.Add(CheckDevice.IsJcomDevice() ? (int)GCSDKUnity.Misc.AfterPaymentType.POP_JCOM_STOREURL : -1);
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "RequestValue:" + UserSaveData.GetSessionId());
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "RequestValue:" + itemId);
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "RequestValue:" + _result.platform);
-        CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "RequestValue:" + _result.signature);
+        rpcArg.Add(CheckDevice.IsRenteviaDevice() ? (int)GCSDKUnity.Misc.AfterPaymentType.POP_JCOM_STOREURL : -1);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "RequestValue:" + UserSaveData.GetSessionId());
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "RequestValue:" + itemId);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "RequestValue:" + _result.platform);
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "RequestValue:" + _result.signature);
 
         // レスポンス処理
         System.Action<System.Collections.DictionaryEntry> dicCallback = (data) =>
         {
-            CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "[ ShopVo ] PurchaseByChargeWithIgnoringTorraVia - ValueCallBack");
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopVo ] PurchaseByChargeWithIgnoringTorraVia - ValueCallBack");
             parseAMFCallbackObjects(data, this);
         };
         System.Action<string, ConnectionSupport> finishedCallback = (s, cs) =>
         {
             UCSSconfig.requestDefaultTimeOut -= 5;
-            CmnSystem.DebugLog(CmnSystem.DebugLevel.Verbose, "[ ShopVo ] PurchaseByChargeWithIgnoringTorraVia FinishCallBack : " + s);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ ShopVo ] PurchaseByChargeWithIgnoringTorraVia FinishCallBack : " + s);
             if (s.Equals(ConnectionSupport.Failure))
             {
                 TelmerioUtil.Instance.RetryWindowControl(cs, null);
@@ -406,7 +406,7 @@ public class ShopVo : NetworkVoBase<ShopVo>
         };
         ConnectionSupport cs1 = new ConnectionSupport("ShopService.purchaseByChargeWithIgnoringTorraVia", rpcArg, dicCallback, finishedCallback, 3);
         // Must be assigned before Run so that this request uses it.
-        cs1.ServiceName = ConnectionSupport.PURCHASE_SERVICE;
+        cs1.ServiceName = ConnectionSupportParent.PURCHASE_SERVICE;
         cs1.Run();
     }
 

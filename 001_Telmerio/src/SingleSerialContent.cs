@@ -54,7 +54,7 @@ public class SingleSerialContent : MonoBehaviour
 	//キャンペーン一覧のひと要素がクリックされた時に呼ばれる
 	public void OnClick()
 	{
-		CmnSystem.DebugLog (CmnSystem.DebugFlag.info, "[ SingleSerialContent ] OnClick : " + name);
+		CmnSystem.DebugLog (CmnSystem.LOG_LEVEL_INFO, "[ SingleSerialContent ] OnClick : " + name);
 		SoundController.getInstance ().SoundPlay (SoundController.SOUND_TYPE.TYPE_SE, SoundController.SOUND.SE01_SE_OK, 1.0f, true);
 
 		// The click sound plays even when no delegate was given.

@@ -23,7 +23,7 @@ public class SingletonMonoBehaviour<T> : BaseBehaviour where T : SingletonMonoBe
 
 				if (instance == null) 
 				{
-					CmnSystem.DebugLog(CmnSystem.LOG_TYPE.LOG_TYPE_WARNING, typeof(T) + "is nothing");
+					CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_WARNING, typeof(T) + "is nothing");
 				}
 			}
 			return instance;

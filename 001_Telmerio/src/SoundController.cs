@@ -2,12 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using UnityEngine; // for AudioSource etc..
-using GCWebAPI;
-using GCWeb;
-using ZoidCommon;
-using Network;
-using UI;
-using XUI;
 
 /*
  * SoundController.cs
@@ -325,11 +319,11 @@ public class SoundController
         }
         else
         {
-            CmnSystem.DebugLog(CmnSystem.LOGTYPE.INFO, "[ Sound ] Load Target:" + Path.GetFileNameWithoutExtension(ResourcePath[(int)_loadTarget]));
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ Sound ] Load Target:" + Path.GetFileNameWithoutExtension(ResourcePath[(int)_loadTarget]));
             // AssetBundleの初期化を行う
             ResourceLoader.Instance.AddLoadResource(ResourcePath[(int)_loadTarget], (AssetBundle asset) =>
             {
-                CmnSystem.DebugLog(CmnSystem.LOGTYPE.INFO, "[ Sound ] LoadAssetFinish Target:" + Path.GetFileName(ResourcePath[(int)_loadTarget]) + " TargetKey:" + _loadTarget);
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ Sound ] LoadAssetFinish Target:" + Path.GetFileName(ResourcePath[(int)_loadTarget]) + " TargetKey:" + _loadTarget);
                 // アセットバンドルからクリップを取得
                 if (!LoadedClips.ContainsKey(ResourcePath[(int)_loadTarget]))
                 {
@@ -390,7 +384,7 @@ public class SoundController
     /// <param name="_volume">The volume.</param>
     /// <param name="_override">true : Stopping the cut line sound ; false : Overwrite</param>
     /// <returns>Playing SoundObject</returns>
-    public SoundObject SoundPlay(SOUND_TYPE _type, SOUND _sound, float _volume, bool _override = false)
+    public SoundObject SoundPlay(SOUND_TYPE _type, SOUND _sound, float _volume = 1.0f, bool _override = false)
     {
         // 位置情報を作成
         Vector3 position = Vector3.zero;
@@ -435,7 +429,7 @@ public class SoundController
         // returns null.
         if (!LoadedClips.ContainsKey(ResourcePath[(int)_sound]))
         {
-            CmnSystem.DebugLog(CmnSystem.LOGTYPE.WARN, "SoundController SoundPlay Error! DontLoadResource:" + ResourcePath[(int)_sound]);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_WARNING, "SoundController SoundPlay Error! DontLoadResource:" + ResourcePath[(int)_sound]);
             return null;
         }
         AudioClip source = LoadedClips[ResourcePath[(int)_sound]];
@@ -519,7 +513,7 @@ public class SoundController
         }
 
         // ここまで来たら、全部埋まっている って鳴らすのろくなことにならないよ
-        CmnSystem.DebugLog(CmnSystem.LOGTYPE.INFO, "No Sound Play");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "No Sound Play");
 
         // Null is returned when all SE sources are busy; callers must handle a null source.
         return null;

@@ -1,11 +1,5 @@
 using System;
 using UnityEngine; // for AudioSource etc..
-using GCWebAPI;
-using GCWeb;
-using ZoidCommon;
-using Network;
-using UI;
-using XUI;
 
 /*
  * SoundObject.cs

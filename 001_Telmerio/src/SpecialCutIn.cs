@@ -155,7 +155,7 @@ public class SpecialCutIn : MonoBehaviour {
 			AnimationTelmerioInFrame--;
 			if (AnimationTelmerioInFrame == 0)
 			{
-				CmnSystem.DebugLog( LogType.UI , "[ SpecialCutIn ] AnimationEventStopTiming");
+				CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_INFO , "[ SpecialCutIn ] AnimationEventStopTiming");
 				AnimationStopFlame = CutInStopFrame;
 				// Models freeze for the hold; the optional trigger plays once both have stopped.
 				DisplayLeftCharacterAnimatior.SetFloat("Speed", 0);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonMapData;
 using System.Collections.Generic;
 
 #region ディフェンスアップ

@@ -1,5 +1,3 @@
-using Telmerio.Util;
-using Telmerio.Network.Connections;
 
 /// <summary>
 /// 開発環境／本番環境の設定ファイル。<br/>

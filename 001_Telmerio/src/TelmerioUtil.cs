@@ -5,9 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Telmerio.Network.DataType;
-using Telmerio.IslandMapDataVo;
 using Telmerio.HttpConnection;
-using Telmerio.CompetitionVo;
 using Telmerio.HuntingVo;
 
 public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
@@ -118,9 +116,9 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	public Texture LoadItemTexture(string itemKind, int itemId = -1)
 	{
 		// A null kind or a kind not in ItemTexturePaths returns null.
-		if (itemKind == null) {CmnSystem.DebugLog(CmnSystem.DebugType.Error, "[ TelmerioUtil ] LoadItemTexture( itemKind:" +((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) itemKind is Null !"); return null;}
-		if (!ItemTexturePaths.ContainsKey(itemKind)) {CmnSystem.DebugLog(CmnSystem.DebugType.Error, "[ TelmerioUtil ] LoadItemTexture( itemKind:" +((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) itemKind is NotTexturePath !"); return null;}
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtil ] LoadItemTexture( itemKind:" + ((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) Set TexturePath : " + ItemTexturePaths[itemKind]);
+		if (itemKind == null) {CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ TelmerioUtil ] LoadItemTexture( itemKind:" +((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) itemKind is Null !"); return null;}
+		if (!ItemTexturePaths.ContainsKey(itemKind)) {CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ TelmerioUtil ] LoadItemTexture( itemKind:" +((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) itemKind is NotTexturePath !"); return null;}
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtil ] LoadItemTexture( itemKind:" + ((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) Set TexturePath : " + ItemTexturePaths[itemKind]);
 
 		// For material with an id, the generic icon is replaced by "icon_material_b_NN". For
 		// example, id 7 gives icon_material_b_07. A null result from Resources.Load is returned as
@@ -128,7 +126,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		Texture itemTex = Resources.Load<Texture>(ItemTexturePaths[itemKind]);
 		if (itemKind == "material" && itemId != -1)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtil ] LoadItemTexture( itemKind:" + ((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) Item is Material Set TexturePath : " + string.Format(MaterialTextureLoadFormat, itemId));
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtil ] LoadItemTexture( itemKind:" + ((string.IsNullOrEmpty(itemKind))? "null":itemKind) + " itemId:" + itemId + " ) Item is Material Set TexturePath : " + string.Format(MaterialTextureLoadFormat, itemId));
 			itemTex = Resources.Load<Texture>(string.Format(MaterialTextureLoadFormat, itemId));
 		}
 
@@ -539,7 +537,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					{
 						if(_labVo.errcode == 1)
 						{
-							CmnSystem.DebugLog(CmnSystem.DebugType.Message, "Unlock NG Gold None");
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "Unlock NG Gold None");
 							// ポップアップ表示
 							popup.ShowPopupView((isGotoShop)=>
 							{
@@ -565,7 +563,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 						}
 						else
 						{
-							CmnSystem.DebugLog(CmnSystem.DebugType.Message, "Unlock OK");
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "Unlock OK");
 							GameObject.Destroy(popup.gameObject);
 							if(_callback != null)
 								_callback();
@@ -638,7 +636,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 
 	public void setPrevSceneName(string _scenename)
 	{
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "set Prev = " + _scenename);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "set Prev = " + _scenename);
 
 		this.prevSceneName = _scenename;
 	}
@@ -701,7 +699,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		// Mockの場合は強制的にTitleに帰る
 		else
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "network error!");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "network error!");
 			SingletonMonoBehaviour<ConnectionSupportParent>.Instance.ForceClear();
 			StartCoroutine( BackToTitleScene() );
 		}
@@ -737,7 +735,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					// hidden and the resource load is retried, not the network call.
 					EventDelegate.Add(button.onClick, () => {
 						this.ConnectionRetryWindow.gameObject.SetActive(false);
-						CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>AssetBundleLoadRetry!!");
+						CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>AssetBundleLoadRetry!!");
 						SingletonMonoBehaviour<ResourceLoader>.Instance.ReloadResource();
 					});
 				}
@@ -780,7 +778,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 
 		this.isHunting = isHunting;
 
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtil ] startMission @@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtil ] startMission @@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@");
 
 		//ミッション詳細情報取得
 		var Connection_execMission = new ConnectionSupport(
@@ -795,7 +793,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		
 		SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionId = _missionVo.id;
 		SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionMapId = _missionVo.map_id;
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "MissionConnection" + 
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "MissionConnection" + 
 		                  			" MissionID:" + SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionId + 
 		                           	" MissionMapID:" + SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionMapId);
 
@@ -895,7 +893,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		
 		// ゲームクリアの条件マスターデータを取得
 		MissionConditionDatas.StartConnectionServer_MissionClearConditionMaster(UserSaveData.GetSessionId(), SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionId, (mc_s, mc_cs) => {
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_MissionClearConditionMaster : " + mc_s);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_MissionClearConditionMaster : " + mc_s);
 			if(mc_s.Equals(ConnectionSupport.Failure)) 
 			{
 				RetryWindowControl(mc_cs);
@@ -910,7 +908,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					{
 						MissionConditionDatas.StartConnectionServer_BossMaster(SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionId, SingletonMonoBehaviour<UserDatas>.instance.sessionId, (bm_s, bm_cs) =>
 						{
-							CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + bm_s);
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + bm_s);
 							if(bm_s.Equals(ConnectionSupport.Failure))
 							{
 								RetryWindowControl(bm_cs);
@@ -952,7 +950,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 				{
 					// ミッション戦
 					MissionConditionDatas.StartConnectionServer_MissionMapMaster(UserSaveData.GetSessionId(), SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionMapId, (mm_s, mm_cs) => {
-						CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + mm_s);
+						CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + mm_s);
 						if(mm_s.Equals(ConnectionSupport.Failure))
 						{
 							RetryWindowControl(mm_cs);
@@ -961,7 +959,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 						else
 						{
 							MissionConditionDatas.StartConnectionServer_EnemyMaster(string.Join(";", SingletonMonoBehaviour<MissionConditionDatas>.Instance.getUseEnemyIDs().ToArray()), (e_s, e_cs) => {
-								CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
+								CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
 								if(e_s.Equals(ConnectionSupport.Failure))
 								{
 									RetryWindowControl(e_cs);
@@ -984,7 +982,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	{
 		// ボス出現情報マスターデータを取得
 		MissionConditionDatas.StartConnectionServer_BossEnemyPopMaster(SingletonMonoBehaviour<MissionConditionDatas>.Instance.PlayingMissionVo.boss_pop_id, (bepm_s, bepm_cs) => {
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_BossEnemyPopMaster : " + bepm_s);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_BossEnemyPopMaster : " + bepm_s);
 			if(bepm_s.Equals(ConnectionSupport.Failure))
 			{
 				RetryWindowControl(bepm_cs);
@@ -999,7 +997,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					if(SingletonMonoBehaviour<MissionConditionDatas>.Instance.PlayingMissionVo.boss_pop_id != 0)
 					{
 						MissionConditionDatas.StartConnectionServer_EnemyMaster(string.Join(";", SingletonMonoBehaviour<MissionConditionDatas>.Instance.getUseEnemyIDs().ToArray()), (e_s, e_cs) => {
-							CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
+							CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
 							if(e_s.Equals(ConnectionSupport.Failure))
 							{
 								RetryWindowControl(e_cs);
@@ -1020,7 +1018,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 				{
 					// 地面ミッションマップシートを読む
 					MissionConditionDatas.StartConnectionServer_MissionMapMaster(UserSaveData.GetSessionId(), SingletonMonoBehaviour<UserDatas>.Instance.islandUserData.selectMissionMapId, (mm_s, mm_cs) => {
-						CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + mm_s);
+						CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_MissionMapMaster : " + mm_s);
 						if(mm_s.Equals(ConnectionSupport.Failure))
 						{
 							RetryWindowControl(mm_cs);
@@ -1030,7 +1028,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 						{
 							// 敵情報マスターデータを取得
 							MissionConditionDatas.StartConnectionServer_EnemyMaster(string.Join(";", SingletonMonoBehaviour<MissionConditionDatas>.Instance.getUseEnemyIDs().ToArray()), (e_s, e_cs) => {
-								CmnSystem.DebugLog(CmnSystem.DebugType.Message, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
+								CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, ">>>>>Finish StartConnectionServer_EnemyMaster : " + e_s);
 								if(e_s.Equals(ConnectionSupport.Failure))
 								{
 									RetryWindowControl(e_cs);
@@ -1060,7 +1058,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		// after assets load does execMission run and lead to the scene change.
 		SingletonMonoBehaviour<ResourceLoader>.Instance.SetLoadFinishDelegate(() => {
 			HTTPConnectionSetting.ParallelRunningRequest = HTTPConnectionSetting.DefaultParallelRunningRequest;
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtl ] execMissionRun ResourceLoadFinish Success");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtl ] execMissionRun ResourceLoadFinish Success");
 			SingletonMonoBehaviour<ResourceLoader>.Instance.ClearLoadFinishDelegate();
 			Connection_execMission.Run();
 		}, 
@@ -1069,14 +1067,14 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 			// On load failure, input is re-enabled so the retry popup can be used.
 			UICamera.enableInput = true;
 			HTTPConnectionSetting.ParallelRunningRequest = HTTPConnectionSetting.DefaultParallelRunningRequest;
-			CmnSystem.DebugLog(CmnSystem.DebugType.Error, "[ TelmerioUtl ] execMissionRun ResourceLoadFinish Failure");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ TelmerioUtl ] execMissionRun ResourceLoadFinish Failure");
 			AssetBundleErrorWindowControl();
 		});
 
 		// サウンドも読み込んでおく
 		if(	SingletonMonoBehaviour<MissionConditionDatas>.Instance.MissionClearConditions.Where(d => d.BossDefeat == 0).ToList().Count > 0)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtil ] SoundLoad - Mission");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtil ] SoundLoad - Mission");
 			foreach(SoundController.SOUND _sound in ExecuteMission.LoadSoundResources)
 			{
 				SoundController.getInstance().LoadResource(_sound);
@@ -1084,7 +1082,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		}
 		if(	SingletonMonoBehaviour<MissionConditionDatas>.Instance.MissionClearConditions.Where(d => d.BossDefeat == 1).ToList().Count > 0)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "[ TelmerioUtil ] SoundLoad - Boss");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ TelmerioUtil ] SoundLoad - Boss");
 			foreach(SoundController.SOUND _sound in ExecuteBoss.LoadSoundResources)
 			{
 				SoundController.getInstance().LoadResource(_sound);
@@ -1199,7 +1197,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 			{
 				nextScene = "MultiPlay";
 			}
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "ChangeScene : " + nextScene);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "ChangeScene : " + nextScene);
 
 			// 次のシーンで帯が再生できるようにrootParentObjectを消去
 			SoundController.getInstance().UnsetRootParentObject();
@@ -1803,7 +1801,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 								{
 									SingletonMonoBehaviour<TutorialTools>.Instance.setTutorialFlag(TutorialTools.TUTORIAL_KEY_GCCONNECT_SUCCESS);
 								}
-								CmnSystem.DebugLog(CmnSystem.DebugType.Message, "TorraVia Login Success!");
+								CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "TorraVia Login Success!");
 							});
 						}
 					}
@@ -1816,7 +1814,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 							CloseGCLoginStatusDialog();
 						});
 					}
-					CmnSystem.DebugLog(CmnSystem.DebugType.Message, "wait 4 login : " + GCLoginTimeCount);
+					CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "wait 4 login : " + GCLoginTimeCount);
 				}
 				
 				// GCLoginTimeout*4 - 1 = 359. After 359 messages with no accepted login, which
@@ -1847,7 +1845,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					}
 					, Localization.Get("TORRAVIA_CONNECT_ERRTEXT2"));
 					
-					CmnSystem.DebugLog(CmnSystem.DebugType.Message, "TorraVia Login Timeout!");
+					CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "TorraVia Login Timeout!");
 				}
 				else
 				{
@@ -1886,7 +1884,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		{
 			if (s.Equals(ConnectionSupport.Failure))
 			{
-				CmnSystem.DebugLog(CmnSystem.DebugType.Error, "===== TorraViaStatus " +
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "===== TorraViaStatus " +
 				                  				(connectionStatus?"Connected":"DisConnected") +
 				                  				" Failure =====");
 				SingletonMonoBehaviour<TelmerioUtil>.Instance.RetryWindowControl(cs);
@@ -1900,7 +1898,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 				}
 				SingletonMonoBehaviour<UserDatas>.Instance.GConnect = connectionStatus;
 
-				CmnSystem.DebugLog(CmnSystem.DebugType.Message, "===== TorraViaStatus " +
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "===== TorraViaStatus " +
 				                  				(connectionStatus?"Connected":"DisConnected") +
 				                  				" Success =====");
 			}
@@ -1924,13 +1922,13 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		// starts at 1 until this is called.
 		if(Connection.hosts[5] == Connection.host)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : Connect to Production");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : Connect to Production");
 			PTAccessPoint = 0;
 			return Connection.SERVERNAME.BM_PRODUCTION;
 		}
 		else
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : Connect to Staging");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : Connect to Staging");
 			PTAccessPoint = 1;
 			return Connection.SERVERNAME.BM_STAGING;
 		}
@@ -2061,7 +2059,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		// Only -1 counts as unset. The default id 0 passes this check.
 		if(PartyTrackAppId == -1)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : AppID is not set");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : AppID is not set");
 			return false;
 		}
 		return true;
@@ -2069,7 +2067,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 
 	public void PTStart()
 	{
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : PTStart");
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : PTStart");
 		if(CheckPartyTrackExist())
 		{
 			// The static flag means start runs once per process, even if the component is
@@ -2086,14 +2084,14 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 				}
 				PartyTrackInitFlag = true;
 				
-				CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : initialized");
+				CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : initialized");
 			}
 		}
 	}
 	
 	public void PTSendEvent(int[] eventId, bool onceEvent = false)
 	{
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : PTSendEvent sendEvent ID = " + eventId[PTAccessPoint]);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : PTSendEvent sendEvent ID = " + eventId[PTAccessPoint]);
 		if(CheckPartyTrackExist())
 		{
 			// An id of -1 in the active slot disables that event.
@@ -2118,7 +2116,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	
 	public void PTSendPayment(PaymentItemData pid)
 	{
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : PTSendPayment sendPayment title = " + pid.title + " . priceCurrency = " + pid.priceCurrencyCode + " . price = " + pid.price) ;
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : PTSendPayment sendPayment title = " + pid.title + " . priceCurrency = " + pid.priceCurrencyCode + " . price = " + pid.price) ;
 		RecordLog(RECORD_LOG_TYPE_PURCHASE, MakeRecordLogParam(
  				"PartyTrackEventType","Payment",
 				"UserId",SingletonMonoBehaviour<UserDatas>.instance.userId,
@@ -2128,7 +2126,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 		if(CheckPartyTrackExist() == true)
 		{
 			Partytrack.sendPayment (pid.title, 1, pid.priceCurrencyCode, pid.price);
-			CmnSystem.DebugLog(CmnSystem.DebugType.Message, "PartyTrack : PaymentData sent");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "PartyTrack : PaymentData sent");
 		}
 	}
 	#endregion
@@ -2199,11 +2197,11 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	{	
 		if(log_data == null)
 		{
-			CmnSystem.DebugLog(CmnSystem.DebugType.Error, "log param error");
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "log param error");
 			return;
 		}
 
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message ,log_data);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO ,log_data);
 
 		var requests = new List<System.Object>();
 		requests.Add(SingletonMonoBehaviour<UserDatas>.instance.sessionId);
@@ -2250,7 +2248,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	/// </summary>
 	public byte[] ReadBinaryFile(string path)
 	{
-		CmnSystem.DebugLog(CmnSystem.DebugType.Message, "full path = " + path);
+		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "full path = " + path);
 		
 		using (Stream stream = File.OpenRead(path))
 		{

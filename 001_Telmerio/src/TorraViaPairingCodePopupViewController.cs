@@ -35,7 +35,7 @@ public class TorraViaPairingCodePopupViewController : PopupViewController
     	try{ 
 	    	retCode = (_pairingCodeA.text + _pairingCodeB.text).ToInt();
     	}catch(System.Exception e){
-		     CmnSystem.DebugLog(CmnSystem.LogType.ERROR,"pairingCode input error!!:" + e.Message);
+		     CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR,"pairingCode input error!!:" + e.Message);
 		}
     	return 	retCode;
     }

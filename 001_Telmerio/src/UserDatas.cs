@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Telmerio.Network.DataType;
-using Telmerio.Network.Type;
 
-using BRIROZOTelmerio;
 
 public class UserDatas : SingletonMonoBehaviour<UserDatas>
 {

@@ -36,7 +36,7 @@ public class UserSaveData
 		{
 			deviceId = SystemInfo.deviceUniqueIdentifier;
 			PlayerPrefs.SetString("DEVICE_ID", deviceId);
-			CmnSystem.DebugLog(DIVE_LOG_LEVEL.LOG_DEBUG, "CreateDeviceID = " + deviceId);
+			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "CreateDeviceID = " + deviceId);
 		}
 		
 		return deviceId;

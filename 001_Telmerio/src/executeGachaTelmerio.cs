@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Telmerio.Network.DataType;
-using Telmerio.Network;
 
 /// <summary>
 /// Shop roulette page: browses the server's roulette offers, loads each offer's banner, confirms
@@ -117,7 +116,7 @@ public class executeGachaTelmerio : BaseBehaviour
     /// </summary>
     private IEnumerator CoSettingLineupTelmerioTexture()
     {
-        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_DEBUG, "[ GachaTelmerio ] Start Setting LineupTexture");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ GachaTelmerio ] Start Setting LineupTexture");
         UICamera.enableInput = false;   //操作を止める
         ImageLoadingView.SetActive(true);//ローディング中オブジェクトをセットする
         // Cleared first so a failed download shows no banner instead of the previous offer's.
@@ -125,13 +124,13 @@ public class executeGachaTelmerio : BaseBehaviour
 
         WWW www = new WWW (Connection.resource_server + "GACHA_BANNER/" + SelectGachaProduct.name);
         while (!www.isDone) { yield return null; }
-        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_DEBUG, "[ GachaTelmerio ] Done Load Texture");
+        CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ GachaTelmerio ] Done Load Texture");
 
         // On failure input and the loading view must still be restored, or the screen stays
         // locked.
         if (www.error != null)
         {
-            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.LOG_ERROR, "[ GachaTelmerio ] TextureLoadError! : filename = " + SelectGachaProduct.name + " : error = " + www.error);
+            CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ GachaTelmerio ] TextureLoadError! : filename = " + SelectGachaProduct.name + " : error = " + www.error);
             UICamera.enableInput = true;
             ImageLoadingView.SetActive(false);
             yield break;

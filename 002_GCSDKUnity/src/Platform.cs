@@ -29,6 +29,16 @@ namespace GCSDKUnity
         private static UserStatusCallback m_UserConnected;
         private static UserStatusCallback m_UserDisconnected;
 
+        /// <summary>
+        /// Keeps the game's handlers; call before the first Initialize so they are subscribed.
+        /// </summary>
+        public static void SetCallbacks(MessageReceivedCallback _message, UserStatusCallback _connected, UserStatusCallback _disconnected)
+        {
+            m_MessageReceived = _message;
+            m_UserConnected = _connected;
+            m_UserDisconnected = _disconnected;
+        }
+
         internal static bool m_ClikAttached = false;
         private static bool m_Initialized = false;
 

@@ -65,7 +65,7 @@ namespace Telmerio.HttpConnection
                 }
                 catch (System.Exception e)
                 {
-                    CmnSystem.DebugLog(CmnSystem.LOG_LEVEL.INFO, "[ HTTPRequest ] ErrorCode:" + e.Message);
+                    CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ HTTPRequest ] ErrorCode:" + e.Message);
                     return -1;
                 }
             } 
@@ -121,7 +121,7 @@ namespace Telmerio.HttpConnection
 					status = STATUS.ERRPR;
 					errorMessage = connection.error;
 					
-					CmnSystem.DebugLog( CmnSystem.LOG_LEVEL.ERROR, "[HTTPRequest] ErrorCode:" + connection.error + " ( TargetUrl : " + url + " )");
+					CmnSystem.DebugLog( CmnSystem.LOG_LEVEL_ERROR, "[HTTPRequest] ErrorCode:" + connection.error + " ( TargetUrl : " + url + " )");
 
 					// The callback gets the failed request and reads Status and ErrorMessage from
 					// it.

@@ -156,7 +156,7 @@ namespace Telmerio.HttpConnection
                 {
                     return;
                 }
-                CmnSystem.DebugLog(CmnSystem.LogLevel.HIGH, "[HTTPRequestControl] Error");
+                CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[HTTPRequestControl] Error");
                 ErrorRequest.Add(_request);
                 if (!ErrorCodes.Contains(_request.ErrorCode))
                 {

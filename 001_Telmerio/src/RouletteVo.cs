@@ -1,0 +1,88 @@
+// Game request: unit roulette after a result and in the shop (RouletteService).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Telmerio.Network.DataType;
+
+public class RouletteVo : NetworkVoBase<RouletteVo>
+{
+	public RouletteInitialData _rouletteInitialData = new RouletteInitialData();
+	public RouletteResult _rouletteResultData = new RouletteResult();
+	public int errcode;
+
+	// The id the last init was made with; the spin sends it again.
+	private long _rouletteId;
+
+	public void initRouletteForShop(Action sucsessCallback, long rouletteId)
+	{
+		_rouletteId = rouletteId;
+		InitExecute("RouletteService.initRouletteForShop", sucsessCallback);
+	}
+
+	/// <summary>
+	/// no is the number of the unit won in the result (telmerio_data.no).
+	/// </summary>
+	public void initRouletteForResult(Action sucsessCallback, long no)
+	{
+		_rouletteId = no;
+		InitExecute("RouletteService.initRouletteForResult", sucsessCallback);
+	}
+
+	public void execRoulette(Action sucsessCallback)
+	{
+		ExecExecute("RouletteService.execRoulette", sucsessCallback, null);
+	}
+
+	/// <summary>
+	/// errcode 5 (sale period over) calls timeLimitOverCallback instead of sucsessCallback.
+	/// </summary>
+	public void execRouletteForShop(Action sucsessCallback, Action timeLimitOverCallback)
+	{
+		ExecExecute("RouletteService.execRouletteForShop", sucsessCallback, timeLimitOverCallback);
+	}
+
+	private void InitExecute(string requestApiName, Action sucsessCallback)
+	{
+		_rouletteInitialData = new RouletteInitialData();
+		CommonConnectionExecute(requestApiName, (data) => _rouletteInitialData.parseAMFCallbackObjects(data, _rouletteInitialData), sucsessCallback);
+	}
+
+	private void ExecExecute(string requestApiName, Action sucsessCallback, Action timeLimitOverCallback)
+	{
+		errcode = 0;
+		_rouletteResultData = new RouletteResult();
+		CommonConnectionExecute(requestApiName, (data) => {
+			parseAMFCallbackObjects(data, this);
+			parseAMFCallbackObjects(data, _rouletteResultData);
+		}, () => {
+			if (errcode == 5 && timeLimitOverCallback != null)
+			{
+				timeLimitOverCallback();
+			}
+			else
+			{
+				sucsessCallback();
+			}
+		});
+	}
+
+	private void CommonConnectionExecute(string requestApiName, Action<DictionaryEntry> valueControlCallback, Action sucsessCallback)
+	{
+		var paramList = new List<object>();
+		paramList.Add(UserSaveData.GetSessionId());
+		paramList.Add(_rouletteId);
+		ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList, valueControlCallback,
+			(s, cs) => {
+				if (s.Equals(ConnectionSupport.Failure))
+				{
+					TelmerioUtil.Instance.RetryWindowControl(cs, null);
+					return;
+				}
+				if (s == ConnectionSupport.Success)
+				{
+					sucsessCallback();
+				}
+			});
+		conn.Run();
+	}
+}

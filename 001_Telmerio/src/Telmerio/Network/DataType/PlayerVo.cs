@@ -1,0 +1,55 @@
+// Game data: a unit's battle parameters, built from the server's player record.
+using System.Collections.Generic;
+using Telmerio.Network.DataType;
+
+public class PlayerVo
+{
+	public int id;
+	public int player_id;
+	public int userId;
+	public string name;
+	public string model_name;
+	public int type;
+	public int level;
+	public int life;
+	public int atk;
+	public int def;
+	public int agility;
+	public int base_sp;
+	public int max_sp;
+	public int skill_id;
+	public float speed;
+	public float InitialVelocity;
+	public float TopSpeed;
+	public int VariableSpeed;
+	public float BossSpeed;
+	public int rotate_speed;
+	public SPWeaponVo SpecialWeaponData = new SPWeaponVo(0, string.Empty, string.Empty, "0", string.Empty);
+	public List<WeaponVo> weaponList = new List<WeaponVo>();
+
+	/// <summary>
+	/// サーバのゾイド情報からパラメータを設定する
+	/// </summary>
+	public void parseplayerInfo(playerInfo _info)
+	{
+		id = (int)_info.id;
+		player_id = (int)_info.player_id;
+		int.TryParse(_info.userId, out userId);
+		name = _info.name;
+		model_name = _info.model_name;
+		type = _info.type;
+		level = _info.level;
+		life = _info.life;
+		atk = _info.atk;
+		def = _info.def;
+		agility = _info.agility;
+		base_sp = _info.base_sp;
+		max_sp = _info.max_sp;
+		skill_id = _info.skill.type;
+		speed = _info.speed;
+		InitialVelocity = _info.speed;
+		TopSpeed = _info.top_speed;
+		BossSpeed = _info.top_speed;
+		SpecialWeaponData = new SPWeaponVo(_info.skill.type, _info.skill.name, _info.skill.info, string.IsNullOrEmpty(_info.skill.value1) ? "0" : _info.skill.value1, _info.skill.value2);
+	}
+}

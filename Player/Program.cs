@@ -1,0 +1,88 @@
+// The start program: does Unity's part for the game (loads the first scene, runs frames, feeds taps, points it at the stand-in server).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+static class Program
+{
+	class Tap { public int frame; public string target, handler, arg; }
+
+	static int Main(string[] args)
+	{
+		string server = "127.0.0.1:8787", scene = "Title";
+		string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "player_data");
+		int frames = 600;
+		bool labels = false;
+		List<Tap> taps = new List<Tap>();
+		try {
+			for (int i = 0; i < args.Length; i++) {
+				switch (args[i]) {
+					case "--server": server = args[++i]; break;
+					case "--scene": scene = args[++i]; break;
+					case "--frames": frames = int.Parse(args[++i]); break;
+					case "--data": data = args[++i]; break;
+					case "--labels": labels = true; break;
+					case "--send": taps.Add(ParseTap(args[++i])); break;
+					default: throw new ArgumentException("unknown option " + args[i]);
+				}
+			}
+		} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
+			Console.Error.WriteLine(e.Message);
+			Console.Error.WriteLine("usage: Player [--server HOST:PORT] [--scene NAME] [--frames N] [--send FRAME:[Object/]Handler[=arg]]... [--labels] [--data DIR]");
+			return 2;
+		}
+
+		string root = "http://" + server + "/";
+		Connection.host = root + "Amfphp/";
+		Connection.purchase_server = Connection.host;
+		Connection.resource_server = root;
+		EngineHost.SetDataPaths(Path.Combine(data, "persistent"), Path.Combine(data, "cache"));
+		EngineHost.RegisterScene("HuntingBattle", typeof(ExecuteHantingBattle));
+		EngineHost.RegisterScene("GCController", typeof(ExecuteController));
+		// what the game's untyped Resources.Load calls get, by folder
+		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
+		EngineHost.RegisterResourceFolder("Font/", typeof(Font));
+		EngineHost.RegisterResourceFolder("Materials/", typeof(Material));
+		EngineHost.RegisterResourceFolder("Textures/", typeof(Texture2D));
+		EngineHost.RegisterResourceFolder("3DModels/bg/", typeof(Texture2D));
+		EngineHost.RegisterResourceFolder("Sounds/", typeof(AudioClip));
+		EngineHost.RegisterResourceFolder("Animation/", typeof(AnimationClip));
+		EngineHost.RegisterResourceFolder("Animation/ScoreNumberAnimatior", typeof(RuntimeAnimatorController));
+		EngineHost.RegisterResourceFolder("Atlas/", typeof(UIAtlas));
+
+		EngineHost.LoadScene(scene);
+		for (int f = 0; f < frames; f++) {
+			foreach (Tap t in taps) if (t.frame == f) Send(t);
+			EngineHost.RunFrame();
+		}
+		if (labels)
+			foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				if (l.enabled && !string.IsNullOrEmpty(l.text)) Console.WriteLine("[label] " + l.text.Replace("\r", "").Replace("\n", " "));
+		EngineHost.Quit();
+		return 0;
+	}
+
+	// FRAME:Handler[=arg] or FRAME:Object/Handler[=arg]; sent after FRAME frames have run.
+	static Tap ParseTap(string s)
+	{
+		int colon = s.IndexOf(':');
+		if (colon < 0) throw new ArgumentException("--send needs FRAME:Handler, got " + s);
+		Tap t = new Tap { frame = int.Parse(s.Substring(0, colon)), target = "Execute" };
+		string rest = s.Substring(colon + 1);
+		int eq = rest.IndexOf('=');
+		if (eq >= 0) { t.arg = rest.Substring(eq + 1); rest = rest.Substring(0, eq); }
+		int slash = rest.LastIndexOf('/');
+		if (slash >= 0) { t.target = rest.Substring(0, slash); rest = rest.Substring(slash + 1); }
+		t.handler = rest;
+		return t;
+	}
+
+	static void Send(Tap t)
+	{
+		GameObject target = GameObject.Find(t.target);
+		Console.WriteLine("[send] " + t.target + "/" + t.handler + (t.arg != null ? "=" + t.arg : ""));
+		if (target == null) { Console.WriteLine("[send] no active object named " + t.target); return; }
+		if (t.arg != null) target.SendMessage(t.handler, t.arg); else target.SendMessage(t.handler);
+	}
+}

@@ -1,0 +1,291 @@
+// Stand-in for the Unity engine: scenes, Resources, blank placeholders, Application and the host API.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		internal static string s_persistent = Path.Combine(Path.GetTempPath(), "unity_persistent");
+		internal static string s_cache = Path.Combine(Path.GetTempPath(), "unity_cache");
+		internal static string s_data = AppDomain.CurrentDomain.BaseDirectory;
+		internal static bool s_quitting;
+
+		public static string persistentDataPath { get { return s_persistent; } }
+		public static string temporaryCachePath { get { return s_cache; } }
+		public static string dataPath { get { return s_data; } }
+		public static string streamingAssetsPath { get { return Path.Combine(s_data, "StreamingAssets"); } }
+		public static int targetFrameRate { get; set; } = 30;
+		public static bool runInBackground { get; set; }
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static bool isLoadingLevel { get { return SceneLoader.s_pending != null; } }
+		public static string version { get { return "1.0"; } }
+		public static string unityVersion { get { return "4.6.0f1"; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static bool HasProLicense() { return false; }
+		public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
+		public static void Quit() { if (!s_quitting) { s_quitting = true; Engine.Quit(); } }
+
+		public static string loadedLevelName { get { return SceneLoader.s_loaded; } }
+		public static int loadedLevel { get { return SceneLoader.s_index; } }
+		public static void LoadLevel(string name) { SceneLoader.Request(name, null); }
+		public static AsyncOperation LoadLevelAsync(string levelName)
+		{
+			AsyncOperation op = new AsyncOperation();
+			SceneLoader.Request(levelName, op);
+			return op;
+		}
+	}
+
+	internal static class SceneLoader
+	{
+		internal static readonly Dictionary<string, Type> s_registered = new Dictionary<string, Type>();
+		internal static string s_pending, s_loaded = "";
+		internal static AsyncOperation s_pendingOp;
+		internal static int s_index = -1;
+		internal static bool s_print = true, s_inLoad;
+
+		internal static void Request(string name, AsyncOperation op)
+		{
+			if (!Engine.s_inFrame && !s_inLoad && op == null) { Load(name, null); return; }
+			s_pending = name; s_pendingOp = op;
+		}
+
+		internal static void PollAsync() { if (s_pendingOp != null) s_pendingOp.m_progress = 0.9f; }
+
+		internal static void ProcessPending()
+		{
+			if (s_pending == null || (s_pendingOp != null && !s_pendingOp.allowSceneActivation)) return;
+			string name = s_pending; AsyncOperation op = s_pendingOp;
+			s_pending = null; s_pendingOp = null;
+			Load(name, op);
+		}
+
+		internal static Type Resolve(string name)
+		{
+			Type t;
+			if (s_registered.TryGetValue(name, out t)) return t;
+			string plain = name.Replace("_", "");
+			foreach (string n in new[] { "Execute" + name, "execute" + name, "Execute" + plain, "execute" + plain }) {
+				t = Engine.FindType(n);
+				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) return t;
+			}
+			return null;
+		}
+
+		internal static void Load(string name, AsyncOperation op)
+		{
+			s_inLoad = true;
+			try { Build(name, op); } finally { s_inLoad = false; }
+		}
+
+		static void Build(string name, AsyncOperation op)
+		{
+			Engine.DestroyForLoad();
+			s_loaded = name; s_index++;
+			Time.s_levelLoad = Time.s_time;
+			if (s_print) Console.WriteLine("[scene] " + name);
+			GameObject exec = new GameObject("Execute");
+			Type t = Resolve(name);
+			MonoBehaviour controller = null;
+			if (t == null) Debug.LogWarning("[scene] no controller class for scene " + name);
+			else { controller = (MonoBehaviour)Engine.AddComponent(exec, t, false); Placeholders.Fill(controller, exec, 0); }
+			foreach (Transform c in exec.transform.m_children.ToArray()) Engine.Awaken(c.m_go);
+			if (controller != null && !controller.m_destroyed) Engine.Activate(controller);
+			if (op != null) { op.m_progress = 1f; op.m_done = true; }
+		}
+	}
+
+	// Blank stand-ins for what scenes and prefabs would have held.
+	internal static class Placeholders
+	{
+		internal static GameObject NewObject(string name, Transform parent, bool asset)
+		{
+			GameObject g = new GameObject(name, asset);
+			g.m_placeholder = true;
+			if (parent != null) { g.m_tr.m_parent = parent; parent.m_children.Add(g.m_tr); }
+			return g;
+		}
+
+		internal static Object Asset(Type type, string name)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject)) return NewObject(name, null, true);
+			if (typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : NewObject(name, null, true).GetComponent(type);
+			if (type == typeof(Texture)) type = typeof(Texture2D);
+			if (type.IsAbstract) return null;
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+
+		// Fills the null serialized references of c with blank placeholders (children of holder).
+		internal static void Fill(Component c, GameObject holder, int depth)
+		{
+			Assembly own = c.GetType().Assembly;
+			if (own == typeof(Engine).Assembly) return;
+			foreach (FieldInfo f in Engine.SerializedFields(c.GetType())) {
+				Type ft = f.FieldType;
+				object v = f.GetValue(c);
+				if (typeof(Object).IsAssignableFrom(ft)) {
+					if (v != null && !((Object)v).m_destroyed) continue;
+					Object p;
+					if (ft == typeof(Object) || ft == typeof(GameObject)) p = NewObject(f.Name, holder.m_tr, false);
+					else if (typeof(Component).IsAssignableFrom(ft)) {
+						if (ft.IsAbstract) continue;
+						GameObject g = NewObject(f.Name, holder.m_tr, false);
+						Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
+						if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
+						p = comp;
+					} else p = Asset(ft, f.Name);
+					if (p != null) f.SetValue(c, p);
+				}
+				else if (v != null) continue;
+				else if (ft == typeof(string)) f.SetValue(c, "");
+				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (!ft.IsValueType && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+			}
+		}
+	}
+
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+
+		static string Key(string path, Type type)
+		{
+			string kind = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) ? "GameObject" : type.FullName;
+			return kind + ":" + path;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		internal static readonly Dictionary<string, Type> s_folders = new Dictionary<string, Type>();
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			if (systemTypeInstance == typeof(Object)) {
+				string best = null;
+				foreach (string f in s_folders.Keys) if (path.StartsWith(f) && (best == null || f.Length > best.Length)) best = f;
+				if (best != null) systemTypeInstance = s_folders[best];
+			}
+			Object o;
+			string key = Key(path, systemTypeInstance);
+			if (!s_cache.TryGetValue(key, out o) || o == null) {
+				string name = path.Substring(path.LastIndexOf('/') + 1);
+				o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
+				s_cache[key] = o;
+			}
+			if (o is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance)) return ((GameObject)o).GetComponent(systemTypeInstance);
+			return o;
+		}
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		internal static void Clear() { s_cache.Clear(); s_all.Clear(); }
+		static readonly Dictionary<string, Object[]> s_all = new Dictionary<string, Object[]>();
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_<i>" (slices).
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			Object[] a;
+			string key = Key(path, systemTypeInstance);
+			if (!s_all.TryGetValue(key, out a)) {
+				string name = path.Substring(path.LastIndexOf('/') + 1);
+				a = (Object[])Array.CreateInstance(systemTypeInstance, 32);
+				for (int i = 0; i < a.Length; i++) a[i] = Placeholders.Asset(systemTypeInstance, i == 0 ? name : name + "_" + i);
+				s_all[key] = a;
+			}
+			return (Object[])a.Clone();
+		}
+		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+		public static ResourceRequest LoadAsync(string path, Type type) { ResourceRequest r = new ResourceRequest(); r.m_asset = Load(path, type); r.m_done = true; r.m_progress = 1f; return r; }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true, m_progress = 1f }; }
+	}
+
+	/// <summary>Host API (not part of Unity): what the Player and the tests call to drive the stand-in engine.</summary>
+	public static class EngineHost
+	{
+		/// <summary>Sets Application.persistentDataPath / temporaryCachePath (created) and, when given, dataPath.</summary>
+		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath, string dataPath = null)
+		{
+			Application.s_persistent = Path.GetFullPath(persistentDataPath);
+			Application.s_cache = Path.GetFullPath(temporaryCachePath);
+			if (dataPath != null) Application.s_data = Path.GetFullPath(dataPath);
+			Directory.CreateDirectory(Application.s_persistent);
+			Directory.CreateDirectory(Application.s_cache);
+			PlayerPrefs.Reload();
+		}
+
+		/// <summary>Maps a scene name to its controller type where the naming convention does not find it.</summary>
+		public static void RegisterScene(string sceneName, Type controller) { SceneLoader.s_registered[sceneName] = controller; }
+
+		/// <summary>Type of the blank an untyped Resources.Load gives for paths under folder (e.g. "Font/" -> Font); default GameObject.</summary>
+		public static void RegisterResourceFolder(string folder, Type assetType) { Resources.s_folders[folder] = assetType; }
+
+		/// <summary>Whether GameObject.Find("a/b") answers a blank placeholder path when the scene has none (default true).</summary>
+		public static bool ScenePathPlaceholders { get { return Engine.s_pathPlaceholders; } set { Engine.s_pathPlaceholders = value; } }
+
+		/// <summary>Whether scene loads print "[scene] Name" to stdout (default true).</summary>
+		public static bool PrintSceneLoads { get { return SceneLoader.s_print; } set { SceneLoader.s_print = value; } }
+
+		/// <summary>Loads a scene now (outside a frame).</summary>
+		public static void LoadScene(string name) { SceneLoader.Load(name, null); }
+
+		public static void RunFrame() { Engine.Frame(); }
+		public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Engine.Frame(); }
+
+		/// <summary>Runs frames until done() is true (checked before each frame) or maxFrames ran; returns the frames run.</summary>
+		public static int RunUntil(Func<bool> done, int maxFrames)
+		{
+			int n = 0;
+			while (n < maxFrames && !done()) { Engine.Frame(); n++; }
+			return n;
+		}
+
+		/// <summary>Sends OnApplicationQuit to every live behaviour.</summary>
+		public static void Quit() { Application.Quit(); }
+
+		/// <summary>Destroys every object (kept ones too) and resets time, scene and resource caches (for tests).</summary>
+		public static void Reset()
+		{
+			Engine.Reset();
+			SceneLoader.s_pending = null; SceneLoader.s_pendingOp = null; SceneLoader.s_loaded = ""; SceneLoader.s_index = -1;
+			Application.s_quitting = false;
+			Resources.Clear();
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
+	[AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
+	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+}

@@ -1,0 +1,58 @@
+/* Stand-in for the cloud device service's native library (gcsdkcwrapper): no service, local state only. */
+#include <stdio.h>
+#include <time.h>
+
+typedef void (*message_cb)(const char *message);
+typedef void (*userstatus_cb)(int user_id);
+
+#define CODE_LIFETIME 300
+
+static int initialized;
+static unsigned int seed;
+static time_t start;
+static message_cb on_message;
+static userstatus_cb on_connected, on_disconnected;
+
+int clik_initialize(void)
+{
+    if (!initialized) {
+        start = time(NULL);
+        seed = (unsigned int)start * 2654435761u;
+        initialized = 1;
+    }
+    return 1;
+}
+
+void clik_subscribe_for_message(message_cb callback)
+{
+    on_message = callback;
+}
+
+void clik_subscribe_for_userstatus(userstatus_cb connected, userstatus_cb disconnected)
+{
+    on_connected = connected;
+    on_disconnected = disconnected;
+}
+
+/* The code changes when its life time runs out; life time is the seconds left. */
+int clik_system_get_input_only_pairing_code(int *life_time_seconds, char *code)
+{
+    unsigned int elapsed, h;
+    if (!initialized)
+        return 0;
+    elapsed = (unsigned int)(time(NULL) - start);
+    h = (seed + elapsed / CODE_LIFETIME) * 2246822519u;
+    h ^= h >> 15;
+    *life_time_seconds = CODE_LIFETIME - (int)(elapsed % CODE_LIFETIME);
+    snprintf(code, 9, "%08u", h % 100000000u);
+    return 1;
+}
+
+/* For runs and tests: hands a message to the subscribed callback; returns 1 if one was subscribed. */
+int clik_deliver_message(const char *message)
+{
+    if (!on_message)
+        return 0;
+    on_message(message);
+    return 1;
+}
