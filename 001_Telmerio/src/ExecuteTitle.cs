@@ -30,13 +30,12 @@ public class ExecuteTitle : BaseBehaviour
 
 	private IEnumerator TitleSequence()
 	{
-		Debug.Log("DBG-I seq");
 		// One frame first, so the indicator's own Start has set its label.
 		yield return null;
 		_downLoadIndicator.UpdateLoadingText(DownLoadIndicator.LoadingTextType.Connecting);
 
 		// UCSS setup of the API and PurchaseService endpoints; every request needs it.
-		Debug.Log("DBG-I init");ConnectionSupportParent.Initialize();Debug.Log("DBG-I init done");
+		ConnectionSupportParent.Initialize();
 
 		// ログイン: the reply gives the account id and the session id every later request sends.
 		bool isDone = false;
@@ -52,7 +51,7 @@ public class ExecuteTitle : BaseBehaviour
 		}
 		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ExecuteTitle] Login UserID:" + UserDatas.Instance.userId);
 
-		Debug.Log("DBG-I login done " + UserDatas.Instance.sessionId);
+		// リソースファイル一覧
 		isDone = false;
 		_fileDataMasterVo.Connection_getResourceFileInfo(() => {
 			isDone = true;
@@ -65,7 +64,7 @@ public class ExecuteTitle : BaseBehaviour
 		// Every bundle load looks its key up in this list.
 		AssetBundleRequest.setFileInfos(_fileDataMasterVo.files);
 
-		Debug.Log("DBG-I files " + _fileDataMasterVo.files.Length);yield return StartCoroutine(DownLoadFiles());Debug.Log("DBG-I dl done");
+		yield return StartCoroutine(DownLoadFiles());
 
 		SingletonMonoBehaviour<TelmerioUtil>.Instance.TipsFilesList.Clear();
 		SingletonMonoBehaviour<TelmerioUtil>.Instance.loadTipsFiles();

@@ -121,8 +121,13 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_comps)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			if (m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return Engine.AddComponent(this, type, !m_asset);
-			return null;
+			if (!m_placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			// what the prefab would have held: the component with its own serialized references
+			Component added = Engine.AddComponent(this, type, false);
+			Placeholders.Fill(added, this, 1);
+			MonoBehaviour b = added as MonoBehaviour;
+			if (b != null && !m_asset && activeInHierarchy) Engine.Activate(b);
+			return added;
 		}
 		public Component GetComponent(string type)
 		{

@@ -1,0 +1,93 @@
+// Test helpers: the engine set up as the Player sets it up, and the stand-in server as a process on a free loopback port.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class GameHost
+{
+	static string lastDir;
+
+	// A fresh engine (objects, scene, prefs in a new temp folder); with a server, the game's endpoints point at it.
+	public static void Start(StandInServer server = null)
+	{
+		EngineHost.Reset();
+		// SoundController is a plain static singleton holding engine objects that Reset destroyed (a run has no Reset).
+		typeof(SoundController).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		if (lastDir != null) try { Directory.Delete(lastDir, true); } catch (IOException) { }
+		lastDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
+		EngineHost.SetDataPaths(Path.Combine(lastDir, "persistent"), Path.Combine(lastDir, "cache"));
+		EngineHost.PrintSceneLoads = false;
+		// as Player/Program.cs: what the game's untyped Resources.Load calls get, by folder
+		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
+		EngineHost.RegisterResourceFolder("Font/", typeof(Font));
+		EngineHost.RegisterResourceFolder("Materials/", typeof(Material));
+		EngineHost.RegisterResourceFolder("Textures/", typeof(Texture2D));
+		EngineHost.RegisterResourceFolder("Sounds/", typeof(AudioClip));
+		EngineHost.RegisterResourceFolder("Atlas/", typeof(UIAtlas));
+		if (server == null) return;
+		Connection.host = server.Root + "Amfphp/";
+		Connection.purchase_server = Connection.host;
+		Connection.resource_server = server.Root;
+		// what the Title scene does before its first request
+		ConnectionSupportParent.Initialize();
+	}
+
+	// Frames with a short real pause each, so replies from the server can arrive (at most maxFrames).
+	public static bool RunUntil(Func<bool> done, int maxFrames = 300)
+	{
+		EngineHost.RunUntil(() => { if (done()) return true; Thread.Sleep(5); return false; }, maxFrames);
+		return done();
+	}
+
+	public static UIButton Button(GameObject root, string name)
+	{
+		return root.GetComponentsInChildren<UIButton>(true).First(b => b.name == name);
+	}
+}
+
+// `mono GameServer.exe --port N --data DIR`; its log lines ("POST Service.method ...") are kept.
+public sealed class StandInServer : IDisposable
+{
+	public static readonly string RepoData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+	readonly Process process;
+	public readonly ConcurrentQueue<string> Log = new ConcurrentQueue<string>();
+	public string Root { get; private set; }
+
+	public StandInServer() : this(RepoData) { }
+
+	internal StandInServer(string dataDir)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Root = "http://127.0.0.1:" + port + "/";
+		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
+		process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --port " + port + " --data \"" + dataDir + "\"") {
+			UseShellExecute = false, RedirectStandardOutput = true, CreateNoWindow = true });
+		string first = process.StandardOutput.ReadLine();
+		if (first == null || !first.StartsWith("Stand-in game server")) { Dispose(); throw new InvalidOperationException("server did not start: " + first); }
+		new Thread(() => { string l; while ((l = process.StandardOutput.ReadLine()) != null) Log.Enqueue(l); }) { IsBackground = true }.Start();
+	}
+
+	public int Posts(string method) { return Log.Count(l => l.StartsWith("POST " + method)); }
+
+	public void Dispose()
+	{
+		try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
+		process.Dispose();
+	}
+}
+
+[CollectionDefinition("server")]
+public class ServerCollection : ICollectionFixture<StandInServer> { }
