@@ -40,6 +40,24 @@ static class Program
 		EngineHost.SetDataPaths(Path.Combine(data, "persistent"), Path.Combine(data, "cache"));
 		EngineHost.RegisterScene("HuntingBattle", typeof(ExecuteHantingBattle));
 		EngineHost.RegisterScene("GCController", typeof(ExecuteController));
+		// root objects the scenes hold that the game finds by name
+		EngineHost.RegisterSceneObjects("MissionDetail", "2DUI Root");
+		EngineHost.RegisterSceneObjects("Mission", "3D", "2D", "Map", "Chara", "Player", "Enemy", "FadeTest", "light");
+		EngineHost.RegisterSceneObjects("Boss", "3D", "2D", "Map", "Chara", "Player", "Enemy", "FadeTest", "light");
+		EngineHost.RegisterSceneObjects("ShieldTelmerioSetting", "BattleRateRankingView");
+		// components the scenes' objects hold
+		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
+		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
+		// lengths of the arrays of objects the scenes and prefabs hold
+		EngineHost.RegisterArrayLength("ShieldInfoScrollItem.ShieldTelmerio", 3);
+		// what the game's untyped loads from its downloaded bundles get, by asset name
+		foreach (string n in new[] { "island_", "tutorial_", "tips_", "modelicon_", "shop_roulette_", "icon_" }) EngineHost.RegisterBundleAsset(n, typeof(Texture2D));
+		foreach (string n in new[] { "BGM_", "_SE_", "_JINGLE_" }) EngineHost.RegisterBundleAsset(n, typeof(AudioClip));
+		EngineHost.RegisterBundleAsset("FieldSetting_", typeof(TextAsset));
+		EngineHost.RegisterArrayLength("SPGaugeThunder.AnimationTexture", 1);
+		EngineHost.RegisterArrayLength("ResoucePopupController.ctlNumberList", 4);
+		// buttons the prefabs hold that the game finds by name
+		foreach (string n in new[] { "RetryButton", "GotoTitle" }) EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/NetworkErrorPopup", n, typeof(UIButton));
 		// what the game's untyped Resources.Load calls get, by folder
 		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
 		EngineHost.RegisterResourceFolder("Font/", typeof(Font));

@@ -34,6 +34,9 @@ public class ExecuteTitle : BaseBehaviour
 		yield return null;
 		_downLoadIndicator.UpdateLoadingText(DownLoadIndicator.LoadingTextType.Connecting);
 
+		// PartyTrack (analytics) starts once per run, before the first event is sent.
+		SingletonMonoBehaviour<TelmerioUtil>.Instance.PTStart();
+
 		// UCSS setup of the API and PurchaseService endpoints; every request needs it.
 		ConnectionSupportParent.Initialize();
 

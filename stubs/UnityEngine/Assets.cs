@@ -260,7 +260,8 @@ namespace UnityEngine
 		}
 
 		T Get<T>(int id) { object v; return m_params.TryGetValue(id, out v) && v is T ? (T)v : default(T); }
-		public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
+		// a blank controller: setting a bool "isX" on enters the state "x" (e.g. isTurn -> "turn")
+		public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; if (value && name.Length > 2 && name.StartsWith("is")) Play(char.ToLower(name[2]) + name.Substring(3)); }
 		public void SetBool(int id, bool value) { m_params[id] = value; }
 		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
 		public bool GetBool(int id) { return Get<bool>(id); }

@@ -43,11 +43,15 @@ namespace UnityEngine
 			return new AssetBundle { m_bytes = bytes, m_fromFile = fromFile, name = name ?? "AssetBundle" };
 		}
 
-		public Object mainAsset { get { return Load(name, typeof(GameObject)); } }
+		// a blank bundle holds one asset: the main asset is the first one loaded by name
+		public Object mainAsset { get { foreach (Object a in m_loaded.Values) if (a) return a; return Load(name, typeof(GameObject)); } }
 		public bool Contains(string name) { return true; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
+		internal static readonly List<KeyValuePair<string, Type>> s_types = new List<KeyValuePair<string, Type>>();
 		public Object Load(string name, Type type)
 		{
+			// an untyped load gives the type registered for the asset's name (EngineHost.RegisterBundleAsset)
+			if (type == typeof(Object)) foreach (KeyValuePair<string, Type> t in s_types) if (name.Contains(t.Key)) { type = t.Value; break; }
 			string key = type.FullName + ":" + name;
 			Object o;
 			if (m_loaded.TryGetValue(key, out o) && o) return o;
@@ -130,7 +134,7 @@ namespace UnityEngine
 		void Fetch(byte[] postData, Dictionary<string, string> headers)
 		{
 			try {
-				if (m_url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) m_bytes = File.ReadAllBytes(new Uri(m_url).LocalPath);
+				if (m_url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) m_bytes = File.ReadAllBytes("/" + Uri.UnescapeDataString(m_url.Substring(7)).TrimStart('/')); // the absolute path after file:// (the game writes "file:///" + an absolute path; a leading "//" would read as a network path)
 				else {
 					HttpWebRequest req = (HttpWebRequest)WebRequest.Create(m_url);
 					req.Timeout = 30000;

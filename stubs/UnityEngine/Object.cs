@@ -276,7 +276,12 @@ namespace UnityEngine
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
+		public Transform GetChild(int index)
+		{
+			// a placeholder answers the child the prefab would have held with a placeholder child
+			while (m_go.m_placeholder && index >= m_children.Count && index >= 0) Find("Child" + m_children.Count);
+			return m_children[index];
+		}
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{

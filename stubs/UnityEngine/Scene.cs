@@ -51,6 +51,8 @@ namespace UnityEngine
 	internal static class SceneLoader
 	{
 		internal static readonly Dictionary<string, Type> s_registered = new Dictionary<string, Type>();
+		internal static readonly Dictionary<string, string[]> s_roots = new Dictionary<string, string[]>();
+		internal static readonly List<object[]> s_comps = new List<object[]>();
 		internal static string s_pending, s_loaded = "";
 		internal static AsyncOperation s_pendingOp;
 		internal static int s_index = -1;
@@ -96,11 +98,20 @@ namespace UnityEngine
 			s_loaded = name; s_index++;
 			Time.s_levelLoad = Time.s_time;
 			if (s_print) Console.WriteLine("[scene] " + name);
+			string[] roots;
+			if (s_roots.TryGetValue(name, out roots)) foreach (string r in roots) Placeholders.NewObject(r, null, false);
 			GameObject exec = new GameObject("Execute");
 			Type t = Resolve(name);
 			MonoBehaviour controller = null;
 			if (t == null) Debug.LogWarning("[scene] no controller class for scene " + name);
 			else { controller = (MonoBehaviour)Engine.AddComponent(exec, t, false); Placeholders.Fill(controller, exec, 0); }
+			foreach (object[] c in s_comps) {
+				if ((string)c[0] != name) continue;
+				Transform tr = exec.transform.Find((string)c[1]);
+				GameObject g = tr != null ? tr.gameObject : Placeholders.NewObject((string)c[1], exec.m_tr, false);
+				g.m_active = (bool)c[3];
+				Placeholders.Fill(Engine.AddComponent(g, (Type)c[2], false), g, 1);
+			}
 			foreach (Transform c in exec.transform.m_children.ToArray()) Engine.Awaken(c.m_go);
 			if (controller != null && !controller.m_destroyed) Engine.Activate(controller);
 			if (op != null) { op.m_progress = 1f; op.m_done = true; }
@@ -129,6 +140,19 @@ namespace UnityEngine
 			return o;
 		}
 
+		internal static readonly Dictionary<string, int> s_lengths = new Dictionary<string, int>();
+
+		static Object Make(Type ft, string name, GameObject holder, int depth, Assembly own)
+		{
+			if (ft == typeof(Object) || ft == typeof(GameObject)) return NewObject(name, holder.m_tr, false);
+			if (!typeof(Component).IsAssignableFrom(ft)) return Asset(ft, name);
+			if (ft.IsAbstract) return null;
+			GameObject g = NewObject(name, holder.m_tr, false);
+			Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
+			if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
+			return comp;
+		}
+
 		// Fills the null serialized references of c with blank placeholders (children of holder).
 		internal static void Fill(Component c, GameObject holder, int depth)
 		{
@@ -139,20 +163,22 @@ namespace UnityEngine
 				object v = f.GetValue(c);
 				if (typeof(Object).IsAssignableFrom(ft)) {
 					if (v != null && !((Object)v).m_destroyed) continue;
-					Object p;
-					if (ft == typeof(Object) || ft == typeof(GameObject)) p = NewObject(f.Name, holder.m_tr, false);
-					else if (typeof(Component).IsAssignableFrom(ft)) {
-						if (ft.IsAbstract) continue;
-						GameObject g = NewObject(f.Name, holder.m_tr, false);
-						Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
-						if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
-						p = comp;
-					} else p = Asset(ft, f.Name);
+					Object p = Make(ft, f.Name, holder, depth, own);
 					if (p != null) f.SetValue(c, p);
+				}
+				else if (v is IList && ft.IsGenericType && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) {
+					// a serialized List<T> of references: as many blanks as registered for arrays
+					int n; s_lengths.TryGetValue(c.GetType().Name + "." + f.Name, out n);
+					for (int i = ((IList)v).Count; i < n; i++) ((IList)v).Add(Make(ft.GetGenericArguments()[0], f.Name + i, holder, depth, own));
 				}
 				else if (v != null) continue;
 				else if (ft == typeof(string)) f.SetValue(c, "");
-				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray) {
+					int n; s_lengths.TryGetValue(c.GetType().Name + "." + f.Name, out n);
+					Array a = Array.CreateInstance(ft.GetElementType(), n);
+					for (int i = 0; i < n; i++) a.SetValue(Make(ft.GetElementType(), f.Name + i, holder, depth, own), i);
+					f.SetValue(c, a);
+				}
 				else if (!ft.IsValueType && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
@@ -170,6 +196,7 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		internal static readonly Dictionary<string, Type> s_folders = new Dictionary<string, Type>();
+		internal static readonly List<object[]> s_parts = new List<object[]>();
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -184,6 +211,7 @@ namespace UnityEngine
 			if (!s_cache.TryGetValue(key, out o) || o == null) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
 				o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
+				if (o is GameObject) foreach (object[] p in s_parts) if ((string)p[0] == path) Engine.AddComponent(Placeholders.NewObject((string)p[1], ((GameObject)o).m_tr, true), (Type)p[2], false);
 				s_cache[key] = o;
 			}
 			if (o is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance)) return ((GameObject)o).GetComponent(systemTypeInstance);
@@ -231,8 +259,23 @@ namespace UnityEngine
 		/// <summary>Maps a scene name to its controller type where the naming convention does not find it.</summary>
 		public static void RegisterScene(string sceneName, Type controller) { SceneLoader.s_registered[sceneName] = controller; }
 
+		/// <summary>Root objects the scene holds besides Execute (found by name with GameObject.Find): built as blank placeholders.</summary>
+		public static void RegisterSceneObjects(string sceneName, params string[] rootNames) { SceneLoader.s_roots[sceneName] = rootNames; }
+
+		/// <summary>A component the scene's object (a child of Execute, e.g. a controller's placeholder field) holds, and whether that object starts active.</summary>
+		public static void RegisterSceneComponent(string sceneName, string objectName, Type component, bool active = true) { SceneLoader.s_comps.Add(new object[] { sceneName, objectName, component, active }); }
+
+		/// <summary>Type of the blank an untyped AssetBundle.Load gives for asset names containing namePart (e.g. "tutorial_" -> Texture2D); default GameObject.</summary>
+		public static void RegisterBundleAsset(string namePart, Type assetType) { AssetBundle.s_types.Add(new KeyValuePair<string, Type>(namePart, assetType)); }
+
 		/// <summary>Type of the blank an untyped Resources.Load gives for paths under folder (e.g. "Font/" -> Font); default GameObject.</summary>
 		public static void RegisterResourceFolder(string folder, Type assetType) { Resources.s_folders[folder] = assetType; }
+
+		/// <summary>A child object with a component that the prefab at a Resources path holds (e.g. a popup's "RetryButton" UIButton).</summary>
+		public static void RegisterPrefabComponent(string path, string objectName, Type component) { Resources.s_parts.Add(new object[] { path, objectName, component }); }
+
+		/// <summary>Length of a serialized array field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
+		public static void RegisterArrayLength(string typeAndField, int length) { Placeholders.s_lengths[typeAndField] = length; }
 
 		/// <summary>Whether GameObject.Find("a/b") answers a blank placeholder path when the scene has none (default true).</summary>
 		public static bool ScenePathPlaceholders { get { return Engine.s_pathPlaceholders; } set { Engine.s_pathPlaceholders = value; } }
