@@ -75,12 +75,13 @@ public class BossMasterData
 	public BossMasterData() {}
 
 	/// <summary>
-	/// ハンティングの守護ゾイド(ID と名前だけ)
+	/// ハンティングの守護ゾイド(ID と名前、モデルは player_id から: icon と同じ 6 桁)
 	/// </summary>
 	public BossMasterData(bossList _boss)
 	{
 		ID = _boss.id;
 		Name = _boss.name;
+		ModelName = string.Format("model_{0:D6}", _boss.player_id);
 	}
 }
 

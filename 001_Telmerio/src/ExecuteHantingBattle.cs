@@ -340,7 +340,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         {
             // The battle is held here until the fade plate is clear and the intro camera reports
             // done. Nothing below runs until then.
-            FadePlate.GetComponent<SpriteRenderer>().color -= new Color(0, 0, 0, (1 / HuntingBattlePlayerCharacter.StartCameraFadeOutFrame)); ;
+            FadePlate.GetComponent<SpriteRenderer>().color -= new Color(0, 0, 0, (1f / HuntingBattlePlayerCharacter.StartCameraFadeOutFrame)); ;
             Color color = FadePlate.GetComponent<SpriteRenderer>().color;
 
             if (color.a <= 0)
@@ -1028,7 +1028,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         player.setRotateSpeed(_vo.rotate_speed / player.GetFrame());
         // Damage and special gauge carried over from the earlier part of the mission are applied
         // to the fresh status.
-        player.Damage(_mUserData.playerDamage);
+        player.Damage(_mUserData.playerDamage, false, false, true, false);
         // The base special gauge is only given when the mission did not come from the moving boss
         // stage. The carried-over gauge below is always added.
         if (!MissionConditionDatas.Instance.MoveBossStage)

@@ -122,6 +122,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
+		internal Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { if (source != null) { shader = source.shader; name = source.name; foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value; } }
 		public Material(string contents) { }

@@ -297,6 +297,7 @@ namespace UnityEngine
 			if ((object)srcGo == null) { Object a = original.CloneAsset(); a.name = original.name + "(Clone)"; return a; }
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(new RefEq());
 			GameObject clone = CloneTree(srcGo, map);
+			clone.m_found = false; // an instance of a found part is a prefab root of its own
 			clone.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> p in map.ToArray()) if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
 			if (placed) { clone.m_tr.m_pos = pos; clone.m_tr.m_rot = rot; }
@@ -315,7 +316,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			GameObject g = new GameObject(src.name, false);
-			g.tag = src.tag; g.layer = src.layer; g.m_active = src.m_active; g.m_placeholder = src.m_placeholder;
+			g.tag = src.tag; g.layer = src.layer; g.m_active = src.m_active; g.m_placeholder = src.m_placeholder; g.m_found = src.m_found;
 			g.m_tr.m_pos = src.m_tr.m_pos; g.m_tr.m_rot = src.m_tr.m_rot; g.m_tr.m_scale = src.m_tr.m_scale;
 			map[src] = g; map[src.m_tr] = g.m_tr;
 			foreach (Component c in src.m_comps) {

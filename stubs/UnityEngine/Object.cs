@@ -76,7 +76,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_comps = new List<Component>();
 		internal Transform m_tr;
-		internal bool m_active = true, m_keep, m_placeholder, m_asset;
+		internal bool m_active = true, m_keep, m_placeholder, m_asset, m_found;
 		int m_layer;
 		string m_tag = "Untagged";
 
@@ -122,6 +122,8 @@ namespace UnityEngine
 			foreach (Component c in m_comps)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
 			if (!m_placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			// a blank prefab's collider is on its root: the parts a script finds by name (bones, mount points) hold none
+			if (m_found && typeof(Collider).IsAssignableFrom(type)) return null;
 			// what the prefab would have held: the component with its own serialized references
 			Component added = Engine.AddComponent(this, type, false);
 			Placeholders.Fill(added, this, 1);
@@ -319,7 +321,7 @@ namespace UnityEngine
 				if (next == null) {
 					if (!t.m_go.m_placeholder) return null;
 					GameObject g = new GameObject(part, t.m_go.m_asset);
-					g.m_placeholder = true;
+					g.m_placeholder = g.m_found = true;
 					g.m_tr.m_parent = t; t.m_children.Add(g.m_tr);
 					next = g.m_tr;
 				}

@@ -50,15 +50,17 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen) { s_width = width; s_height = height; fullScreen = fullscreen; }
 	}
 
-	// No pointer or keys here: taps come from the host as messages.
+	// No pointer or keys here: taps come from the host as messages, and one finger's touch from EngineHost.SetTouch.
 	public static class Input
 	{
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { return new Touch(); }
+		internal static Touch[] s_touches = new Touch[0];
+		public static int touchCount { get { return s_touches.Length; } }
+		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
+		public static Touch GetTouch(int index) { return index < s_touches.Length ? s_touches[index] : new Touch(); }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool touchSupported { get { return true; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		// as Unity's simulateMouseWithTouches: the first finger also drives mouse button 0
+		public static Vector3 mousePosition { get { return s_touches.Length > 0 ? (Vector3)s_touches[0].position : Vector3.zero; } }
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 		public static bool mousePresent { get { return false; } }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
@@ -68,9 +70,9 @@ namespace UnityEngine
 		public static string compositionString { get { return ""; } }
 		public static bool imeIsSelected { get { return false; } }
 		public static Vector2 compositionCursorPos { get; set; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_touches.Length > 0; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Ended; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKey(string name) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }

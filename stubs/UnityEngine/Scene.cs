@@ -166,10 +166,12 @@ namespace UnityEngine
 					Object p = Make(ft, f.Name, holder, depth, own);
 					if (p != null) f.SetValue(c, p);
 				}
-				else if (v is IList && ft.IsGenericType && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) {
+				else if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) {
 					// a serialized List<T> of references: as many blanks as registered for arrays
+					IList l = (IList)(v ?? Activator.CreateInstance(ft));
 					int n; s_lengths.TryGetValue(c.GetType().Name + "." + f.Name, out n);
-					for (int i = ((IList)v).Count; i < n; i++) ((IList)v).Add(Make(ft.GetGenericArguments()[0], f.Name + i, holder, depth, own));
+					for (int i = l.Count; i < n; i++) l.Add(Make(ft.GetGenericArguments()[0], f.Name + i, holder, depth, own));
+					f.SetValue(c, l);
 				}
 				else if (v != null) continue;
 				else if (ft == typeof(string)) f.SetValue(c, "");
@@ -211,7 +213,10 @@ namespace UnityEngine
 			if (!s_cache.TryGetValue(key, out o) || o == null) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
 				o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
-				if (o is GameObject) foreach (object[] p in s_parts) if ((string)p[0] == path) Engine.AddComponent(Placeholders.NewObject((string)p[1], ((GameObject)o).m_tr, true), (Type)p[2], false);
+				if (o is GameObject) foreach (object[] p in s_parts) if ((string)p[0] == path) {
+					GameObject g = p[1] == null ? (GameObject)o : Placeholders.NewObject((string)p[1], ((GameObject)o).m_tr, true);
+					Placeholders.Fill(Engine.AddComponent(g, (Type)p[2], false), g, 1);
+				}
 				s_cache[key] = o;
 			}
 			if (o is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance)) return ((GameObject)o).GetComponent(systemTypeInstance);
@@ -271,10 +276,10 @@ namespace UnityEngine
 		/// <summary>Type of the blank an untyped Resources.Load gives for paths under folder (e.g. "Font/" -> Font); default GameObject.</summary>
 		public static void RegisterResourceFolder(string folder, Type assetType) { Resources.s_folders[folder] = assetType; }
 
-		/// <summary>A child object with a component that the prefab at a Resources path holds (e.g. a popup's "RetryButton" UIButton).</summary>
+		/// <summary>A component that the prefab at a Resources path holds on a child object (e.g. a popup's "RetryButton" UIButton), or on its root when objectName is null.</summary>
 		public static void RegisterPrefabComponent(string path, string objectName, Type component) { Resources.s_parts.Add(new object[] { path, objectName, component }); }
 
-		/// <summary>Length of a serialized array field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
+		/// <summary>Length of a serialized array (or List) field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
 		public static void RegisterArrayLength(string typeAndField, int length) { Placeholders.s_lengths[typeAndField] = length; }
 
 		/// <summary>Whether GameObject.Find("a/b") answers a blank placeholder path when the scene has none (default true).</summary>
@@ -287,6 +292,10 @@ namespace UnityEngine
 		public static void LoadScene(string name) { SceneLoader.Load(name, null); }
 
 		public static void RunFrame() { Engine.Frame(); }
+
+		/// <summary>One finger on the screen (Input.GetTouch(0)) for the next frames, until ClearTouch.</summary>
+		public static void SetTouch(TouchPhase phase, Vector2 position) { Input.s_touches = new[] { new Touch { phase = phase, position = position, tapCount = 1 } }; }
+		public static void ClearTouch() { Input.s_touches = new Touch[0]; }
 		public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Engine.Frame(); }
 
 		/// <summary>Runs frames until done() is true (checked before each frame) or maxFrames ran; returns the frames run.</summary>

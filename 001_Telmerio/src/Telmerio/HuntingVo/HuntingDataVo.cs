@@ -20,7 +20,7 @@ namespace Telmerio.HuntingVo
 
 		public void getLeaderPlayer(Action finishCallBack)
 		{
-			_missionDetailVo.GetLeaderPlayerExecute(finishCallBack, UserSaveData.GetSessionId());
+			_missionDetailVo.GetLeaderPlayerExecute(() => { SetBattlePlayers(); finishCallBack(); }, UserSaveData.GetSessionId());
 		}
 
 		public void sendRequest(Action finishCallBack)
@@ -81,10 +81,27 @@ namespace Telmerio.HuntingVo
 				TelmerioUtil.Instance.RetryWindowControl(cs, null);
 				return;
 			}
-			if (status == ConnectionSupport.Success && finishCallBack != null)
+			if (status == ConnectionSupport.Success)
 			{
-				finishCallBack();
+				SetBattlePlayers();
+				if (finishCallBack != null) finishCallBack();
 			}
+		}
+
+		// The hunting battle reads the leader and supports from UserDatas, as a mission started from MissionDetail does.
+		private void SetBattlePlayers()
+		{
+			UserDatas.Instance.playerVo.parseplayerInfo(_missionDetailVo.user_player_info);
+			var supports = new Dictionary<int, PlayerVo>();
+			int i = 1;
+			foreach (playerInfo info in _missionDetailVo.support_player_infolist)
+			{
+				if (info == null || info.model_name == null) continue;
+				PlayerVo vo = new PlayerVo();
+				vo.parseplayerInfo(info);
+				supports.Add(i++, vo);
+			}
+			UserDatas.Instance.supportPlayerVoList = supports;
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace Telmerio.Network.DataType
 	}
 
 	/// <summary>
-	/// 順位報酬(rank_upper 位～rank_lower 位)
+	/// 順位報酬(rank_lower 位～rank_upper 位、rank_upper 0 は以下すべて)
 	/// </summary>
 	public class CompetitionReward
 	{

@@ -30,6 +30,30 @@ namespace Telmerio.Network.DataType
 		public string lock_status;
 		//初期化する
 		public playerSkill skill = new playerSkill();
+		// Weapons of the unit: rows like the boss master's weapons (PlayerVo.parseplayerInfo makes them WeaponVo).
+		public playerWeapon[] weapons = new playerWeapon[0];
+	}
+
+	public class playerWeapon
+	{
+		public int Type;
+		public string Name;
+		public int Range;
+		public int Power;
+		public int Interval;
+		public float AngelLimit;
+		public float AttackAngle;
+		public float BulletSpeed;
+		public string AnimationTrigger;
+		public int MaxBullet;
+		public int ForcedRemovalPower;
+		public int HitFrame;
+		public float VerticalAngleLimit;
+		public object[] ShootingVector = new object[0];
+		public int MountPositionIndex;
+		public string WeaponResource;
+		public int BulletType;
+		public string BulletResource;
 	}
 
 	public class playerSkill

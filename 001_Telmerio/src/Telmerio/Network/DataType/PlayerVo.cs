@@ -1,5 +1,7 @@
 // Game data: a unit's battle parameters, built from the server's player record.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Telmerio.Network.DataType;
 
 public class PlayerVo
@@ -50,6 +52,14 @@ public class PlayerVo
 		InitialVelocity = _info.speed;
 		TopSpeed = _info.top_speed;
 		BossSpeed = _info.top_speed;
+		weaponList = new List<WeaponVo>();
+		foreach (playerWeapon w in _info.weapons)
+		{
+			float[] v = Array.ConvertAll(w.ShootingVector.Length == 3 ? w.ShootingVector : new object[] { 0, 0, 1 }, o => Convert.ToSingle(o));
+			weaponList.Add(new WeaponVo(w.Type, w.Name, w.Range, w.Power, w.Interval, w.AngelLimit, w.AttackAngle, w.BulletSpeed, w.AnimationTrigger,
+				w.MaxBullet, w.ForcedRemovalPower, w.HitFrame, w.VerticalAngleLimit, new Vector3(v[0], v[1], v[2]), w.MountPositionIndex,
+				w.WeaponResource, w.BulletType, w.BulletResource));
+		}
 		SpecialWeaponData = new SPWeaponVo(_info.skill.type, _info.skill.name, _info.skill.info, string.IsNullOrEmpty(_info.skill.value1) ? "0" : _info.skill.value1, _info.skill.value2);
 	}
 }
