@@ -12,37 +12,17 @@ public class CompetitionDataVo : NetworkVoBase<CompetitionDataVo>
 	public void GetCompetitionInfo(Action sucsessCallback)
 	{
 		_competitionInfo = new competitionInfo();
-		CommonConnectionExecute("EventService.getCompetitionInfo", null, (data) => parseAMFCallbackObjects(data, _competitionInfo), sucsessCallback);
+		VoRequest.Run("EventService.getCompetitionInfo", (data) => parseAMFCallbackObjects(data, _competitionInfo), sucsessCallback);
 	}
 
 	public void GetCompetitionRanking(int eventId, Action sucsessCallback)
 	{
 		ranking = new CompetitionRankingInfo[0];
-		CommonConnectionExecute("EventService.getCompetitionRanking", eventId, (data) => parseAMFCallbackObjects(data, this), sucsessCallback);
+		VoRequest.Run("EventService.getCompetitionRanking", (data) => parseAMFCallbackObjects(data, this), sucsessCallback, eventId);
 	}
 
 	public CompetitionRankingInfo[] GetRanking()
 	{
 		return ranking;
-	}
-
-	private void CommonConnectionExecute(string requestApiName, object param, Action<DictionaryEntry> valueControlCallback, Action sucsessCallback)
-	{
-		var paramList = new List<object>();
-		paramList.Add(UserSaveData.GetSessionId());
-		if (param != null) paramList.Add(param);
-		ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList, valueControlCallback,
-			(s, cs) => {
-				if (s.Equals(ConnectionSupport.Failure))
-				{
-					TelmerioUtil.Instance.RetryWindowControl(cs, null);
-					return;
-				}
-				if (s == ConnectionSupport.Success)
-				{
-					sucsessCallback();
-				}
-			});
-		conn.Run();
 	}
 }

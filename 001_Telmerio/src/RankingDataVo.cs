@@ -14,23 +14,6 @@ public class RankingDataVo : NetworkVoBase<RankingDataVo>
 	/// </summary>
 	public void getTopRankingList(Action sucsessCallback, int tabType, int kindType)
 	{
-		var paramList = new List<object>();
-		paramList.Add(UserSaveData.GetSessionId());
-		paramList.Add(tabType);
-		paramList.Add(kindType);
-		ConnectionSupport conn = new ConnectionSupport("HuntingService.getTopRankingList", paramList,
-			(data) => parseAMFCallbackObjects(data, this),
-			(s, cs) => {
-				if (s.Equals(ConnectionSupport.Failure))
-				{
-					TelmerioUtil.Instance.RetryWindowControl(cs, null);
-					return;
-				}
-				if (s == ConnectionSupport.Success)
-				{
-					sucsessCallback();
-				}
-			});
-		conn.Run();
+		VoRequest.Run("HuntingService.getTopRankingList", (data) => parseAMFCallbackObjects(data, this), sucsessCallback, tabType, kindType);
 	}
 }

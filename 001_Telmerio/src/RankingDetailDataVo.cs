@@ -20,22 +20,6 @@ public class RankingDetailDataVo : NetworkVoBase<RankingDetailDataVo>
 
 	public void getBattleLog(string userId, Action sucsessCallback)
 	{
-		var paramList = new List<object>();
-		paramList.Add(UserSaveData.GetSessionId());
-		paramList.Add(userId);
-		ConnectionSupport conn = new ConnectionSupport("HuntingService.getBattleLog", paramList,
-			(data) => parseAMFCallbackObjects(data, this),
-			(s, cs) => {
-				if (s.Equals(ConnectionSupport.Failure))
-				{
-					TelmerioUtil.Instance.RetryWindowControl(cs, null);
-					return;
-				}
-				if (s == ConnectionSupport.Success)
-				{
-					sucsessCallback();
-				}
-			});
-		conn.Run();
+		VoRequest.Run("HuntingService.getBattleLog", (data) => parseAMFCallbackObjects(data, this), sucsessCallback, userId);
 	}
 }

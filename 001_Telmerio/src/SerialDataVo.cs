@@ -12,7 +12,7 @@ public class SerialDataVo : NetworkVoBase<SerialDataVo>
 	public void GetCampainDatas(Action sucsessCallback)
 	{
 		campains = new Campain[0];
-		CommonConnectionExecute("MechabonicaService.getCampainList", new List<object>(), sucsessCallback);
+		VoRequest.Run("MechabonicaService.getCampainList", (data) => parseAMFCallbackObjects(data, this), sucsessCallback);
 	}
 
 	/// <summary>
@@ -21,30 +21,6 @@ public class SerialDataVo : NetworkVoBase<SerialDataVo>
 	public void InputSerialData(Campain campain, string serialCode, Action<int> finishCallback)
 	{
 		errcode = 0;
-		var paramList = new List<object>();
-		paramList.Add(campain.campainId);
-		paramList.Add(serialCode);
-		CommonConnectionExecute("MechabonicaService.inputSerialCode", paramList, () => finishCallback(errcode));
-	}
-
-	private void CommonConnectionExecute(string requestApiName, List<object> param, Action sucsessCallback)
-	{
-		var paramList = new List<object>();
-		paramList.Add(UserSaveData.GetSessionId());
-		paramList.AddRange(param);
-		ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList,
-			(data) => parseAMFCallbackObjects(data, this),
-			(s, cs) => {
-				if (s.Equals(ConnectionSupport.Failure))
-				{
-					TelmerioUtil.Instance.RetryWindowControl(cs, null);
-					return;
-				}
-				if (s == ConnectionSupport.Success)
-				{
-					sucsessCallback();
-				}
-			});
-		conn.Run();
+		VoRequest.Run("MechabonicaService.inputSerialCode", (data) => parseAMFCallbackObjects(data, this), () => finishCallback(errcode), campain.campainId, serialCode);
 	}
 }

@@ -13,32 +13,12 @@ namespace Telmerio.HuntingVo
 
 		public void getAttackLogList(Action sucsessCallback)
 		{
-			CommonConnectionExecute("HuntingService.getAttackLogList", sucsessCallback);
+			VoRequest.Run("HuntingService.getAttackLogList", (data) => parseAMFCallbackObjects(data, this), sucsessCallback);
 		}
 
 		public void getDefenceLogList(Action sucsessCallback)
 		{
-			CommonConnectionExecute("HuntingService.getDefenceLogList", sucsessCallback);
-		}
-
-		private void CommonConnectionExecute(string requestApiName, Action sucsessCallback)
-		{
-			var paramList = new List<object>();
-			paramList.Add(UserSaveData.GetSessionId());
-			ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList,
-				(data) => parseAMFCallbackObjects(data, this),
-				(s, cs) => {
-					if (s.Equals(ConnectionSupport.Failure))
-					{
-						TelmerioUtil.Instance.RetryWindowControl(cs, null);
-						return;
-					}
-					if (s == ConnectionSupport.Success)
-					{
-						sucsessCallback();
-					}
-				});
-			conn.Run();
+			VoRequest.Run("HuntingService.getDefenceLogList", (data) => parseAMFCallbackObjects(data, this), sucsessCallback);
 		}
 	}
 }
