@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	class Tap { public int frame; public string target, handler, arg; }
 
@@ -40,6 +40,24 @@ static class Program
 		Connection.purchase_server = Connection.host;
 		Connection.resource_server = root;
 		EngineHost.SetDataPaths(Path.Combine(data, "persistent"), Path.Combine(data, "cache"));
+		SetUp();
+
+		EngineHost.LoadScene(scene);
+		for (int f = 0; f < frames; f++) {
+			foreach (Tap t in taps) if (t.frame == f) Send(t);
+			Touch(touches, f);
+			EngineHost.RunFrame();
+		}
+		if (labels)
+			foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
+				if (l.enabled && !string.IsNullOrEmpty(l.text)) Console.WriteLine("[label] " + l.text.Replace("\r", "").Replace("\n", " "));
+		EngineHost.Quit();
+		return 0;
+	}
+
+	// What the scenes and prefabs would hold that the game finds by name, and the types of untyped loads (the tests set up the same).
+	public static void SetUp()
+	{
 		EngineHost.RegisterScene("HuntingBattle", typeof(ExecuteHantingBattle));
 		EngineHost.RegisterScene("GCController", typeof(ExecuteController));
 		// root objects the scenes hold that the game finds by name
@@ -79,18 +97,6 @@ static class Program
 		EngineHost.RegisterResourceFolder("Animation/", typeof(AnimationClip));
 		EngineHost.RegisterResourceFolder("Animation/ScoreNumberAnimatior", typeof(RuntimeAnimatorController));
 		EngineHost.RegisterResourceFolder("Atlas/", typeof(UIAtlas));
-
-		EngineHost.LoadScene(scene);
-		for (int f = 0; f < frames; f++) {
-			foreach (Tap t in taps) if (t.frame == f) Send(t);
-			Touch(touches, f);
-			EngineHost.RunFrame();
-		}
-		if (labels)
-			foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
-				if (l.enabled && !string.IsNullOrEmpty(l.text)) Console.WriteLine("[label] " + l.text.Replace("\r", "").Replace("\n", " "));
-		EngineHost.Quit();
-		return 0;
 	}
 
 	// FRAME:Handler[=arg] or FRAME:Object/Handler[=arg]; sent after FRAME frames have run.

@@ -44,14 +44,14 @@ public class RouletteVo : NetworkVoBase<RouletteVo>
 	private void InitExecute(string requestApiName, Action sucsessCallback)
 	{
 		_rouletteInitialData = new RouletteInitialData();
-		CommonConnectionExecute(requestApiName, (data) => _rouletteInitialData.parseAMFCallbackObjects(data, _rouletteInitialData), sucsessCallback);
+		VoRequest.Run(requestApiName, (data) => _rouletteInitialData.parseAMFCallbackObjects(data, _rouletteInitialData), sucsessCallback, _rouletteId);
 	}
 
 	private void ExecExecute(string requestApiName, Action sucsessCallback, Action timeLimitOverCallback)
 	{
 		errcode = 0;
 		_rouletteResultData = new RouletteResult();
-		CommonConnectionExecute(requestApiName, (data) => {
+		VoRequest.Run(requestApiName, (data) => {
 			parseAMFCallbackObjects(data, this);
 			parseAMFCallbackObjects(data, _rouletteResultData);
 		}, () => {
@@ -63,26 +63,6 @@ public class RouletteVo : NetworkVoBase<RouletteVo>
 			{
 				sucsessCallback();
 			}
-		});
-	}
-
-	private void CommonConnectionExecute(string requestApiName, Action<DictionaryEntry> valueControlCallback, Action sucsessCallback)
-	{
-		var paramList = new List<object>();
-		paramList.Add(UserSaveData.GetSessionId());
-		paramList.Add(_rouletteId);
-		ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList, valueControlCallback,
-			(s, cs) => {
-				if (s.Equals(ConnectionSupport.Failure))
-				{
-					TelmerioUtil.Instance.RetryWindowControl(cs, null);
-					return;
-				}
-				if (s == ConnectionSupport.Success)
-				{
-					sucsessCallback();
-				}
-			});
-		conn.Run();
+		}, _rouletteId);
 	}
 }

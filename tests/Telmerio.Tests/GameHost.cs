@@ -16,6 +16,7 @@ using Xunit;
 static class GameHost
 {
 	static string lastDir;
+	static bool setUp;
 
 	// A fresh engine (objects, scene, prefs in a new temp folder); with a server, the game's endpoints point at it.
 	public static void Start(StandInServer server = null)
@@ -27,13 +28,8 @@ static class GameHost
 		lastDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
 		EngineHost.SetDataPaths(Path.Combine(lastDir, "persistent"), Path.Combine(lastDir, "cache"));
 		EngineHost.PrintSceneLoads = false;
-		// as Player/Program.cs: what the game's untyped Resources.Load calls get, by folder
-		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
-		EngineHost.RegisterResourceFolder("Font/", typeof(Font));
-		EngineHost.RegisterResourceFolder("Materials/", typeof(Material));
-		EngineHost.RegisterResourceFolder("Textures/", typeof(Texture2D));
-		EngineHost.RegisterResourceFolder("Sounds/", typeof(AudioClip));
-		EngineHost.RegisterResourceFolder("Atlas/", typeof(UIAtlas));
+		// the Player's own set-up of what scenes and prefabs would hold (registrations outlive Reset)
+		if (!setUp) { Program.SetUp(); setUp = true; }
 		if (server == null) return;
 		Connection.host = server.Root + "Amfphp/";
 		Connection.purchase_server = Connection.host;
