@@ -12,9 +12,7 @@ public class MissionMapMasterData
 	public int Slopedir;
 	public int LeftRock;
 	public int RightRock;
-	public int[] LineDatas = new int[0];
-
-	public MissionMapMasterData() {}
+	public int[] LineDatas;
 
 	public MissionMapMasterData(int _number, int _height, int _slopedir, int _leftRock, int _rightRock, params int[] _lineDatas)
 	{

@@ -1,7 +1,5 @@
 // Game request: running ranking events (competitions) and an event's ranking (EventService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 public class CompetitionDataVo : NetworkVoBase<CompetitionDataVo>

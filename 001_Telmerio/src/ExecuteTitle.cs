@@ -52,7 +52,6 @@ public class ExecuteTitle : BaseBehaviour
 		while (!isDone) {
 			yield return null;
 		}
-		CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "[ExecuteTitle] Login UserID:" + UserDatas.Instance.userId);
 
 		// リソースファイル一覧
 		isDone = false;

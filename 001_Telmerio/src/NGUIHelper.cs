@@ -19,12 +19,12 @@ public static class NGUIHelper
 		Start(_t, _delay, _duration, _ignoreTimeScale);
 	}
 
-	public static void TweenScale(GameObject _obj, Vector3 _from, Vector3 _to, float _delay, float _duration, bool _ignoreTimeScale = false)
+	public static void TweenScale(GameObject _obj, Vector3 _from, Vector3 _to, float _delay, float _duration)
 	{
 		TweenScale _t = UITweener.Begin<TweenScale>(_obj, _duration);
 		_t.from = _from;
 		_t.to = _to;
-		Start(_t, _delay, _duration, _ignoreTimeScale);
+		Start(_t, _delay, _duration, false);
 	}
 
 	/// <summary>

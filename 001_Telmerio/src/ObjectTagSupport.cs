@@ -1,5 +1,4 @@
 // Game code: the object tags the battle sets and compares (map panels, field objects).
-using UnityEngine;
 
 public static class ObjectTagSupport
 {

@@ -1,7 +1,5 @@
 // Game request: battle-rate top ranking and the player's own record (HuntingService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 public class RankingDataVo : NetworkVoBase<RankingDataVo>

@@ -1,7 +1,5 @@
 // Game request: another player's battle record and guarded islands (HuntingService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 public class RankingDetailDataVo : NetworkVoBase<RankingDetailDataVo>

@@ -1,7 +1,5 @@
 // Game request: unit roulette after a result and in the shop (RouletteService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 public class RouletteVo : NetworkVoBase<RouletteVo>

@@ -1,7 +1,5 @@
 // Game request: serial code campaigns and code entry (MechabonicaService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 public class SerialDataVo : NetworkVoBase<SerialDataVo>

@@ -122,12 +122,7 @@ public abstract class Weapon
 	/// <summary>
 	/// 特殊武器の種類から特殊武器を作る
 	/// </summary>
-	public static SpecialWeaponBase CreateWeapon(Charactor _c, PlayerVo _vo)
-	{
-		return CreateWeapon(_c, _vo, 0);
-	}
-
-	public static SpecialWeaponBase CreateWeapon(Charactor _c, PlayerVo _vo, int _slot)
+	public static SpecialWeaponBase CreateWeapon(Charactor _c, PlayerVo _vo, int _slot = 0)
 	{
 		switch ((SPECIALTYPE)_vo.SpecialWeaponData.Type)
 		{

@@ -1,10 +1,7 @@
 // Stand-in for the store billing plugin: there is no store here, so it answers unpaid (a purchase is cancelled, nothing is owned).
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
-
-[assembly: InternalsVisibleTo("Telmerio.Tests")]
 
 namespace Calvara.Networks
 {
@@ -14,11 +11,6 @@ namespace Calvara.Networks
         public static AndroidBilling Instance { get { return instance ?? (instance = new AndroidBilling()); } }
 
         public bool doneInitialize = false;
-
-        // Only a test sets these: the store's item, the result its purchase reports, and an owned purchase.
-        internal GoogleSkuInfo testSku;
-        internal object testResult;
-        internal GooglePurchase testOwned;
 
         public void Initialize()
         {
@@ -39,24 +31,18 @@ namespace Calvara.Networks
 
         public GoogleSkuInfo getItemDetail(string productId)
         {
-            return (testSku != null && testSku.productId == productId) ? testSku : null;
+            return null;
         }
 
         public void PurchaseItem<TResult>(object product, Action<GoogleSkuInfo> purchased, Action<TResult> succeeded, Action cancelled)
         {
-            if (testSku == null || !(testResult is TResult))
-            {
-                Debug.Log("[Billing] no store: purchase cancelled");
-                cancelled();
-                return;
-            }
-            purchased(testSku);
-            succeeded((TResult)testResult);
+            Debug.Log("[Billing] no store: purchase cancelled");
+            cancelled();
         }
 
         public void CheckResumPurchesItem(string productId, Action<GooglePurchase> callback)
         {
-            callback(testOwned);
+            callback(null);
         }
     }
 }

@@ -33,7 +33,7 @@ public static class NGUITools
 	// A UI root (UIRoot and UIPanel) with a child camera that carries the UICamera; returns its panel.
 	public static UIPanel CreateUI(bool advanced3D)
 	{
-		GameObject root = new GameObject(advanced3D ? "UI Root (3D)" : "UI Root");
+		GameObject root = new GameObject("UI Root");
 		root.layer = 5;
 		root.AddComponent<UIRoot>();
 		UIPanel panel = root.AddComponent<UIPanel>();
@@ -62,9 +62,7 @@ public static class NGUITools
 
 public static class Localization
 {
-	static string mLanguage = "English";
-
-	public static string language { get { return mLanguage; } set { if (!string.IsNullOrEmpty(value)) mLanguage = value; } }
+	public static string language;
 
 	// No localization data is loaded here, so each key stands for its own text.
 	public static string Get(string key) { return key; }

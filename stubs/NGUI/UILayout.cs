@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
+	public enum Scaling { Flexible, ConstrainedOnMobiles }
 
 	public static List<UIRoot> list = new List<UIRoot>();
 
@@ -21,7 +21,7 @@ public class UIRoot : MonoBehaviour
 
 public class UIDrawCall
 {
-	public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
+	public enum Clipping { None, ConstrainButDontClip }
 }
 
 public class UIPanel : UIRect
@@ -34,33 +34,26 @@ public class UIPanel : UIRect
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+	public enum Sorting { None, Vertical, Custom }
 
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-	public int maxPerLine;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool hideInactive = true;
 	public System.Comparison<Transform> onCustomSort;
 	bool mReposition;
 
 	public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
 
-	// The children to lay out (active ones only when hideInactive), in the grid's sort order.
+	// The active children, in the grid's sort order.
 	public List<Transform> GetChildList()
 	{
 		List<Transform> l = new List<Transform>();
 		for (int i = 0; i < transform.childCount; ++i)
 		{
 			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) l.Add(t);
+			if (t.gameObject.activeSelf) l.Add(t);
 		}
-		if (sorting == Sorting.Alphabetic) l.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		else if (sorting == Sorting.Horizontal) l.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-		else if (sorting == Sorting.Vertical) l.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+		if (sorting == Sorting.Vertical) l.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
 		else if (sorting == Sorting.Custom && onCustomSort != null) l.Sort(onCustomSort);
 		return l;
 	}
@@ -69,33 +62,14 @@ public class UIGrid : MonoBehaviour
 
 	void Update() { if (mReposition) Reposition(); }
 
-	// Puts the children on cells of cellWidth x cellHeight, maxPerLine to a line, then shifts them by the pivot.
+	// Puts the children in one row, cellWidth apart, shifted along it by the pivot.
 	public void Reposition()
 	{
 		mReposition = false;
 		List<Transform> l = GetChildList();
-		int x = 0, y = 0, maxX = 0, maxY = 0;
-		foreach (Transform t in l)
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			maxX = Mathf.Max(maxX, x);
-			maxY = Mathf.Max(maxY, y);
-			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-		}
-		if (pivot == UIWidget.Pivot.TopLeft) return;
-		Vector2 po = NGUIMath.GetPivotOffset(pivot);
-		float w = (arrangement == Arrangement.Horizontal ? maxX : maxY) * cellWidth;
-		float h = (arrangement == Arrangement.Horizontal ? maxY : maxX) * cellHeight;
-		float dx = Mathf.Lerp(0f, w, po.x);
-		float dy = Mathf.Lerp(-h, 0f, po.y);
-		foreach (Transform t in l)
-		{
-			Vector3 p = t.localPosition;
-			t.localPosition = new Vector3(p.x - dx, p.y - dy, p.z);
-		}
+		float dx = Mathf.Lerp(0f, Mathf.Max(0, l.Count - 1) * cellWidth, NGUIMath.GetPivotOffset(pivot).x);
+		for (int i = 0; i < l.Count; ++i)
+			l[i].localPosition = new Vector3(cellWidth * i - dx, 0f, l[i].localPosition.z);
 	}
 }
 
@@ -192,9 +166,7 @@ public class UIDragScrollView : MonoBehaviour
 
 public class UIScrollBar : MonoBehaviour
 {
-	[SerializeField] float mValue;
 	[SerializeField] float mSize = 1f;
 
-	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 	public float barSize { get { return mSize; } set { mSize = Mathf.Clamp01(value); } }
 }

@@ -4,10 +4,8 @@ using UnityEngine;
 
 public class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
 
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	public bool ignoreTimeScale = true;
 	public float delay;
@@ -18,9 +16,6 @@ public class UITweener : MonoBehaviour
 	float mWait;
 	float mFactor;
 	float mDirection = 1f;
-
-	// How far the tween is, 0 (from) to 1 (to).
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	protected virtual void Update()
 	{
@@ -56,28 +51,17 @@ public class UITweener : MonoBehaviour
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
-	// Applies the value at the given factor, eased by the tween's method.
-	public void Sample(float factor, bool isFinished)
-	{
-		float f = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn) f = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - f));
-		else if (method == Method.EaseOut) f = Mathf.Sin(0.5f * Mathf.PI * f);
-		else if (method == Method.EaseInOut) f = f - Mathf.Sin(2f * Mathf.PI * f) / (2f * Mathf.PI);
-		OnUpdate(f, isFinished);
-	}
+	// Applies the value at the given factor (linear).
+	public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
 
 	protected virtual void OnUpdate(float factor, bool isFinished) { }
 
-	public void Play(bool forward)
+	public void PlayForward()
 	{
-		mDirection = forward ? 1f : -1f;
+		mDirection = 1f;
 		enabled = true;
 	}
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	// Back to the start of the current direction; the delay counts again.
 	public void ResetToBeginning()
@@ -127,14 +111,12 @@ public class TweenPosition : UITweener
 	}
 }
 
+// Turns from no rotation to the given angles.
 public class TweenRotation : UITweener
 {
-	public Vector3 from;
 	public Vector3 to;
 
-	public Quaternion value { get { return transform.localRotation; } set { transform.localRotation = value; } }
-
-	protected override void OnUpdate(float factor, bool isFinished) { value = Quaternion.Euler(from * (1f - factor) + to * factor); }
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(to * factor); }
 }
 
 public class TweenScale : UITweener

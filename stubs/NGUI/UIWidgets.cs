@@ -21,14 +21,12 @@ public class UIRect : MonoBehaviour
 			return null;
 		}
 	}
-
-	public virtual void SetRect(float x, float y, float width, float height) { }
 }
 
 public class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
+	public enum AspectRatioSource { Free, BasedOnHeight }
 
 	[SerializeField] Color mColor = Color.white;
 	[SerializeField] Pivot mPivot = Pivot.Center;
@@ -46,11 +44,7 @@ public class UIWidget : UIRect
 	public int width
 	{
 		get { return mWidth; }
-		set
-		{
-			mWidth = Mathf.Max(2, value);
-			if (mKeep == AspectRatioSource.BasedOnWidth) mHeight = Mathf.Max(2, Mathf.RoundToInt(mWidth / aspectRatio));
-		}
+		set { mWidth = Mathf.Max(2, value); }
 	}
 
 	public int height
@@ -78,16 +72,13 @@ public class UIWidget : UIRect
 	// Where the pivot sits inside the rect: (0,0) bottom-left to (1,1) top-right.
 	public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
 
-	public virtual Texture mainTexture { get { return null; } set { } }
-	public virtual Shader shader { get { return null; } set { } }
-
 	public virtual void MakePixelPerfect()
 	{
 		Vector3 p = transform.localPosition;
 		transform.localPosition = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
 	}
 
-	public override void SetRect(float x, float y, float width, float height)
+	public void SetRect(float x, float y, float width, float height)
 	{
 		Vector2 po = pivotOffset;
 		this.width = Mathf.RoundToInt(width);
@@ -116,7 +107,7 @@ public static class NGUIMath
 
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+	public enum Overflow { ShrinkContent, ResizeFreely }
 
 	[SerializeField] string mText = "";
 	[SerializeField] int mFontSize = 16;
@@ -148,9 +139,7 @@ public class UILabel : UIWidget
 
 	public void ProcessText()
 	{
-		Vector2 s = printedSize;
-		if (overflowMethod == Overflow.ResizeFreely) { width = Mathf.RoundToInt(s.x); height = Mathf.RoundToInt(s.y); }
-		else if (overflowMethod == Overflow.ResizeHeight) height = Mathf.RoundToInt(s.y);
+		if (overflowMethod == Overflow.ResizeFreely) AssumeNaturalSize();
 	}
 
 	public void AssumeNaturalSize()
@@ -165,7 +154,7 @@ public class UILabel : UIWidget
 
 public class UIBasicSprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+	public enum Type { Simple, Sliced }
 
 	[SerializeField] Type mType = Type.Simple;
 
@@ -175,7 +164,7 @@ public class UIBasicSprite : UIWidget
 public class UISpriteData
 {
 	public string name = "";
-	public int x, y, width, height;
+	public int width, height;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -215,8 +204,8 @@ public class UITexture : UIBasicSprite
 	[SerializeField] Shader mShader;
 	public bool fixedAspect;
 
-	public override Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
-	public override Shader shader { get { return mShader; } set { mShader = value; } }
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Shader shader { get { return mShader; } set { mShader = value; } }
 
 	public override void MakePixelPerfect()
 	{
@@ -228,8 +217,7 @@ public class UITexture : UIBasicSprite
 // Shows the atlas sprites whose names start with namePrefix one after the other.
 public class UISpriteAnimation : MonoBehaviour
 {
-	public int framesPerSecond = 30;
-	public bool loop = true;
+	const int framesPerSecond = 30;
 	[SerializeField] string mPrefix = "";
 	List<string> mNames = new List<string>();
 	UISprite mSprite;
@@ -252,13 +240,13 @@ public class UISpriteAnimation : MonoBehaviour
 
 	void Update()
 	{
-		if (mNames.Count < 2 || framesPerSecond <= 0) return;
+		if (mNames.Count < 2) return;
 		mDelta += Time.deltaTime;
 		float rate = 1f / framesPerSecond;
 		while (mDelta >= rate)
 		{
 			mDelta -= rate;
-			if (++mIndex >= mNames.Count) { mIndex = loop ? 0 : mNames.Count - 1; if (!loop) enabled = false; }
+			if (++mIndex >= mNames.Count) mIndex = 0;
 			mSprite.spriteName = mNames[mIndex];
 		}
 	}

@@ -11,7 +11,7 @@ namespace AMF
 	{
 	}
 
-	/// <summary>AMF0 values: number, boolean, string, null/undefined, object, ECMA array, strict array.</summary>
+	/// <summary>AMF0 values: number, boolean, string, null, object, strict array.</summary>
 	public static class Amf0
 	{
 		// A remoting message with no headers and one body.
@@ -23,37 +23,22 @@ namespace AMF
 			WriteU16(ms, 1);
 			WriteUtf(ms, target);
 			WriteUtf(ms, response);
-			byte[] body = Encode(value);
+			MemoryStream body = new MemoryStream();
+			Write(body, value);
 			WriteU32(ms, (uint)body.Length);
-			ms.Write(body, 0, body.Length);
+			body.WriteTo(ms);
 			return ms.ToArray();
 		}
 
-		// Reads the first body of a remoting message; headers are skipped.
+		// Reads the body of a message written by WriteMessage (no headers, one body).
 		public static object ReadMessage(byte[] data, out string target, out string response)
 		{
 			MemoryStream ms = new MemoryStream(data);
-			ReadU16(ms);
-			int headers = ReadU16(ms);
-			for (int i = 0; i < headers; i++)
-			{
-				ReadUtf(ms);
-				ms.ReadByte();
-				ReadU32(ms);
-				Read(ms);
-			}
-			if (ReadU16(ms) < 1) throw new InvalidDataException("AMF message has no body");
+			ReadBytes(ms, 6);
 			target = ReadUtf(ms);
 			response = ReadUtf(ms);
 			ReadU32(ms);
 			return Read(ms);
-		}
-
-		public static byte[] Encode(object value)
-		{
-			MemoryStream ms = new MemoryStream();
-			Write(ms, value);
-			return ms.ToArray();
 		}
 
 		public static void Write(Stream s, object v)
@@ -94,9 +79,7 @@ namespace AMF
 				case 0x01: return s.ReadByte() != 0;
 				case 0x02: return ReadUtf(s);
 				case 0x03: return ReadPairs(s, new AMFObject());
-				case 0x05:
-				case 0x06: return null;
-				case 0x08: ReadU32(s); return ReadPairs(s, new AMFObject());
+				case 0x05: return null;
 				case 0x0A:
 					object[] arr = new object[ReadU32(s)];
 					for (int i = 0; i < arr.Length; i++) arr[i] = Read(s);
@@ -112,7 +95,7 @@ namespace AMF
 				string key = ReadUtf(s);
 				if (key.Length == 0)
 				{
-					if (s.ReadByte() != 0x09) throw new InvalidDataException("AMF0 object end expected");
+					s.ReadByte();
 					return obj;
 				}
 				obj[key] = Read(s);

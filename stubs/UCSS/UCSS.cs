@@ -55,7 +55,6 @@ namespace AMF
 	public static class UCSS
 	{
 		private static readonly Dictionary<string, string> urls = new Dictionary<string, string>();
-		private static readonly Dictionary<string, object> protocols = new Dictionary<string, object>();
 		private static readonly HashSet<string> pending = new HashSet<string>();
 		private static readonly Queue<Action> replies = new Queue<Action>();
 		private static int lastId;
@@ -64,16 +63,11 @@ namespace AMF
 		public static void InitService(object protocol, object service, string url, Action onSuccess, Action<string, string> onError)
 		{
 			urls[service.ToString()] = url;
-			protocols[service.ToString()] = protocol;
 			if (onSuccess != null) onSuccess();
 		}
 
-		public static object GetInitedProtocol(string service)
-		{
-			object protocol;
-			protocols.TryGetValue(service, out protocol);
-			return protocol;
-		}
+		// The game calls this after each set-up and request; there is no protocol object to give here.
+		public static void GetInitedProtocol(string service) { }
 
 		public static string GenerateTransactionId(string method)
 		{

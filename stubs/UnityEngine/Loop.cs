@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: player loop (messages, lifecycle, coroutines, invokes, destroy, instantiate) and Time.
+// Stand-in for the Unity engine: player loop (messages, lifecycle, coroutines, destroy, instantiate) and Time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,35 +7,14 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForFixedUpdate { }
+	public sealed class WaitForSeconds
 	{
 		internal float m_seconds;
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> m_p;
-		public WaitUntil(Func<bool> predicate) { m_p = predicate; }
-		public override bool keepWaiting { get { return !m_p(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_p;
-		public WaitWhile(Func<bool> predicate) { m_p = predicate; }
-		public override bool keepWaiting { get { return m_p(); } }
-	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_owner;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
@@ -43,30 +22,22 @@ namespace UnityEngine
 		internal string m_method;
 		internal bool m_done;
 		internal object m_wait;
-		internal int m_phase, m_frame, m_serial;
+		internal int m_phase, m_frame;
 		internal float m_until;
 	}
 
 	public static class Time
 	{
-		internal static float s_time, s_unscaled, s_delta, s_unscaledDelta, s_levelLoad, s_fixedTime;
+		internal static float s_time, s_delta, s_unscaledDelta, s_fixedTime;
 		internal static int s_frame;
-		static float s_scale = 1f, s_fixed = 0.02f;
+		static float s_scale = 1f;
 		internal static float Step { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
 
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_delta; } }
-		public static float smoothDeltaTime { get { return s_delta; } }
-		public static float unscaledTime { get { return s_unscaled; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
-		public static float realtimeSinceStartup { get { return s_unscaled; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoad; } }
-		public static float fixedTime { get { return s_fixedTime; } }
-		public static float fixedDeltaTime { get { return s_fixed; } set { s_fixed = value > 0.0001f ? value : 0.0001f; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeScale { get { return s_scale; } set { s_scale = value < 0 ? 0 : value; } }
-		public static int frameCount { get { return s_frame; } }
-		public static int captureFramerate { get; set; }
 	}
 
 	internal static class Engine
@@ -74,15 +45,11 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 		internal static bool s_inFrame;
-		static int s_serial;
-		const int PhaseUpdate = 0, PhaseFixed = 1, PhaseEnd = 2;
-
-		class Invocation { public MonoBehaviour owner; public string name; public float due, rate; }
+		const int PhaseUpdate = 0, PhaseFixed = 1;
 
 		internal static void Register(GameObject g) { if (!g.m_asset) s_objects.Add(g); }
 
@@ -117,8 +84,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static bool Has(MonoBehaviour b, string name) { return Methods(b.GetType(), name).Length > 0; }
-
 		// Calls b.name(arg) (or b.name()) by reflection; returns false when b has no such method.
 		internal static bool Call(MonoBehaviour b, string name, object arg, bool hasArg)
 		{
@@ -145,20 +110,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Send(GameObject g, string name, object arg, bool hasArg, SendMessageOptions options, int mode)
+		internal static void Send(GameObject g, string name, object arg, bool hasArg)
 		{
-			List<GameObject> targets = new List<GameObject>();
-			if (mode == 1) { foreach (Transform t in g.m_tr.GetComponentsInChildren<Transform>(false)) targets.Add(t.m_go); }
-			else if (mode == 2) { for (Transform t = g.m_tr; t != null; t = t.m_parent) targets.Add(t.m_go); }
-			else targets.Add(g);
 			bool any = false;
-			foreach (GameObject go in targets)
-				foreach (Component c in go.m_comps.ToArray()) {
-					MonoBehaviour b = c as MonoBehaviour;
-					if (b != null && !b.m_destroyed && Call(b, name, arg, hasArg)) any = true;
-				}
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+			foreach (Component c in g.m_comps.ToArray()) {
+				MonoBehaviour b = c as MonoBehaviour;
+				if (b != null && !b.m_destroyed && Call(b, name, arg, hasArg)) any = true;
+			}
+			if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
 		// ---- lifecycle ----
@@ -166,8 +125,7 @@ namespace UnityEngine
 		{
 			if (t == typeof(Transform)) return g.m_tr;
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (r != null && g.m_comps.All(c => !r.IsInstanceOfType(c))) AddComponent(g, r, lifecycle);
+				if (g.m_comps.All(c => !rc.m_Type0.IsInstanceOfType(c))) AddComponent(g, rc.m_Type0, lifecycle);
 			Component comp = (Component)Activator.CreateInstance(t, true);
 			comp.m_go = g;
 			g.m_comps.Add(comp);
@@ -190,7 +148,7 @@ namespace UnityEngine
 		static void Deactivate(MonoBehaviour b)
 		{
 			if (b.m_awoken && b.m_enabled) Call(b, "OnDisable", null, false);
-			StopCoroutines(b, null, null, null);
+			StopCoroutines(b, null, null);
 		}
 
 		// Runs Awake/OnEnable or OnDisable for the objects under g whose active state changed.
@@ -272,8 +230,7 @@ namespace UnityEngine
 			if (b != null) {
 				if (active && b.m_awoken && b.m_enabled) Call(b, "OnDisable", null, false);
 				if (b.m_awoken) Call(b, "OnDestroy", null, false);
-				StopCoroutines(b, null, null, null);
-				CancelInvoke(b, null);
+				StopCoroutines(b, null, null);
 				s_behaviours.Remove(b);
 			}
 			c.m_destroyed = true;
@@ -392,12 +349,11 @@ namespace UnityEngine
 		}
 
 		// ---- queries ----
-		internal static Array Collect(GameObject g, Type type, bool children, bool includeInactive, bool parents)
+		internal static Array Collect(GameObject g, Type type, bool children, bool includeInactive)
 		{
 			List<Component> found = new List<Component>();
 			List<GameObject> gos = new List<GameObject>();
 			if (children) { foreach (Transform t in Descendants(g.m_tr, includeInactive)) gos.Add(t.m_go); }
-			else if (parents) { for (Transform t = g.m_tr; t != null; t = t.m_parent) if (includeInactive || t.m_go.activeInHierarchy) gos.Add(t.m_go); }
 			else gos.Add(g);
 			foreach (GameObject go in gos)
 				foreach (Component c in go.m_comps) if (!c.m_destroyed && type.IsInstanceOfType(c)) found.Add(c);
@@ -440,18 +396,12 @@ namespace UnityEngine
 				if (ok) return g;
 			}
 			// a scene path the scene would have held ("a/b"): its root is a blank placeholder, its children come from Transform.Find
-			if (!s_pathPlaceholders || parts.Length < 2) return null;
+			if (parts.Length < 2) return null;
 			GameObject root = s_objects.FirstOrDefault(g => !g.m_destroyed && g.m_tr.m_parent == null && g.name == parts[0]);
 			if (root == null) root = Placeholders.NewObject(parts[0], null, false);
 			if (!root.activeInHierarchy) return null;
 			Transform t2 = root.m_tr.Find(string.Join("/", parts, 1, parts.Length - 1));
 			return t2 != null && t2.m_go.activeInHierarchy ? t2.m_go : null;
-		}
-		internal static bool s_pathPlaceholders = true;
-
-		internal static GameObject[] FindWithTag(string tag)
-		{
-			return s_objects.Where(g => !g.m_destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 		}
 
 		// ---- coroutines ----
@@ -469,21 +419,21 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, string method, object arg)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, string method)
 		{
 			MethodInfo[] ms = Methods(owner.GetType(), method);
-			MethodInfo mi = ms.FirstOrDefault(m => m.GetParameters().Length == (arg != null ? 1 : 0)) ?? ms.FirstOrDefault();
+			MethodInfo mi = ms.FirstOrDefault(m => m.GetParameters().Length == 0) ?? ms.FirstOrDefault();
 			if (mi == null) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
 			object r;
-			try { r = mi.Invoke(owner, mi.GetParameters().Length == 0 ? new object[0] : new object[] { arg }); }
+			try { r = mi.Invoke(owner, mi.GetParameters().Length == 0 ? new object[0] : new object[] { null }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			return StartCoroutine(owner, r as IEnumerator, method);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string method, IEnumerator routine, Coroutine co)
+		internal static void StopCoroutines(MonoBehaviour owner, string method, IEnumerator routine)
 		{
 			foreach (Coroutine c in s_coroutines)
-				if (c.m_owner == (object)owner && (method == null || c.m_method == method) && (routine == null || c.m_root == routine) && (co == null || c == co))
+				if (c.m_owner == (object)owner && (method == null || c.m_method == method) && (routine == null || c.m_root == routine))
 					c.m_done = true;
 		}
 
@@ -504,11 +454,10 @@ namespace UnityEngine
 					return;
 				}
 				object y = e.Current;
-				if (y is IEnumerator && !(y is CustomYieldInstruction)) { co.m_stack.Push((IEnumerator)y); continue; }
+				if (y is IEnumerator) { co.m_stack.Push((IEnumerator)y); continue; }
 				co.m_wait = y;
 				co.m_frame = Time.s_frame;
-				co.m_serial = s_serial;
-				co.m_phase = y is WaitForEndOfFrame ? PhaseEnd : y is WaitForFixedUpdate ? PhaseFixed : PhaseUpdate;
+				co.m_phase = y is WaitForFixedUpdate ? PhaseFixed : PhaseUpdate;
 				if (y is WaitForSeconds) co.m_until = Time.s_time + ((WaitForSeconds)y).m_seconds;
 				return;
 			}
@@ -517,43 +466,22 @@ namespace UnityEngine
 		static bool Ready(Coroutine co)
 		{
 			object w = co.m_wait;
-			if (co.m_phase == PhaseEnd) return co.m_serial < s_serial;
 			if (co.m_frame >= Time.s_frame) return false;
 			if (w is WaitForSeconds) return Time.s_time >= co.m_until;
 			if (w is Coroutine) return ((Coroutine)w).m_done;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is WWW) return ((WWW)w).isDone;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return true;
 		}
 
 		static void Resume(int phase)
 		{
-			s_serial++;
 			foreach (Coroutine co in s_coroutines.ToArray()) {
 				if (co.m_done || co.m_phase != phase) continue;
 				if (co.m_owner.m_destroyed || co.m_owner.m_go == null || !co.m_owner.m_go.activeInHierarchy) { co.m_done = true; continue; }
 				if (Ready(co)) Step(co);
 			}
 			s_coroutines.RemoveAll(c => c.m_done);
-		}
-
-		// ---- invokes ----
-		internal static void AddInvoke(MonoBehaviour b, string name, float time, float rate)
-		{
-			s_invokes.Add(new Invocation { owner = b, name = name, due = Time.s_time + time, rate = rate });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string name) { s_invokes.RemoveAll(i => i.owner == (object)b && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour b, string name) { return s_invokes.Any(i => i.owner == (object)b && (name == null || i.name == name)); }
-
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_invokes.ToArray()) {
-				if (!s_invokes.Contains(i) || i.due > Time.s_time) continue;
-				if (i.owner.m_destroyed) { s_invokes.Remove(i); continue; }
-				if (i.rate > 0) i.due += i.rate; else s_invokes.Remove(i);
-				if (i.owner.m_go.activeInHierarchy) Call(i.owner, i.name, null, false);
-			}
 		}
 
 		// ---- frame ----
@@ -583,7 +511,6 @@ namespace UnityEngine
 				float step = Time.Step;
 				Time.s_frame++;
 				Time.s_unscaledDelta = step;
-				Time.s_unscaled += step;
 				Time.s_delta = step * Time.timeScale;
 				Time.s_time += Time.s_delta;
 				RunStarts();
@@ -595,13 +522,11 @@ namespace UnityEngine
 				}
 				Physics.Step();
 				Broadcast("Update", b => b.m_started);
-				RunInvokes();
 				Resume(PhaseUpdate);
 				WWW.Poll();
 				SceneLoader.PollAsync();
 				Broadcast("LateUpdate", b => b.m_started);
 				Broadcast("OnGUI", b => true);
-				Resume(PhaseEnd);
 				ProcessDestroys(false);
 			} finally { s_inFrame = false; }
 			SceneLoader.ProcessPending();
@@ -619,17 +544,10 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (GameObject g in s_objects.ToArray()) if (!g.m_destroyed && g.m_tr.m_parent == null) DestroyNow(g);
-			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear();
-			Time.s_time = Time.s_unscaled = Time.s_delta = Time.s_unscaledDelta = Time.s_levelLoad = Time.s_fixedTime = 0f;
+			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroy.Clear();
+			Time.s_time = Time.s_delta = Time.s_unscaledDelta = Time.s_fixedTime = 0f;
 			Time.s_frame = 0;
 			Time.timeScale = 1f;
-		}
-
-		// Broadcasts a message to every live behaviour (OnApplicationPause etc.).
-		internal static void BroadcastAll(string message, object arg)
-		{
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (!b.m_destroyed && b.m_awoken && b.m_go.activeInHierarchy) Call(b, message, arg, true);
 		}
 	}
 }

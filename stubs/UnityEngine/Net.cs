@@ -10,13 +10,12 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal bool m_done;
 		internal float m_progress;
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_progress; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 
 		// a blank bundle holds one asset: the main asset is the first one loaded by name
 		public Object mainAsset { get { foreach (Object a in m_loaded.Values) if (a) return a; return Load(name, typeof(GameObject)); } }
-		public bool Contains(string name) { return true; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		internal static readonly List<KeyValuePair<string, Type>> s_types = new List<KeyValuePair<string, Type>>();
 		public Object Load(string name, Type type)
@@ -60,13 +58,7 @@ namespace UnityEngine
 			m_loaded[key] = o;
 			return o;
 		}
-		public T Load<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
-		public Object LoadAsset(string name) { return Load(name, typeof(Object)); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
 		public Object[] LoadAll() { return new Object[] { mainAsset }; }
-		public Object[] LoadAll(Type type) { Array a = Array.CreateInstance(type, 1); a.SetValue(Load(name, type), 0); return (Object[])a; }
-		public Object[] LoadAllAssets() { return LoadAll(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects) foreach (Object o in m_loaded.Values) Engine.DestroyNow(o);
@@ -74,31 +66,7 @@ namespace UnityEngine
 		}
 
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_bundle = FromBytes(binary, false, null), m_done = true, m_progress = 1f }; }
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return CreateFromMemory(binary); }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return FromBytes(binary, false, null); }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, false, null); }
-		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), true, Path.GetFileNameWithoutExtension(path)) : null; }
-		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
-	}
-
-	public sealed class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-		public byte[] data
-		{
-			get
-			{
-				StringBuilder sb = new StringBuilder();
-				foreach (KeyValuePair<string, string> f in m_fields) {
-					if (sb.Length > 0) sb.Append('&');
-					sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
-				}
-				return Encoding.UTF8.GetBytes(sb.ToString());
-			}
-		}
 	}
 
 	public class WWW : IDisposable
@@ -109,26 +77,15 @@ namespace UnityEngine
 		volatile bool m_done;
 		byte[] m_bytes;
 		string m_error;
-		Dictionary<string, string> m_headers = new Dictionary<string, string>();
 		Texture2D m_texture;
 		AssetBundle m_bundle;
 
-		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDict(headers)) { }
+		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_url = url;
 			lock (s_pending) s_pending.Add(this);
 			ThreadPool.QueueUserWorkItem(_ => Fetch(postData, headers));
-		}
-
-		static Dictionary<string, string> ToDict(Hashtable h)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			if (h != null) foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString();
-			return d;
 		}
 
 		void Fetch(byte[] postData, Dictionary<string, string> headers)
@@ -157,8 +114,6 @@ namespace UnityEngine
 						m_error = (int)resp.StatusCode + " " + resp.StatusDescription;
 					}
 					using (resp) {
-						foreach (string k in resp.Headers.AllKeys) m_headers[k.ToUpperInvariant()] = resp.Headers[k];
-						m_headers["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.StatusDescription;
 						using (Stream s = resp.GetResponseStream()) using (MemoryStream ms = new MemoryStream()) { s.CopyTo(ms); m_bytes = ms.ToArray(); }
 					}
 				}
@@ -179,14 +134,10 @@ namespace UnityEngine
 			foreach (WWW w in all) w.m_event.WaitOne(35000);
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_done ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_done ? m_bytes.Length : 0; } }
 		public string error { get { return m_done ? m_error : null; } }
 		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-		public Dictionary<string, string> responseHeaders { get { return m_headers; } }
 		public string text
 		{
 			get
@@ -204,8 +155,6 @@ namespace UnityEngine
 				return m_texture;
 			}
 		}
-		public Texture2D textureNonReadable { get { return texture; } }
-		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_url) }; } }
 		public AssetBundle assetBundle
 		{
 			get
@@ -214,21 +163,14 @@ namespace UnityEngine
 				return m_bundle;
 			}
 		}
-		public void LoadImageIntoTexture(Texture2D tex) { if (m_done) tex.LoadImage(m_bytes); }
 		public void Dispose() { }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 	}
 
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool enabled { get { return true; } }
-		public static bool CleanCache() { return true; }
-		public static bool IsVersionCached(string url, int version) { return false; }
 	}
 
 	public static class PlayerPrefs
@@ -282,7 +224,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }

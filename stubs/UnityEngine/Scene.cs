@@ -7,38 +7,23 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		internal static string s_persistent = Path.Combine(Path.GetTempPath(), "unity_persistent");
 		internal static string s_cache = Path.Combine(Path.GetTempPath(), "unity_cache");
-		internal static string s_data = AppDomain.CurrentDomain.BaseDirectory;
 		internal static bool s_quitting;
 
 		public static string persistentDataPath { get { return s_persistent; } }
 		public static string temporaryCachePath { get { return s_cache; } }
-		public static string dataPath { get { return s_data; } }
-		public static string streamingAssetsPath { get { return Path.Combine(s_data, "StreamingAssets"); } }
 		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isLoadingLevel { get { return SceneLoader.s_pending != null; } }
-		public static string version { get { return "1.0"; } }
-		public static string unityVersion { get { return "4.6.0f1"; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 		public static bool HasProLicense() { return false; }
 		public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
 		public static void Quit() { if (!s_quitting) { s_quitting = true; Engine.Quit(); } }
 
 		public static string loadedLevelName { get { return SceneLoader.s_loaded; } }
-		public static int loadedLevel { get { return SceneLoader.s_index; } }
 		public static void LoadLevel(string name) { SceneLoader.Request(name, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
@@ -55,7 +40,6 @@ namespace UnityEngine
 		internal static readonly List<object[]> s_comps = new List<object[]>();
 		internal static string s_pending, s_loaded = "";
 		internal static AsyncOperation s_pendingOp;
-		internal static int s_index = -1;
 		internal static bool s_print = true, s_inLoad;
 
 		internal static void Request(string name, AsyncOperation op)
@@ -95,8 +79,7 @@ namespace UnityEngine
 		static void Build(string name, AsyncOperation op)
 		{
 			Engine.DestroyForLoad();
-			s_loaded = name; s_index++;
-			Time.s_levelLoad = Time.s_time;
+			s_loaded = name;
 			if (s_print) Console.WriteLine("[scene] " + name);
 			string[] roots;
 			if (s_roots.TryGetValue(name, out roots)) foreach (string r in roots) Placeholders.NewObject(r, null, false);
@@ -225,7 +208,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		internal static void Clear() { s_cache.Clear(); s_all.Clear(); }
 		static readonly Dictionary<string, Object[]> s_all = new Dictionary<string, Object[]>();
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_<i>" (slices).
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
@@ -242,20 +224,17 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { ResourceRequest r = new ResourceRequest(); r.m_asset = Load(path, type); r.m_done = true; r.m_progress = 1f; return r; }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true, m_progress = 1f }; }
 	}
 
 	/// <summary>Host API (not part of Unity): what the Player and the tests call to drive the stand-in engine.</summary>
 	public static class EngineHost
 	{
-		/// <summary>Sets Application.persistentDataPath / temporaryCachePath (created) and, when given, dataPath.</summary>
-		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath, string dataPath = null)
+		/// <summary>Sets Application.persistentDataPath / temporaryCachePath (created).</summary>
+		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath)
 		{
 			Application.s_persistent = Path.GetFullPath(persistentDataPath);
 			Application.s_cache = Path.GetFullPath(temporaryCachePath);
-			if (dataPath != null) Application.s_data = Path.GetFullPath(dataPath);
 			Directory.CreateDirectory(Application.s_persistent);
 			Directory.CreateDirectory(Application.s_cache);
 			PlayerPrefs.Reload();
@@ -282,11 +261,8 @@ namespace UnityEngine
 		/// <summary>Length of a serialized array (or List) field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
 		public static void RegisterArrayLength(string typeAndField, int length) { Placeholders.s_lengths[typeAndField] = length; }
 
-		/// <summary>Whether GameObject.Find("a/b") answers a blank placeholder path when the scene has none (default true).</summary>
-		public static bool ScenePathPlaceholders { get { return Engine.s_pathPlaceholders; } set { Engine.s_pathPlaceholders = value; } }
-
 		/// <summary>Whether scene loads print "[scene] Name" to stdout (default true).</summary>
-		public static bool PrintSceneLoads { get { return SceneLoader.s_print; } set { SceneLoader.s_print = value; } }
+		public static bool PrintSceneLoads { set { SceneLoader.s_print = value; } }
 
 		/// <summary>Loads a scene now (outside a frame).</summary>
 		public static void LoadScene(string name) { SceneLoader.Load(name, null); }
@@ -313,31 +289,17 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Engine.Reset();
-			SceneLoader.s_pending = null; SceneLoader.s_pendingOp = null; SceneLoader.s_loaded = ""; SceneLoader.s_index = -1;
+			SceneLoader.s_pending = null; SceneLoader.s_pendingOp = null; SceneLoader.s_loaded = "";
 			Application.s_quitting = false;
 			Resources.Clear();
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 }

@@ -11,7 +11,6 @@ static int initialized;
 static unsigned int seed;
 static time_t start;
 static message_cb on_message;
-static userstatus_cb on_connected, on_disconnected;
 
 int clik_initialize(void)
 {
@@ -28,10 +27,9 @@ void clik_subscribe_for_message(message_cb callback)
     on_message = callback;
 }
 
+/* No user ever connects here, so the status callbacks are not kept. */
 void clik_subscribe_for_userstatus(userstatus_cb connected, userstatus_cb disconnected)
 {
-    on_connected = connected;
-    on_disconnected = disconnected;
 }
 
 /* The code changes when its life time runs out; life time is the seconds left. */

@@ -1,6 +1,5 @@
 // Game request: hunting target, revenge target and support shuffle (HuntingService), kept in a MissionDetailVo.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
@@ -11,11 +10,9 @@ namespace Telmerio.HuntingVo
 		public MissionDetailVo _missionDetailVo = new MissionDetailVo();
 		public long _reserveRevengeLogId;
 
-		private ExecuteHunting _parent;
-
+		// ExecuteHunting hands itself over; nothing here reads it back.
 		public void setParent(ExecuteHunting parent)
 		{
-			_parent = parent;
 		}
 
 		public void getLeaderPlayer(Action finishCallBack)
@@ -25,17 +22,17 @@ namespace Telmerio.HuntingVo
 
 		public void sendRequest(Action finishCallBack)
 		{
-			CommonConnectionExecute("HuntingService.getHuntingTarget", null, finishCallBack);
+			CommonConnectionExecute("HuntingService.getHuntingTarget", finishCallBack);
 		}
 
 		public void sendRevengeRequest(Action finishCallBack)
 		{
-			CommonConnectionExecute("HuntingService.getRevengeTarget", _reserveRevengeLogId, finishCallBack);
+			CommonConnectionExecute("HuntingService.getRevengeTarget", finishCallBack, _reserveRevengeLogId);
 		}
 
 		public void targetShuffle(Action finishCallBack)
 		{
-			CommonConnectionExecute("HuntingService.shuffleHuntingTarget", null, finishCallBack);
+			CommonConnectionExecute("HuntingService.shuffleHuntingTarget", finishCallBack);
 		}
 
 		/// <summary>
@@ -43,49 +40,29 @@ namespace Telmerio.HuntingVo
 		/// </summary>
 		public void shuffleSupportPlayer(int supportNo, Action finishCallBack)
 		{
-			var paramList = new List<object>();
-			paramList.Add(UserSaveData.GetSessionId());
-			paramList.Add(supportNo);
-			ConnectionSupport conn = new ConnectionSupport("HuntingService.shuffleSupportPlayer", paramList,
-				(data) => {
-					ShufflePlayerInfo info = new ShufflePlayerInfo();
-					_missionDetailVo.parseAMFCallbackObjects(data, info);
-					playerInfo[] list = _missionDetailVo.support_player_infolist;
-					if (info.support_player_infolist.Length > 0 && supportNo - 1 < list.Length)
-					{
-						list[supportNo - 1] = info.support_player_infolist[0];
-					}
-				},
-				(status, cs) => FinishCallBack(status, cs, finishCallBack));
-			conn.Run();
+			VoRequest.Run("HuntingService.shuffleSupportPlayer", (data) => {
+				ShufflePlayerInfo info = new ShufflePlayerInfo();
+				_missionDetailVo.parseAMFCallbackObjects(data, info);
+				playerInfo[] list = _missionDetailVo.support_player_infolist;
+				if (info.support_player_infolist.Length > 0 && supportNo - 1 < list.Length)
+				{
+					list[supportNo - 1] = info.support_player_infolist[0];
+				}
+			}, () => Finish(finishCallBack), supportNo);
 		}
 
 		// The reply is written into _missionDetailVo (target_info, user_info, mission_info, support players, errcode).
-		private void CommonConnectionExecute(string requestApiName, object param, Action finishCallBack)
+		private void CommonConnectionExecute(string requestApiName, Action finishCallBack, params object[] param)
 		{
-			var paramList = new List<object>();
-			paramList.Add(UserSaveData.GetSessionId());
-			if (param != null) paramList.Add(param);
 			_missionDetailVo.errcode = 0;
 			if (_missionDetailVo.target_info == null) _missionDetailVo.target_info = new targetInfo();
-			ConnectionSupport conn = new ConnectionSupport(requestApiName, paramList,
-				(data) => _missionDetailVo.parseAMFCallbackObjects(data, _missionDetailVo),
-				(status, cs) => FinishCallBack(status, cs, finishCallBack));
-			conn.Run();
+			VoRequest.Run(requestApiName, (data) => _missionDetailVo.parseAMFCallbackObjects(data, _missionDetailVo), () => Finish(finishCallBack), param);
 		}
 
-		private void FinishCallBack(string status, ConnectionSupport cs, Action finishCallBack)
+		private void Finish(Action finishCallBack)
 		{
-			if (status.Equals(ConnectionSupport.Failure))
-			{
-				TelmerioUtil.Instance.RetryWindowControl(cs, null);
-				return;
-			}
-			if (status == ConnectionSupport.Success)
-			{
-				SetBattlePlayers();
-				if (finishCallBack != null) finishCallBack();
-			}
+			SetBattlePlayers();
+			if (finishCallBack != null) finishCallBack();
 		}
 
 		// The hunting battle reads the leader and supports from UserDatas, as a mission started from MissionDetail does.

@@ -1,7 +1,5 @@
 // Game request: hunting attack and defence history (HuntingService).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
 namespace Telmerio.HuntingVo

@@ -1,5 +1,4 @@
 // Game data: the island map reply (islands, user state, events, banners, notices).
-using Telmerio.Network.DataType;
 
 /// <summary>
 /// アイランド情報(IslandService.getIslandList)
