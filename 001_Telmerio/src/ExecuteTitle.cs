@@ -40,15 +40,17 @@ public class ExecuteTitle : BaseBehaviour
 		// UCSS setup of the API and PurchaseService endpoints; every request needs it.
 		ConnectionSupportParent.Initialize();
 
-		// ログイン: the reply gives the account id and the session id every later request sends.
+		// ログイン with this host's account (the debug menu saves the chosen one): the reply gives the account id,
+		// kept for this host, and the session id every later request sends.
 		bool isDone = false;
 		ConnectionSupport.SimpleRequest("UserService.login", (DictionaryEntry d) => {
 			Hashtable value = (Hashtable)d.Value;
 			UserDatas.Instance.sessionId = value["session_id"].ToString();
 			UserSaveData.setUserId(value["user_id"].ToString());
+			HostUserIDDictionary.setHostUserID(value["user_id"].ToString());
 			PlayerPrefs.Save();
 			isDone = true;
-		}, UserSaveData.GetUserId(), UserSaveData.GetPersonalDeviceId());
+		}, HostUserIDDictionary.getHostUserID(), UserSaveData.GetPersonalDeviceId());
 		while (!isDone) {
 			yield return null;
 		}

@@ -7,8 +7,8 @@ using UnityEngine;
 public class HostUserIDDictionary
 {
     private static readonly string FileName = Application.persistentDataPath + "/UserData.dat";
-    private static readonly string Key = "YOUR_ENCRYPTION_KEY";
-    private static readonly string Vector = "YOUR_ENCRYPTION_IV";
+    private static readonly string Key = "YOUR_ENCRYPTION_KEY_32_CHARS____";
+    private static readonly string Vector = "YOUR_ENCRYPTION_IV_32_CHARS_____";
 
     /// <summary>
     /// 今のユーザーデータのサーバーを設定してユーザーデータを取得する

@@ -34,8 +34,8 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 	public const int RECORD_LOG_TYPE_PURCHASE = 1;
 
 	// 暗号化パラメータ
-	private const string aes_key = "YOUR_AES_KEY";
-	private const string aes_iv  = "YOUR_AES_IV";
+	private const string aes_key = "YOUR_AES_KEY_32_CHARACTERS______";
+	private const string aes_iv  = "YOUR_AES_IV_32_CHARACTERS_______";
 	private string prevSceneName;	// 前のページの名前
 
 	// ----図鑑の詳細用

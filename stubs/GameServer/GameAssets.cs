@@ -17,15 +17,7 @@ namespace GameServer
 		{
 			string key = (string)typeof(TelmerioUtil).GetField("aes_key", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
 			string iv = (string)typeof(TelmerioUtil).GetField("aes_iv", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
-			try
-			{
-				return AesCryptography.Encrypt(blank, key, iv);
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("background not encrypted: the game's key does not fit AES (" + e.Message + ")");
-				return blank;
-			}
+			return AesCryptography.Encrypt(blank, key, iv);
 		}
 	}
 }

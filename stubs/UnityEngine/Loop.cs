@@ -395,13 +395,18 @@ namespace UnityEngine
 				if (ok && name.StartsWith("/") && t.m_parent != null) ok = false;
 				if (ok) return g;
 			}
-			// a scene path the scene would have held ("a/b"): its root is a blank placeholder, its children come from Transform.Find
+			// a scene path the scene would have held ("a/b"): tried under every root of that name; else its root is a blank
+			// placeholder, whose children come from Transform.Find
 			if (parts.Length < 2) return null;
-			GameObject root = s_objects.FirstOrDefault(g => !g.m_destroyed && g.m_tr.m_parent == null && g.name == parts[0]);
-			if (root == null) root = Placeholders.NewObject(parts[0], null, false);
-			if (!root.activeInHierarchy) return null;
-			Transform t2 = root.m_tr.Find(string.Join("/", parts, 1, parts.Length - 1));
-			return t2 != null && t2.m_go.activeInHierarchy ? t2.m_go : null;
+			string rest = string.Join("/", parts, 1, parts.Length - 1);
+			GameObject[] roots = s_objects.Where(g => !g.m_destroyed && g.m_tr.m_parent == null && g.name == parts[0]).ToArray();
+			foreach (GameObject root in roots) {
+				Transform t2 = root.activeInHierarchy ? root.m_tr.Find(rest) : null;
+				if (t2 != null && t2.m_go.activeInHierarchy) return t2.m_go;
+			}
+			if (roots.Any(g => g.m_placeholder)) return null;
+			Transform t3 = Placeholders.NewObject(parts[0], null, false).m_tr.Find(rest);
+			return t3.m_go.activeInHierarchy ? t3.m_go : null;
 		}
 
 		// ---- coroutines ----
