@@ -67,10 +67,19 @@ public static class Program
 		EngineHost.RegisterSceneObjects("ShieldTelmerioSetting", "BattleRateRankingView");
 		EngineHost.RegisterSceneObjects("Hunting", "GetMaterialTitle", "ShieldInfoTitle");
 		EngineHost.RegisterSceneObjects("HuntingBattle", "3D", "2D", "Map", "Chara", "Player", "Enemy", "FadeTest", "light");
+		EngineHost.RegisterSceneObjects("GCController", "3D", "2D", "WallPaper");
+		EngineHost.RegisterSceneObjects("ReturnTelmerio", "3D");
 		// components the scenes' objects hold
 		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
+		EngineHost.RegisterSceneComponent("Island", "EventViewLayer", typeof(Transform), false);
 		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
+		foreach (string n in new[] { "BGMLever", "SELever" }) EngineHost.RegisterSceneComponent("Config", n, typeof(ConfigSliderControl));
+		foreach (Type t in new[] { typeof(Camera), typeof(UICamera) }) EngineHost.RegisterSceneComponent("Config", "UICamera", t);
 		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "TutorialArrow", typeof(UISprite), false);
+		EngineHost.RegisterSceneComponent("Shop", "_buyItemWindowGroup", typeof(ShopBuyWindowController), false);
+		EngineHost.RegisterSceneComponent("Shop", "_buyExtendWindowGroup", typeof(ShopBuyHangarSlotWindowController), false);
+		// references the scenes hold to one object under two fields
+		EngineHost.RegisterSameObject("ExecutePresent.presentParentGameObject", "_itemPartsPeaentScrollViewGrid");
 		// lengths of the arrays of objects the scenes and prefabs hold
 		EngineHost.RegisterArrayLength("ShieldInfoScrollItem.ShieldTelmerio", 3);
 		EngineHost.RegisterArrayLength("ExecuteRanking.myRankingRate", 4);
@@ -82,11 +91,18 @@ public static class Program
 		EngineHost.RegisterArrayLength("SPGaugeThunder.AnimationTexture", 1);
 		EngineHost.RegisterArrayLength("ResoucePopupController.ctlNumberList", 4);
 		EngineHost.RegisterArrayLength("ExecuteMissionDetail.supportTelmerioViewList", 2);
+		EngineHost.RegisterArrayLength("HangarListViewContloller.iconList", 7);
+		EngineHost.RegisterArrayLength("SerialCodePopupController.SerialViews", 10);
 		// components the prefabs hold that the game finds by name or by base type
 		foreach (string n in new[] { "RetryButton", "GotoTitle" }) EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/NetworkErrorPopup", n, typeof(UIButton));
 		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/TorraViaPairingCodePopup", null, typeof(TorraViaPairingCodePopupViewController));
+		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/SerialCodePopup", null, typeof(SerialCodePopupController));
+		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyItemButtonView", null, typeof(BuyItemViewController));
+		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyEnergyButtonView", null, typeof(BuyEnergyViewController));
 		foreach (string n in new[] { "LogStatus", "LogDetail", "TimeLabel" }) EngineHost.RegisterPrefabComponent("Prefabs/Hunting/HuntingLog", n, typeof(UILabel));
 		foreach (string n in new[] { "Rank", "RankingName", "RankingScore" }) EngineHost.RegisterPrefabComponent("Prefabs/EventRanking/RankingPlate", n, typeof(UILabel));
+		foreach (string n in new[] { "EvolutionMaterial", "OKorNG", "OKorNGEffect", "ItemNum" }) EngineHost.RegisterPrefabComponent("Prefabs/Lab/Lab_003/EvolutionMaterial", n, typeof(UISprite));
+		EngineHost.RegisterPrefabComponent("Prefabs/Lab/Lab_003/EvolutionMaterial", "MaterialInfo", typeof(UILabel));
 		// what the game's untyped Resources.Load calls get, by folder
 		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
 		EngineHost.RegisterResourceFolder("Font/", typeof(Font));

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -39,6 +40,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string[]> s_roots = new Dictionary<string, string[]>();
 		internal static readonly List<object[]> s_comps = new List<object[]>();
 		internal static string s_pending, s_loaded = "";
+		internal static MonoBehaviour s_controller;
 		internal static AsyncOperation s_pendingOp;
 		internal static bool s_print = true, s_inLoad;
 
@@ -87,7 +89,7 @@ namespace UnityEngine
 			Type t = Resolve(name);
 			MonoBehaviour controller = null;
 			if (t == null) Debug.LogWarning("[scene] no controller class for scene " + name);
-			else { controller = (MonoBehaviour)Engine.AddComponent(exec, t, false); Placeholders.Fill(controller, exec, 0); }
+			else { controller = (MonoBehaviour)Engine.AddComponent(exec, t, false); s_controller = controller; Placeholders.Fill(controller, exec, 0); }
 			foreach (object[] c in s_comps) {
 				if ((string)c[0] != name) continue;
 				Transform tr = exec.transform.Find((string)c[1]);
@@ -127,6 +129,8 @@ namespace UnityEngine
 
 		static Object Make(Type ft, string name, GameObject holder, int depth, Assembly own)
 		{
+			// a scene object's reference to the scene's controller is that controller, not a blank copy
+			if (!holder.m_asset && SceneLoader.s_controller != null && SceneLoader.s_controller.GetType() == ft) return SceneLoader.s_controller;
 			if (ft == typeof(Object) || ft == typeof(GameObject)) return NewObject(name, holder.m_tr, false);
 			if (!typeof(Component).IsAssignableFrom(ft)) return Asset(ft, name);
 			if (ft.IsAbstract) return null;
@@ -134,6 +138,20 @@ namespace UnityEngine
 			Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
 			if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
 			return comp;
+		}
+
+		internal static readonly Dictionary<string, string> s_same = new Dictionary<string, string>();
+
+		// The object another field of c holds (made now if still blank), where both fields are registered as one object.
+		static Object Same(Component c, FieldInfo f, GameObject holder, int depth, Assembly own)
+		{
+			string other;
+			if (!s_same.TryGetValue(c.GetType().Name + "." + f.Name, out other)) return null;
+			FieldInfo of = Engine.SerializedFields(c.GetType()).First(x => x.Name == other);
+			Object v = of.GetValue(c) as Object;
+			if (v == null) { v = Make(of.FieldType, other, holder, depth, own); of.SetValue(c, v); }
+			GameObject g = v is Component ? ((Component)v).gameObject : (GameObject)v;
+			return f.FieldType == typeof(GameObject) || f.FieldType == typeof(Object) ? g : g.GetComponent(f.FieldType);
 		}
 
 		// Fills the null serialized references of c with blank placeholders (children of holder).
@@ -146,7 +164,7 @@ namespace UnityEngine
 				object v = f.GetValue(c);
 				if (typeof(Object).IsAssignableFrom(ft)) {
 					if (v != null && !((Object)v).m_destroyed) continue;
-					Object p = Make(ft, f.Name, holder, depth, own);
+					Object p = Same(c, f, holder, depth, own) ?? Make(ft, f.Name, holder, depth, own);
 					if (p != null) f.SetValue(c, p);
 				}
 				else if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) {
@@ -260,6 +278,9 @@ namespace UnityEngine
 
 		/// <summary>Length of a serialized array (or List) field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
 		public static void RegisterArrayLength(string typeAndField, int length) { Placeholders.s_lengths[typeAndField] = length; }
+
+		/// <summary>A serialized reference that is the same scene object as another field of its type (e.g. "ExecutePresent.presentParentGameObject" -> "_itemPartsPeaentScrollViewGrid").</summary>
+		public static void RegisterSameObject(string typeAndField, string otherField) { Placeholders.s_same[typeAndField] = otherField; }
 
 		/// <summary>Whether scene loads print "[scene] Name" to stdout (default true).</summary>
 		public static bool PrintSceneLoads { set { SceneLoader.s_print = value; } }

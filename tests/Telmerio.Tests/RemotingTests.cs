@@ -61,7 +61,7 @@ public class RemotingTests
 		IDictionary sent = Reply("HuntingService.getTopRankingList");
 		IDictionary top = (IDictionary)((object[])sent["top_rank"])[0];
 		Assert.Equal(Convert.ToInt32(((IDictionary)sent["my_data"])["rate"]), vo.my_data.rate);
-		Assert.Single(vo.top_rank);
+		Assert.Equal(((object[])sent["top_rank"]).Length, vo.top_rank.Length);
 		Assert.Equal(top["name"], vo.top_rank[0].name);
 		Assert.Equal(Convert.ToInt32(top["rate"]), vo.top_rank[0].rate);
 	}
