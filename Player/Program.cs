@@ -1,16 +1,20 @@
 // The start program: does Unity's part for the game (loads the first scene, runs frames, feeds taps, points it at the stand-in server).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
 {
-	class Tap { public int frame; public string target, handler, arg; }
+	class Tap { public int frame; public string option, target, handler, arg; }
 
 	static int Main(string[] args)
 	{
-		string server = "127.0.0.1:8787", scene = "Title";
+		string server = "127.0.0.1:8787", portal = null, scene = "Title";
 		string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "player_data");
 		int frames = 600;
 		bool labels = false;
@@ -20,18 +24,19 @@ public static class Program
 			for (int i = 0; i < args.Length; i++) {
 				switch (args[i]) {
 					case "--server": server = args[++i]; break;
+					case "--portal": portal = args[++i]; break;
 					case "--scene": scene = args[++i]; break;
 					case "--frames": frames = int.Parse(args[++i]); break;
 					case "--data": data = args[++i]; break;
 					case "--labels": labels = true; break;
-					case "--send": taps.Add(ParseTap(args[++i])); break;
+					case "--send": case "--input": case "--gui": taps.Add(ParseTap(args[i], args[++i])); break;
 					case "--touch": touches.Add(ParseTouch(args[++i])); break;
 					default: throw new ArgumentException("unknown option " + args[i]);
 				}
 			}
 		} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
 			Console.Error.WriteLine(e.Message);
-			Console.Error.WriteLine("usage: Player [--server HOST:PORT] [--scene NAME] [--frames N] [--send FRAME:[Object/]Handler[=arg]]... [--touch FRAME:X,Y[:X2,Y2[:N]]]... [--labels] [--data DIR]");
+			Console.Error.WriteLine("usage: Player [--server HOST:PORT] [--portal HOST:PORT] [--scene NAME] [--frames N] [--send FRAME:[Object[#K]/]Handler[=arg]]... [--input FRAME:Object[#K]=TEXT]... [--gui FRAME:BUTTON | FRAME:N=TEXT]... [--touch FRAME:X,Y[:X2,Y2[:N]]]... [--labels] [--data DIR]");
 			return 2;
 		}
 
@@ -42,11 +47,19 @@ public static class Program
 		EngineHost.SetDataPaths(Path.Combine(data, "persistent"), Path.Combine(data, "cache"));
 		SetUp();
 
+		PointPortal("http://" + (portal ?? server));
+
 		EngineHost.LoadScene(scene);
+		// frames at the engine's frame rate, as Unity runs them: each ends no sooner than its time step after the one before
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		double due = 0;
 		for (int f = 0; f < frames; f++) {
 			foreach (Tap t in taps) if (t.frame == f) Send(t);
 			Touch(touches, f);
 			EngineHost.RunFrame();
+			due += EngineHost.TimeStep;
+			int wait = (int)((due - clock.Elapsed.TotalSeconds) * 1000);
+			if (wait > 0) Thread.Sleep(wait);
 		}
 		if (labels)
 			foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
@@ -99,15 +112,18 @@ public static class Program
 		EngineHost.RegisterResourceFolder("Atlas/", typeof(UIAtlas));
 	}
 
-	// FRAME:Handler[=arg] or FRAME:Object/Handler[=arg]; sent after FRAME frames have run.
-	static Tap ParseTap(string s)
+	// --send FRAME:Handler[=arg] or FRAME:Object/Handler[=arg]; --input FRAME:Object=TEXT; --gui FRAME:BUTTON or FRAME:N=TEXT;
+	// done after FRAME frames have run.
+	static Tap ParseTap(string option, string s)
 	{
 		int colon = s.IndexOf(':');
-		if (colon < 0) throw new ArgumentException("--send needs FRAME:Handler, got " + s);
-		Tap t = new Tap { frame = int.Parse(s.Substring(0, colon)), target = "Execute" };
+		if (colon < 0) throw new ArgumentException(option + " needs FRAME:..., got " + s);
+		Tap t = new Tap { option = option, frame = int.Parse(s.Substring(0, colon)), target = "Execute" };
 		string rest = s.Substring(colon + 1);
 		int eq = rest.IndexOf('=');
 		if (eq >= 0) { t.arg = rest.Substring(eq + 1); rest = rest.Substring(0, eq); }
+		if (option == "--gui" && t.arg != null) int.Parse(rest); // the text field's number
+		if (option != "--send") { t.target = rest; return t; }
 		int slash = rest.LastIndexOf('/');
 		if (slash >= 0) { t.target = rest.Substring(0, slash); rest = rest.Substring(slash + 1); }
 		t.handler = rest;
@@ -136,9 +152,27 @@ public static class Program
 
 	static void Send(Tap t)
 	{
-		GameObject target = GameObject.Find(t.target);
-		Console.WriteLine("[send] " + t.target + "/" + t.handler + (t.arg != null ? "=" + t.arg : ""));
-		if (target == null) { Console.WriteLine("[send] no active object named " + t.target); return; }
-		if (t.arg != null) target.SendMessage(t.handler, t.arg); else target.SendMessage(t.handler);
+		Console.WriteLine("[" + t.option.Substring(2) + "] " + t.target + (t.handler != null ? "/" + t.handler : "") + (t.arg != null ? "=" + t.arg : ""));
+		if (t.option == "--gui") {
+			if (t.arg != null) EngineHost.TypeText(int.Parse(t.target), t.arg); else EngineHost.PressButton(t.target);
+			return;
+		}
+		// Object#K: the K-th active object of that name (rows made from one prefab share it)
+		int hash = t.target.LastIndexOf('#');
+		GameObject target = hash < 0 ? GameObject.Find(t.target) : EngineHost.Find(t.target.Substring(0, hash), int.Parse(t.target.Substring(hash + 1)) - 1);
+		if (target == null) { Console.WriteLine("[" + t.option.Substring(2) + "] no active object named " + t.target); return; }
+		// what an input field does with the typed text: its label shows it
+		if (t.option == "--input") target.GetComponent<UILabel>().text = t.arg;
+		else if (t.arg != null) target.SendMessage(t.handler, t.arg);
+		else target.SendMessage(t.handler);
+	}
+
+	// The portal's domains (GCConnector's list, by the URL selector a pairing code carries) point at the stand-in server; the
+	// connector is made here as the game makes it on first use.
+	static void PointPortal(string root)
+	{
+		FieldInfo list = typeof(GCConnector).GetField("accessUrlDomainList", BindingFlags.NonPublic | BindingFlags.Instance);
+		IDictionary domains = (IDictionary)list.GetValue(GCConnector.Instance);
+		foreach (object selector in domains.Keys.Cast<object>().ToArray()) domains[selector] = root;
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI) answering empty values.
+// Stand-in for the Unity engine: Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI) printing the calls and answering empty values.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,8 +17,14 @@ namespace UnityEngine
 			if (typeof(T) == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass("");
 			return default(T);
 		}
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return Empty<T>(); }
+		// "[Android] method(args)"; a runnable passed (runOnUiThread) is run, as the UI thread would run it.
+		static void Print(string methodName, object[] args)
+		{
+			Console.WriteLine("[Android] " + methodName + "(" + string.Join(", ", args.Select(a => a is AndroidJavaRunnable ? "runnable" : Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture))) + ")");
+			foreach (AndroidJavaRunnable r in args.OfType<AndroidJavaRunnable>()) r();
+		}
+		public void Call(string methodName, params object[] args) { Print(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { Print(methodName, args); return Empty<T>(); }
 		public T Get<T>(string fieldName) { return Empty<T>(); }
 		public T GetStatic<T>(string fieldName) { return Empty<T>(); }
 		public void Dispose() { }

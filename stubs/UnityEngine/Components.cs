@@ -102,17 +102,21 @@ namespace UnityEngine
 
 	public sealed class AudioListener : Behaviour { }
 
+	// Prints what it starts and stops playing ("[audio] play Name"), as the sound a person would hear.
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
+		AudioClip m_clip;
+		// another clip stops the one playing, as in Unity
+		public AudioClip clip { get { return m_clip; } set { if (value != m_clip) Stop(); m_clip = value; } }
 		public bool isPlaying { get; private set; }
 		public bool loop { get; set; }
 		public float pitch { get; set; } = 1f;
 		public float volume { get; set; } = 1f;
 		public float time { get; set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { isPlaying = true; Print("play"); }
 		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; time = 0f; }
+		public void Stop() { if (isPlaying) Print("stop"); isPlaying = false; time = 0f; }
+		void Print(string what) { Console.WriteLine("[audio] " + what + " " + (m_clip != null ? m_clip.name : "(no clip)")); }
 	}
 
 	public sealed class ParticleSystem : Component

@@ -384,20 +384,22 @@ namespace UnityEngine
 			return (Object[])arr;
 		}
 
-		internal static GameObject Find(string name)
+		// The index-th (from 0) active object of that name or path, in the order they were made.
+		internal static GameObject Find(string name, int index)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
 			string[] parts = name.TrimStart('/').Split('/');
+			int skip = index;
 			foreach (GameObject g in s_objects) {
 				if (g.m_destroyed || !g.activeInHierarchy || g.name != parts[parts.Length - 1]) continue;
 				Transform t = g.m_tr; bool ok = true;
 				for (int i = parts.Length - 2; i >= 0 && ok; i--) { t = t.m_parent; ok = t != null && t.m_go.name == parts[i]; }
 				if (ok && name.StartsWith("/") && t.m_parent != null) ok = false;
-				if (ok) return g;
+				if (ok && skip-- == 0) return g;
 			}
 			// a scene path the scene would have held ("a/b"): tried under every root of that name; else its root is a blank
 			// placeholder, whose children come from Transform.Find
-			if (parts.Length < 2) return null;
+			if (parts.Length < 2 || index > 0) return null;
 			string rest = string.Join("/", parts, 1, parts.Length - 1);
 			GameObject[] roots = s_objects.Where(g => !g.m_destroyed && g.m_tr.m_parent == null && g.name == parts[0]).ToArray();
 			foreach (GameObject root in roots) {
@@ -532,6 +534,7 @@ namespace UnityEngine
 				SceneLoader.PollAsync();
 				Broadcast("LateUpdate", b => b.m_started);
 				Broadcast("OnGUI", b => true);
+				GUI.EndPass();
 				ProcessDestroys(false);
 			} finally { s_inFrame = false; }
 			SceneLoader.ProcessPending();
@@ -553,6 +556,7 @@ namespace UnityEngine
 			Time.s_time = Time.s_delta = Time.s_unscaledDelta = Time.s_fixedTime = 0f;
 			Time.s_frame = 0;
 			Time.timeScale = 1f;
+			GUI.EndPass();
 		}
 	}
 }

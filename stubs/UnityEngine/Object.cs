@@ -121,7 +121,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
 
-		public static GameObject Find(string name) { return Engine.Find(name); }
+		public static GameObject Find(string name) { return Engine.Find(name, 0); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }

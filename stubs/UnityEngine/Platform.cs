@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: screen, input (no touches), system info, Debug (one stdout line each) and immediate-mode GUI.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -63,18 +64,23 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption { }
 
-	// Immediate-mode GUI: draws nothing; buttons are never pressed.
+	// Immediate-mode GUI: draws nothing; on the next OnGUI pass the host's press (by the button's text) and typed texts (by the
+	// text field's order in the pass) are what the user did.
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return false; }
+		internal static string s_press;
+		internal static readonly Dictionary<int, string> s_typed = new Dictionary<int, string>();
+		static int s_field;
+		public static bool Button(Rect position, string text) { return text == s_press; }
 		public static void Label(Rect position, string text) { }
-		public static string TextField(Rect position, string text) { return text; }
+		public static string TextField(Rect position, string text) { string typed; return s_typed.TryGetValue(s_field++, out typed) ? typed : text; }
+		internal static void EndPass() { s_press = null; s_typed.Clear(); s_field = 0; }
 	}
 	public static class GUILayout
 	{
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return text == GUI.s_press; }
 	}
 }

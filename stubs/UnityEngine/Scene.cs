@@ -127,10 +127,11 @@ namespace UnityEngine
 
 		static Object Make(Type ft, string name, GameObject holder, int depth, Assembly own)
 		{
-			if (ft == typeof(Object) || ft == typeof(GameObject)) return NewObject(name, holder.m_tr, false);
+			// a prefab's parts are, like the prefab, not in the scene
+			if (ft == typeof(Object) || ft == typeof(GameObject)) return NewObject(name, holder.m_tr, holder.m_asset);
 			if (!typeof(Component).IsAssignableFrom(ft)) return Asset(ft, name);
 			if (ft.IsAbstract) return null;
-			GameObject g = NewObject(name, holder.m_tr, false);
+			GameObject g = NewObject(name, holder.m_tr, holder.m_asset);
 			Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
 			if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
 			return comp;
@@ -208,7 +209,7 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		internal static void Clear() { s_cache.Clear(); s_all.Clear(); }
 		static readonly Dictionary<string, Object[]> s_all = new Dictionary<string, Object[]>();
-		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_<i>" (slices).
+		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_0", "<name>_1", ... (a sheet's slices).
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			Object[] a;
@@ -216,7 +217,7 @@ namespace UnityEngine
 			if (!s_all.TryGetValue(key, out a)) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
 				a = (Object[])Array.CreateInstance(systemTypeInstance, 32);
-				for (int i = 0; i < a.Length; i++) a[i] = Placeholders.Asset(systemTypeInstance, i == 0 ? name : name + "_" + i);
+				for (int i = 0; i < a.Length; i++) a[i] = Placeholders.Asset(systemTypeInstance, i == 0 ? name : name + "_" + (i - 1));
 				s_all[key] = a;
 			}
 			return (Object[])a.Clone();
@@ -268,6 +269,18 @@ namespace UnityEngine
 		public static void LoadScene(string name) { SceneLoader.Load(name, null); }
 
 		public static void RunFrame() { Engine.Frame(); }
+
+		/// <summary>The real time one frame stands for (Time's step, 1 / Application.targetFrameRate).</summary>
+		public static float TimeStep { get { return Time.Step; } }
+
+		/// <summary>The index-th (from 0) active object of that name or path, in the order they were made (GameObject.Find gives the first).</summary>
+		public static GameObject Find(string name, int index) { return Engine.Find(name, index); }
+
+		/// <summary>Presses the IMGUI button (GUI.Button, GUILayout.Button) with this text on the next OnGUI pass.</summary>
+		public static void PressButton(string text) { GUI.s_press = text; }
+
+		/// <summary>Types text into the index-th (from 0) GUI.TextField of the next OnGUI pass, which returns it.</summary>
+		public static void TypeText(int index, string text) { GUI.s_typed[index] = text; }
 
 		/// <summary>One finger on the screen (Input.GetTouch(0)) for the next frames, until ClearTouch.</summary>
 		public static void SetTouch(TouchPhase phase, Vector2 position) { Input.s_touches = new[] { new Touch { phase = phase, position = position, tapCount = 1 } }; }
