@@ -71,6 +71,7 @@ public static class Program
 		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
 		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
 		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "TutorialArrow", typeof(UISprite), false);
+		EngineHost.RegisterSceneComponent("Shop", "_buyItemWindowGroup", typeof(ShopBuyWindowController), false);
 		// lengths of the arrays of objects the scenes and prefabs hold
 		EngineHost.RegisterArrayLength("ShieldInfoScrollItem.ShieldTelmerio", 3);
 		EngineHost.RegisterArrayLength("ExecuteRanking.myRankingRate", 4);
@@ -85,6 +86,8 @@ public static class Program
 		// components the prefabs hold that the game finds by name or by base type
 		foreach (string n in new[] { "RetryButton", "GotoTitle" }) EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/NetworkErrorPopup", n, typeof(UIButton));
 		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/TorraViaPairingCodePopup", null, typeof(TorraViaPairingCodePopupViewController));
+		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyItemButtonView", null, typeof(BuyItemViewController));
+		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyEnergyButtonView", null, typeof(BuyEnergyViewController));
 		foreach (string n in new[] { "LogStatus", "LogDetail", "TimeLabel" }) EngineHost.RegisterPrefabComponent("Prefabs/Hunting/HuntingLog", n, typeof(UILabel));
 		foreach (string n in new[] { "Rank", "RankingName", "RankingScore" }) EngineHost.RegisterPrefabComponent("Prefabs/EventRanking/RankingPlate", n, typeof(UILabel));
 		// what the game's untyped Resources.Load calls get, by folder

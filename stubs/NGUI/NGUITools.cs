@@ -1,4 +1,5 @@
 // Replacement of the NGUI UI toolkit: helper functions (NGUITools) and localization.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
@@ -63,7 +64,24 @@ public static class NGUITools
 public static class Localization
 {
 	public static string language;
+	static Dictionary<string, string[]> s_table;
 
-	// No localization data is loaded here, so each key stands for its own text.
-	public static string Get(string key) { return key; }
+	// The text of the key in the column of the language (the first column when the table does not hold it), from the
+	// "Localization" CSV resource loaded once (a header "KEY,<language>..." then a key a row); a key not in it is its own text.
+	public static string Get(string key)
+	{
+		if (s_table == null) {
+			s_table = new Dictionary<string, string[]>();
+			TextAsset asset = Resources.Load<TextAsset>("Localization");
+			if (asset != null)
+				foreach (string line in asset.text.Split('\n')) {
+					string[] cells = line.TrimEnd('\r').Split(',');
+					if (cells.Length > 1) s_table[cells[0]] = cells;
+				}
+		}
+		string[] row, header;
+		if (key == null || !s_table.TryGetValue(key, out row)) return key;
+		int column = s_table.TryGetValue("KEY", out header) ? System.Array.IndexOf(header, language) : -1;
+		return row[column > 0 && column < row.Length ? column : 1];
+	}
 }

@@ -195,7 +195,9 @@ namespace UnityEngine
 			string key = Key(path, systemTypeInstance);
 			if (!s_cache.TryGetValue(key, out o) || o == null) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
-				o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
+				string file = systemTypeInstance == typeof(TextAsset) ? Shipped(path) : null;
+				if (file != null) o = new TextAsset { name = name, m_bytes = File.ReadAllBytes(file) };
+				else o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
 				if (o is GameObject) foreach (object[] p in s_parts) if ((string)p[0] == path) {
 					GameObject g = p[1] == null ? (GameObject)o : Placeholders.NewObject((string)p[1], ((GameObject)o).m_tr, true);
 					Placeholders.Fill(Engine.AddComponent(g, (Type)p[2], false), g, 1);
@@ -206,6 +208,13 @@ namespace UnityEngine
 			return o;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		// The file the project ships for a path (Resources/<path>.<any extension> beside the program), or null.
+		static string Shipped(string path)
+		{
+			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+			string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*") : new string[0];
+			return files.Length > 0 ? files[0] : null;
+		}
 		internal static void Clear() { s_cache.Clear(); s_all.Clear(); }
 		static readonly Dictionary<string, Object[]> s_all = new Dictionary<string, Object[]>();
 		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_<i>" (slices).
