@@ -87,6 +87,9 @@ public static class Program
 		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/TorraViaPairingCodePopup", null, typeof(TorraViaPairingCodePopupViewController));
 		foreach (string n in new[] { "LogStatus", "LogDetail", "TimeLabel" }) EngineHost.RegisterPrefabComponent("Prefabs/Hunting/HuntingLog", n, typeof(UILabel));
 		foreach (string n in new[] { "Rank", "RankingName", "RankingScore" }) EngineHost.RegisterPrefabComponent("Prefabs/EventRanking/RankingPlate", n, typeof(UILabel));
+		// the downloaded unit, enemy and boss prefabs (bundle assets, by name) hold a box round the model (its centre 10 up, where the game puts a model's centre); a bullet a trigger
+		foreach (string n in new[] { "model_", "enemy_", "boss_" }) EngineHost.RegisterPrefabComponent(n, null, typeof(BoxCollider), c => { BoxCollider b = (BoxCollider)c; b.center = new Vector3(0f, 10f, 0f); b.size = new Vector3(20f, 20f, 20f); });
+		EngineHost.RegisterPrefabComponent("_Bullet", null, typeof(SphereCollider), c => ((Collider)c).isTrigger = true);
 		// what the game's untyped Resources.Load calls get, by folder
 		EngineHost.RegisterResourceFolder("Datas/", typeof(TextAsset));
 		EngineHost.RegisterResourceFolder("Font/", typeof(Font));

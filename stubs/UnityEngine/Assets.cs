@@ -110,12 +110,14 @@ namespace UnityEngine
 
 	public sealed class AnimationClip : Object
 	{
-		public float length { get; }
+		internal float m_length;
+		public float length { get { return m_length; } }
 	}
 
 	public struct AnimationInfo
 	{
-		public AnimationClip clip { get; }
+		internal AnimationClip m_clip;
+		public AnimationClip clip { get { return m_clip; } }
 	}
 
 	public struct AnimatorStateInfo
@@ -164,6 +166,8 @@ namespace UnityEngine
 			return new AnimatorStateInfo { m_hash = m_state, m_length = 1f, m_time = (Time.time - m_stateStart) * speed };
 		}
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) { return new AnimationInfo[0]; }
+		// the current state plays one blank clip, as long as the state info says
+		readonly AnimationClip m_clip = new AnimationClip { m_length = 1f };
+		public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) { return new[] { new AnimationInfo { m_clip = m_clip } }; }
 	}
 }

@@ -55,6 +55,7 @@ namespace UnityEngine
 			if (m_loaded.TryGetValue(key, out o) && o) return o;
 			if (m_fromFile && type == typeof(TextAsset)) o = new TextAsset { name = name, m_bytes = m_bytes };
 			else o = Placeholders.Asset(type, name);
+			if (o is GameObject) Resources.AddParts((GameObject)o, p => name.Contains(p));
 			m_loaded[key] = o;
 			return o;
 		}

@@ -165,7 +165,8 @@ namespace UnityEngine
 
 		static void Deliver(Component self, Component other, string msg, bool trigger)
 		{
-			if (self.m_go == null || self.m_go.m_destroyed) return;
+			// a collision with a collider destroyed meanwhile (its transform gone) has no contact left to report
+			if (self.m_go == null || self.m_go.m_destroyed || (!trigger && other.m_destroyed)) return;
 			object arg;
 			if (trigger) arg = other;
 			else {

@@ -196,16 +196,23 @@ namespace UnityEngine
 			if (!s_cache.TryGetValue(key, out o) || o == null) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
 				o = Placeholders.Asset(typeof(Component).IsAssignableFrom(systemTypeInstance) ? typeof(GameObject) : systemTypeInstance, name);
-				if (o is GameObject) foreach (object[] p in s_parts) if ((string)p[0] == path) {
-					GameObject g = p[1] == null ? (GameObject)o : Placeholders.NewObject((string)p[1], ((GameObject)o).m_tr, true);
-					Placeholders.Fill(Engine.AddComponent(g, (Type)p[2], false), g, 1);
-				}
+				if (o is GameObject) AddParts((GameObject)o, p => p == path);
 				s_cache[key] = o;
 			}
 			if (o is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance)) return ((GameObject)o).GetComponent(systemTypeInstance);
 			return o;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		// Adds to a blank prefab the components registered for it (EngineHost.RegisterPrefabComponent).
+		internal static void AddParts(GameObject o, Func<string, bool> match)
+		{
+			foreach (object[] p in s_parts) if (match((string)p[0])) {
+				GameObject g = p[1] == null ? o : Placeholders.NewObject((string)p[1], o.m_tr, true);
+				Component c = Engine.AddComponent(g, (Type)p[2], false);
+				Placeholders.Fill(c, g, 1);
+				if (p[3] != null) ((Action<Component>)p[3])(c);
+			}
+		}
 		internal static void Clear() { s_cache.Clear(); s_all.Clear(); }
 		static readonly Dictionary<string, Object[]> s_all = new Dictionary<string, Object[]>();
 		// 32 blanks of the asked type: the first named as the file (a single sprite), the others "<name>_<i>" (slices).
@@ -255,8 +262,8 @@ namespace UnityEngine
 		/// <summary>Type of the blank an untyped Resources.Load gives for paths under folder (e.g. "Font/" -> Font); default GameObject.</summary>
 		public static void RegisterResourceFolder(string folder, Type assetType) { Resources.s_folders[folder] = assetType; }
 
-		/// <summary>A component that the prefab at a Resources path holds on a child object (e.g. a popup's "RetryButton" UIButton), or on its root when objectName is null.</summary>
-		public static void RegisterPrefabComponent(string path, string objectName, Type component) { Resources.s_parts.Add(new object[] { path, objectName, component }); }
+		/// <summary>A component that the prefab at a Resources path (or a bundle's prefab whose name contains path, e.g. "enemy_") holds on a child object (e.g. a popup's "RetryButton" UIButton), or on its root when objectName is null; setUp gives it the prefab's values.</summary>
+		public static void RegisterPrefabComponent(string path, string objectName, Type component, Action<Component> setUp = null) { Resources.s_parts.Add(new object[] { path, objectName, component, setUp }); }
 
 		/// <summary>Length of a serialized array (or List) field of engine objects (e.g. "ShieldInfoScrollItem.ShieldTelmerio" -> 3); default 0.</summary>
 		public static void RegisterArrayLength(string typeAndField, int length) { Placeholders.s_lengths[typeAndField] = length; }

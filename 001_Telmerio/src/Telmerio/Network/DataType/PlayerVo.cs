@@ -52,6 +52,7 @@ public class PlayerVo
 		InitialVelocity = _info.speed;
 		TopSpeed = _info.top_speed;
 		BossSpeed = _info.top_speed;
+		VariableSpeed = 5; // the five speed steps a unit has by default (PlayerCharacterBase.SpeedSplit); the reply has none
 		weaponList = new List<WeaponVo>();
 		foreach (playerWeapon w in _info.weapons)
 		{
