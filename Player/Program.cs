@@ -67,8 +67,10 @@ public static class Program
 		EngineHost.RegisterSceneObjects("ShieldTelmerioSetting", "BattleRateRankingView");
 		EngineHost.RegisterSceneObjects("Hunting", "GetMaterialTitle", "ShieldInfoTitle");
 		EngineHost.RegisterSceneObjects("HuntingBattle", "3D", "2D", "Map", "Chara", "Player", "Enemy", "FadeTest", "light");
+		EngineHost.RegisterSceneObjects("GCController", "3D", "2D", "WallPaper");
 		// components the scenes' objects hold
 		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
+		EngineHost.RegisterSceneComponent("Island", "_PresentBoxButton/InfoBG", typeof(UISprite));
 		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
 		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "TutorialArrow", typeof(UISprite), false);
 		// lengths of the arrays of objects the scenes and prefabs hold

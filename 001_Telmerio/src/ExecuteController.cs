@@ -228,28 +228,29 @@ public class ExecuteController : BaseBehaviour
             returnMessage = recvMessage;
             if (returnMessage != string.Empty)
             {
-                // The ToRoulette message is semicolon separated with at least 14 fields, indexes 0
-                // to 13; fewer fields throw IndexOutOfRangeException and a non-numeric field
-                // throws FormatException from Parse.
-                if (returnMessage.Split(';')[0] == "ToRoulette")
+                // The ToRoulette message is semicolon separated: the name holds a ';' of its own
+                // (the reveal screen splits it), so it spans from field 3 to the ten fields sent
+                // after it. A non-numeric field throws FormatException from Parse.
+                string[] fields = returnMessage.Split(';');
+                if (fields[0] == "ToRoulette")
                 {
-                    // Fields 1, 4 and 5 are parsed as long, 6 and 9 to 12 as int, and 2, 3, 7, 8
-                    // and 13 are kept as strings.
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.id = long.Parse(returnMessage.Split(';')[1]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.model_name = returnMessage.Split(';')[2];
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.name = returnMessage.Split(';')[3];
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.no = long.Parse(returnMessage.Split(';')[4]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.player_id = long.Parse(returnMessage.Split(';')[5]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.type = int.Parse(returnMessage.Split(';')[6]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.user_name = returnMessage.Split(';')[7];
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.userId = returnMessage.Split(';')[8];
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.current.current_gold = int.Parse(returnMessage.Split(';')[9]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.current.zoidsnium = int.Parse(returnMessage.Split(';')[10]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.require.gold = int.Parse(returnMessage.Split(';')[11]);
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.require.zoidsnium = int.Parse(returnMessage.Split(';')[12]);
-                    // Field 13 is stored as given, while the scene loaded below is always
+                    // Fields 1, and no and player_id after the name, are parsed as long, type and
+                    // the four costs as int, and the others are kept as strings.
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.id = long.Parse(fields[1]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.model_name = fields[2];
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.name = string.Join(";", fields, 3, fields.Length - 13);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.no = long.Parse(fields[fields.Length - 10]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.player_id = long.Parse(fields[fields.Length - 9]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.type = int.Parse(fields[fields.Length - 8]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.user_name = fields[fields.Length - 7];
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.telmerio_data.userId = fields[fields.Length - 6];
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.current.current_gold = int.Parse(fields[fields.Length - 5]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.current.zoidsnium = int.Parse(fields[fields.Length - 4]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.require.gold = int.Parse(fields[fields.Length - 3]);
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost.require.zoidsnium = int.Parse(fields[fields.Length - 2]);
+                    // The last field is stored as given, while the scene loaded below is always
                     // ResultTelmerio.
-                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultHookNextScene = returnMessage.Split(';')[13];
+                    SingletonMonoBehaviour<TelmerioUtil>.Instance._resultHookNextScene = fields[fields.Length - 1];
                     Phase = 2;
                     nextScene = "Roulette";
                 }

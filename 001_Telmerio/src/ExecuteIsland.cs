@@ -680,7 +680,8 @@ public class ExecuteIsland : MenuBehaviour
         SingletonMonoBehaviour<TelmerioUtil>.Instance.setPrevSceneName(Application.loadedLevelName);
         if (isMobile || isWinDebug)
         {
-            SoundController.getInstance().SoundPlay(SoundController.SOUND_TYPE.TYPE_BGM, SoundController.SOUND.BGM_Island, 1f, false);
+            // The load begun in Awake may still be running: the music starts when it finishes.
+            SoundController.getInstance().LoadResource(SoundController.SOUND.BGM_Island, () => SoundController.getInstance().SoundPlay(SoundController.SOUND_TYPE.TYPE_BGM, SoundController.SOUND.BGM_Island, 1f, false));
         }
         SoundController.getInstance().LoadResource(SoundController.SOUND.SE01_SE_OK);
         SoundController.getInstance().LoadResource(SoundController.SOUND.SE02_SE_Cancel);
@@ -1145,9 +1146,8 @@ public class ExecuteIsland : MenuBehaviour
                 LockUI_ForIslandTutorial();
             }
             SetEventData();
-            // This is recorded, but the event button is hidden regardless of it.
             _isOpenEvent = SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.events.Length != 0;
-            _EventButton.gameObject.SetActive(false);
+            _EventButton.gameObject.SetActive(_isOpenEvent);
             _isOpenCompetitionEvent = SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.competition_info.competitions != 0;
             _EventRankingButton.gameObject.SetActive(_isOpenCompetitionEvent);
 
@@ -1269,17 +1269,17 @@ public class ExecuteIsland : MenuBehaviour
     {
         if (_rootButton != null)
         {
-            UISprite[] _sprites = _rootButton.gameObject.GetComponentsInChildren<UISprite>();
+            UISprite[] _sprites = _rootButton.gameObject.GetComponentsInChildren<UISprite>(true);
             foreach (UISprite _sprite in _sprites)
             {
                 if (_sprite.name == "InfoBG")
                 {
                     // With dontCheckValue the badge shows even for an empty value. Otherwise empty
-                    // or "0" hides just the InfoBG badge. The button itself is only ever shown
-                    // here, never hidden.
+                    // or "0" hides just the InfoBG badge, and a later count shows it again (it is
+                    // found while hidden too).
                     if (dontCheckValue || (!string.IsNullOrEmpty(_value) && _value.ToInt() != 0))
                     {
-                        _rootButton.gameObject.SetActive(true);
+                        _sprite.gameObject.SetActive(true);
                         UILabel _val = _sprite.gameObject.GetComponentInChildren<UILabel>();
                         _val.text = _value;
                     }
@@ -1415,11 +1415,11 @@ public class ExecuteIsland : MenuBehaviour
 
         UpdateTorraViaSequence();
         // The island-change hint stays on until NextIsland or PrevIsland sets its flag. The banner
-        // is forced on with it even when there is no banner data.
+        // is switched on with it when there is banner data.
         if (SingletonMonoBehaviour<TutorialTools>.Instance.getTutorialFlag(TutorialTools.TUTORIAL_KEY_CONQUEST) == 1 && SingletonMonoBehaviour<TutorialTools>.Instance.getTutorialFlag(TutorialTools.TUTORIAL_KEY_ISLAND_CHANGE) == 0)
         {
             _tutorialIslandChange.SetActive(true);
-            if (_InfomationBanner.activeSelf == false)
+            if (_InfomationBanner.activeSelf == false && SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.banner_info != null && SingletonMonoBehaviour<TelmerioUtil>.Instance._islandMapDataVo.banner_info.Length > 0)
             {
                 _InfomationBanner.SetActive(true);
             }

@@ -1298,7 +1298,7 @@ public class ExecuteMission : BaseBehaviour
 	private void InitializeTutorialPop()
 	{
 		// The index is set to the first mission tutorial not yet seen. If all have been seen, it
-		// stays 0, so the tutorial at index 0 can still open.
+		// stays past the last key, so none opens.
 		for (int i = 0; i < TutorialTools.MissionOpenTutorialKey.Length; i++)
 		{
 			if (SingletonMonoBehaviour<TutorialTools>.Instance.getTutorialFlag(TutorialTools.MissionOpenTutorialKey[i]) > 0)
@@ -1344,7 +1344,7 @@ public class ExecuteMission : BaseBehaviour
 
 		opendTutorialPopIndex++;
 	}
-	private int opendTutorialPopIndex = 0;
+	private int opendTutorialPopIndex = TutorialTools.MissionOpenTutorialKey.Length;
 
 	private enum MISSION_STATE
 	{

@@ -168,9 +168,9 @@ public class ExecuteMissionDetail : BaseBehaviour
 
 		string path = "Textures/Common/tips/";
 		string name = "tips_{0:00}";
-		// Random.Range with integers excludes the upper bound, so the index is from 0 to Count-1
-		// and formatted as two digits; an empty list gives 0.
-		int tips_num = UnityEngine.Random.Range(0, SingletonMonoBehaviour<TelmerioUtil>.Instance.TipsFilesList.Count);
+		// Random.Range with integers excludes the upper bound, so the index is from 1 to Count
+		// (the files are numbered from tips_01) and formatted as two digits; an empty list gives 1.
+		int tips_num = UnityEngine.Random.Range(1, SingletonMonoBehaviour<TelmerioUtil>.Instance.TipsFilesList.Count + 1);
 		SingletonMonoBehaviour<ResourceLoader>.Instance.LoadResource (string.Format(path + name,	tips_num), (UnityEngine.Object bundleobj) => {
 			Tips.mainTexture = bundleobj as Texture;
 			Tips.fixedAspect = true;

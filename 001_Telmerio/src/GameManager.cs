@@ -260,9 +260,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 		//tipsテクスチャ非表示
 		_tipsTexture.enabled = false;
-        // Random.Range on int excludes the upper bound, so with 5 tip files the index is 0 to 5,
-        // six values.
-        int tipscnt = UnityEngine.Random.Range(0, TelmerioUtil.instance.TipsFilesList.Count + 1);
+        // Random.Range on int excludes the upper bound, so with 5 tip files the index is 1 to 5,
+        // as the files are numbered from tips_01.
+        int tipscnt = UnityEngine.Random.Range(1, TelmerioUtil.instance.TipsFilesList.Count + 1);
 		try
 		{
             ResourceLoader.Instance.LoadResource(

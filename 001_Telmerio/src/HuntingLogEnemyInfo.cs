@@ -93,6 +93,9 @@ public class HuntingLogEnemyInfo : MonoBehaviour {
 				},
 				true);
 		}
+		// The window is reused, so the previous row's stars are removed first.
+		GameObject starsobj = GameObject.Find(_LeaderIcon.gameObject.name + "/stars");
+		if (starsobj != null) Destroy(starsobj);
 		TelmerioUtil.Instance.drawStar(record.star, _LeaderIcon.gameObject, new Vector3(0, -32, 0), 18, 0, -6);
 		
 		string attackTelmerio = string.Empty;

@@ -202,8 +202,10 @@ public class ShopBuyHangarSlotWindowController : BaseShopWindowController
 				                                                                 null,
 				                                                                 PopupViewController.ButtonType.OK,
 				                                                                 closeButtonEnabled: true);
-				// The engineer view is not refreshed after a purchase here.
 				exec_shop.updateUserData ();
+				_shopVo.GetShopExtendInfoExecute(() => {
+					_engineerLevelBuyView.InitData(_shopVo.engineer, _shopVo.user_info.engineer_num, _shopVo.user_info.engineer_num + 1);
+				}, UserSaveData.GetSessionId());
 			} 
 			else if(_shopVo.errcode == 1)
 			{

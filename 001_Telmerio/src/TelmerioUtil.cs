@@ -745,6 +745,7 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 					EventDelegate.Set(button.onClick, () => {
 						this.ConnectionRetryWindow.ClosePopupView(() => {
 							SingletonMonoBehaviour<ConnectionSupportParent>.Instance.ForceClear();
+							HTTPRequestControl.Instance.StopConnectionAll();
 							SingletonMonoBehaviour<GameManager>.instance.GotoNextScene("Title");
 						});
 					});
@@ -1559,11 +1560,18 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 			dph = depth;
 		}
 		
+		// Digits left over from a longer earlier number are removed.
+		foreach (Transform child in parent.transform)
+		{
+			if (child.name.StartsWith("digit") && child.name.Substring(5).ToInt() >= digitnum)
+			{
+				GameObject.Destroy(child.gameObject);
+			}
+		}
 		for(int i = 0; i < digitnum; i++)
 		{
 			// Digit objects are named digit0, digit1, ... with index 0 as the least significant
 			// digit. Redrawing on the same parent replaces the digits up to the new count.
-			// Higher-index digits left over from a longer earlier number are not touched.
 			Transform already_exist = parent.transform.FindChild ("digit" + i);
 			if(already_exist != null)
 			{

@@ -172,8 +172,8 @@ public class executeGachaTelmerio : BaseBehaviour
         CmnSystem.INPUTSTATUS istatus = cmnSystem.GetInputStatus();
 
         // A swipe consumes the frame, so spin completion is checked only on frames without a
-        // swipe.
-        if( istatus == CmnSystem.INPUTSTATUS.SWIPE)
+        // swipe. While the roulette is shown its swipe spins the wheel and leaves the offer as it is.
+        if( istatus == CmnSystem.INPUTSTATUS.SWIPE && !_rouletteUI.gameObject.activeSelf )
         {
             CmnSystem.DIRECTION dir = cmnSystem.GetSwipeDirection();
 

@@ -55,6 +55,8 @@ public class executeResultTelmerio : BaseBehaviour {
 		SoundController.getInstance().SoundPlay(SoundController.SOUND_TYPE.TYPE_SE, SoundController.SOUND.SE37_Get_Telmerio, 1.0f, true);
 
 		_UIRoot.gameObject.SetActive( true );
+		// The roulette's cost is the one the result reply brought.
+		_rouletteInitialData.cost = SingletonMonoBehaviour<TelmerioUtil>.Instance._resultVo.roulette.cost;
 
 		// name must hold at least one ';'. The part before it is the display name and the part
 		// after is the model; with no ';' the [1] index throws.

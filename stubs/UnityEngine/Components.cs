@@ -104,13 +104,16 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
+		AudioClip m_clip;
+		// as in Unity, another clip stops the one playing
+		public AudioClip clip { get { return m_clip; } set { if (value != m_clip) isPlaying = false; m_clip = value; } }
 		public bool isPlaying { get; private set; }
 		public bool loop { get; set; }
 		public float pitch { get; set; } = 1f;
 		public float volume { get; set; } = 1f;
 		public float time { get; set; }
-		public void Play() { isPlaying = true; }
+		// the plain renderer's sound: each clip played is printed (as scene loads are)
+		public void Play() { isPlaying = true; if (clip != null && SceneLoader.s_print) Console.WriteLine("[sound] " + clip.name); }
 		public void Pause() { isPlaying = false; }
 		public void Stop() { isPlaying = false; time = 0f; }
 	}

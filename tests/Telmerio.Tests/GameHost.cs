@@ -15,7 +15,8 @@ using Xunit;
 
 static class GameHost
 {
-	static string lastDir;
+	// One folder for the whole run, emptied at each start: the game keeps its account file's path from its first use.
+	static readonly string dataDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
 	static bool setUp;
 
 	// A fresh engine (objects, scene, prefs in a new temp folder); with a server, the game's endpoints point at it.
@@ -24,9 +25,8 @@ static class GameHost
 		EngineHost.Reset();
 		// SoundController is a plain static singleton holding engine objects that Reset destroyed (a run has no Reset).
 		typeof(SoundController).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		if (lastDir != null) try { Directory.Delete(lastDir, true); } catch (IOException) { }
-		lastDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
-		EngineHost.SetDataPaths(Path.Combine(lastDir, "persistent"), Path.Combine(lastDir, "cache"));
+		try { Directory.Delete(dataDir, true); } catch (IOException) { }
+		EngineHost.SetDataPaths(Path.Combine(dataDir, "persistent"), Path.Combine(dataDir, "cache"));
 		EngineHost.PrintSceneLoads = false;
 		// the Player's own set-up of what scenes and prefabs would hold (registrations outlive Reset)
 		if (!setUp) { Program.SetUp(); setUp = true; }
@@ -43,6 +43,50 @@ static class GameHost
 	{
 		EngineHost.RunUntil(() => { if (done()) return true; Thread.Sleep(5); return false; }, maxFrames);
 		return done();
+	}
+
+	// A copy of the repository's server data in a new temp folder, each named reply (Service.method) changed by its edit.
+	public static string Data(params (string reply, Func<string, string> edit)[] edits)
+	{
+		string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "telmerio_data_" + Guid.NewGuid().ToString("N"))).FullName;
+		foreach (string f in Directory.GetFiles(StandInServer.RepoData)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+		foreach (var e in edits) Edit(dir, e.reply, e.edit);
+		return dir;
+	}
+
+	public static void Edit(string dir, string reply, Func<string, string> edit)
+	{
+		string f = Path.Combine(dir, reply + ".json");
+		File.WriteAllText(f, edit(File.ReadAllText(f)));
+	}
+
+	// The start as the Player runs it, after the player's saved state (tutorial flags): Title logs in, downloads, and the Island has its list.
+	public static void ToIsland(StandInServer server, Action saved = null)
+	{
+		Start(server);
+		if (saved != null) saved();
+		EngineHost.LoadScene("Title");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Island", 3000), "stopped in " + Application.loadedLevelName);
+		Assert.True(RunUntil(() => server.Posts("ShopService.existsLimitedRoulete") > 0));
+		EngineHost.RunFrames(30);
+	}
+
+	// The scene's controller (the Execute object's component).
+	public static T Exec<T>() where T : Component { return GameObject.Find("Execute").GetComponent<T>(); }
+
+	// A private or serialized field of the game's object, as the scene would show it.
+	public static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o); }
+
+	// A finger moved from one point to another over a few frames and lifted (the game's swipe).
+	public static void Swipe(Vector2 from, Vector2 to)
+	{
+		EngineHost.SetTouch(TouchPhase.Began, from);
+		EngineHost.RunFrame();
+		EngineHost.SetTouch(TouchPhase.Moved, to);
+		EngineHost.RunFrame();
+		EngineHost.SetTouch(TouchPhase.Ended, to);
+		EngineHost.RunFrame();
+		EngineHost.ClearTouch();
 	}
 
 	public static UIButton Button(GameObject root, string name)

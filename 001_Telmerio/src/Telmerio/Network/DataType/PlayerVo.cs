@@ -51,6 +51,8 @@ public class PlayerVo
 		speed = _info.speed;
 		InitialVelocity = _info.speed;
 		TopSpeed = _info.top_speed;
+		// The server sends no speed steps: the player base's five (PlayerCharacterBase.SpeedSplit).
+		VariableSpeed = 5;
 		BossSpeed = _info.top_speed;
 		weaponList = new List<WeaponVo>();
 		foreach (playerWeapon w in _info.weapons)
