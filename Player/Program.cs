@@ -85,6 +85,7 @@ public static class Program
 		// components the scenes' objects hold
 		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
 		EngineHost.RegisterSceneComponent("Island", "EventViewLayer", typeof(Transform), false);
+		EngineHost.RegisterSceneComponent("Island", "_PresentBoxButton/InfoBG", typeof(UISprite));
 		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
 		foreach (string n in new[] { "BGMLever", "SELever" }) EngineHost.RegisterSceneComponent("Config", n, typeof(ConfigSliderControl));
 		foreach (Type t in new[] { typeof(Camera), typeof(UICamera) }) EngineHost.RegisterSceneComponent("Config", "UICamera", t);

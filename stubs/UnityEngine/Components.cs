@@ -116,7 +116,7 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; Print("play"); }
 		public void Pause() { isPlaying = false; }
 		public void Stop() { if (isPlaying) Print("stop"); isPlaying = false; time = 0f; }
-		void Print(string what) { Console.WriteLine("[audio] " + what + " " + (m_clip != null ? m_clip.name : "(no clip)")); }
+		void Print(string what) { if (SceneLoader.s_print) Console.WriteLine("[audio] " + what + " " + (m_clip != null ? m_clip.name : "(no clip)")); }
 	}
 
 	public sealed class ParticleSystem : Component

@@ -51,8 +51,9 @@ public class PlayerVo
 		speed = _info.speed;
 		InitialVelocity = _info.speed;
 		TopSpeed = _info.top_speed;
+		// The server sends no speed steps: the player base's five (PlayerCharacterBase.SpeedSplit).
+		VariableSpeed = 5;
 		BossSpeed = _info.top_speed;
-		VariableSpeed = 5; // the five speed steps a unit has by default (PlayerCharacterBase.SpeedSplit); the reply has none
 		weaponList = new List<WeaponVo>();
 		foreach (playerWeapon w in _info.weapons)
 		{
