@@ -188,7 +188,7 @@ public static class Program
 
 	// The portal's domains (GCConnector's list, by the URL selector a pairing code carries) point at the stand-in server; the
 	// connector is made here as the game makes it on first use.
-	static void PointPortal(string root)
+	public static void PointPortal(string root)
 	{
 		FieldInfo list = typeof(GCConnector).GetField("accessUrlDomainList", BindingFlags.NonPublic | BindingFlags.Instance);
 		IDictionary domains = (IDictionary)list.GetValue(GCConnector.Instance);

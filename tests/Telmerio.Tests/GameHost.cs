@@ -27,6 +27,8 @@ static class GameHost
 		if (lastDir != null) try { Directory.Delete(lastDir, true); } catch (IOException) { }
 		lastDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
 		EngineHost.SetDataPaths(Path.Combine(lastDir, "persistent"), Path.Combine(lastDir, "cache"));
+		// HostUserIDDictionary keeps its file's path under the first persistent folder (a run has one).
+		typeof(HostUserIDDictionary).GetField("FileName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/UserData.dat");
 		EngineHost.PrintSceneLoads = false;
 		// the Player's own set-up of what scenes and prefabs would hold (registrations outlive Reset)
 		if (!setUp) { Program.SetUp(); setUp = true; }
@@ -87,3 +89,12 @@ public sealed class StandInServer : IDisposable
 
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
+
+static class ScreenText
+{
+	// Whether an active label shows this text (a popup's message, a screen's value).
+	public static bool Shows(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
+	}
+}
