@@ -131,3 +131,12 @@ public sealed class StandInServer : IDisposable
 
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
+
+static class ScreenText
+{
+	// Whether an active label shows this text (a popup's message, a screen's value).
+	public static bool Shows(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
+	}
+}
