@@ -13,7 +13,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-static class GameHost
+static partial class GameHost
 {
 	// One folder for the whole run, emptied at each start: the game keeps its account file's path from its first use.
 	static readonly string dataDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
@@ -131,3 +131,17 @@ public sealed class StandInServer : IDisposable
 
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
+
+static partial class GameHost
+{
+	// Island, then the first island's mission detail for a player who has seen every tutorial, with the leader shown.
+	public static ExecuteMissionDetail ToMissionDetail(StandInServer server)
+	{
+		ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
+		Exec<ExecuteIsland>().SendMessage("selectIsland");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MissionDetail"));
+		ExecuteMissionDetail detail = Exec<ExecuteMissionDetail>();
+		Assert.True(RunUntil(() => Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
+		return detail;
+	}
+}

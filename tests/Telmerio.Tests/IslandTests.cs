@@ -1,4 +1,4 @@
-// The Island after the start: event button and reward, its music, the banner during the island-change hint, menu badges.
+// The Island after the start: labels, energy collection and the next island, event button and reward, its music, the banner during the island-change hint, menu badges.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -55,6 +55,39 @@ public class IslandTests
 			GameHost.Exec<ExecuteIsland>().SendMessage("selectIsland");
 			Assert.True(GameHost.RunUntil(() => badge.gameObject.activeInHierarchy));
 			Assert.Equal("2", badge.GetComponent<UILabel>().text);
+		}
+	}
+
+	// The labels are the list reply's; a tap on an island stored over a tenth collects its energy and shows the reply's total; the next island is shown and saved.
+	[Fact]
+	public void Island_shows_the_list_collects_energy_and_moves_to_the_next_island()
+	{
+		using (StandInServer server = new StandInServer(GameHost.Data(("IslandService.getIslandList", s => s.Replace("\"accumulation_energy\":0,", "\"accumulation_energy\":50,"))))) {
+			GameHost.ToIsland(server);
+			ExecuteIsland island = GameHost.Exec<ExecuteIsland>();
+			Assert.Equal("Island: Island 1", island._islandName.text);
+			Assert.Equal("Cleared 2 / 5", island._islandDominationPercentage.text);
+			Assert.Equal("500 / 1,000", island._UserZoidsnium.text);
+			island.SendMessage("selectIsland");
+			Assert.True(GameHost.RunUntil(() => island._UserZoidsnium.text == "510 / 1,000" && !GameHost.Field<bool>(island, "_isSceneChangeState")));
+			Assert.Contains("POST PlayerService.getIslandEnergy(session1001, 1001)", server.Log);
+			island.SendMessage("NextIsland");
+			Assert.Equal("Canyon beyond the grassland", island._islandDetailText.text);
+			Assert.Equal(1002, PlayerPrefs.GetInt("CURRENT_ISLAND_ID0"));
+		}
+	}
+
+	// The receive tap asks for the reward only when the event's bar is full.
+	[Fact]
+	public void Event_reward_below_its_goal_is_not_requested()
+	{
+		using (StandInServer server = new StandInServer(GameHost.Data(("IslandService.getIslandList", s => s.Replace("\"events\":[]", FullEvent.Replace("\"value\":10,", "\"value\":5,")))))) {
+			GameHost.ToIsland(server);
+			ExecuteIsland island = GameHost.Exec<ExecuteIsland>();
+			island.SendMessage("OnClickEventButton");
+			Assert.False(island._receiveEventReward.gameObject.activeSelf);
+			island.SendMessage("OnClickEventRewardReceive");
+			Assert.False(GameHost.RunUntil(() => server.Posts("EventService.receiveEventReward") > 0, 60));
 		}
 	}
 }

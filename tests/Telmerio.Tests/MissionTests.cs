@@ -1,4 +1,4 @@
-// A field mission for a player who has seen every tutorial: the swipe's speed, the run to Boss, the tutorial steps, the loading tips.
+// A field mission for a player who has seen every tutorial: the swipe's speed, the run to Boss (or to Result without a boss), the tutorial steps, the loading tips.
 using System.Linq;
 using Telmerio.HttpConnection;
 using UnityEngine;
@@ -6,20 +6,9 @@ using Xunit;
 
 public class MissionTests
 {
-	// Island, then the first island's mission detail with the leader shown (the loading tip requested on the way).
-	static ExecuteMissionDetail ToMissionDetail(StandInServer server)
-	{
-		GameHost.ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
-		GameHost.Exec<ExecuteIsland>().SendMessage("selectIsland");
-		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "MissionDetail"));
-		ExecuteMissionDetail detail = GameHost.Exec<ExecuteMissionDetail>();
-		Assert.True(GameHost.RunUntil(() => GameHost.Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
-		return detail;
-	}
-
 	static PlayerCharactor ToMission(StandInServer server)
 	{
-		ToMissionDetail(server).MissionStart();
+		GameHost.ToMissionDetail(server).MissionStart();
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Mission", 600));
 		Assert.True(GameHost.RunUntil(() => GameHost.Field<PlayerCharactor>(GameHost.Exec<ExecuteMission>(), "MyPlayer") != null));
 		return GameHost.Field<PlayerCharactor>(GameHost.Exec<ExecuteMission>(), "MyPlayer");
@@ -55,9 +44,22 @@ public class MissionTests
 	public void Loading_tips_ask_only_for_the_listed_tip_files()
 	{
 		using (StandInServer server = new StandInServer(GameHost.Data(("ResourceFile.getResourceFileInfo", s => s.Replace("{\"file_name\":\"tips_00.unity3d\",\"version\":1,\"key\":\"blank\"},", ""))))) {
-			ToMissionDetail(server);
+			GameHost.ToMissionDetail(server);
 			EngineHost.RunFrames(30);
 			Assert.Equal(0, HTTPRequestControl.Instance.ErrorConnectionCount);
+		}
+	}
+
+	// Without a boss condition there is no boss stage: reaching the distance ends the mission in Result, which sends it as cleared.
+	[Fact]
+	public void Mission_without_a_boss_reaches_Result_by_distance()
+	{
+		string data = GameHost.Data(("MissionService.getMissionClearConditionMaster", s => s.Substring(0, s.IndexOf(",{\"ID\":2")) + "]}}"));
+		using (StandInServer server = new StandInServer(data)) {
+			ToMission(server);
+			EngineHost.RunUntil(() => Application.loadedLevelName == "Result", 3000);
+			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Result" && server.Posts("ResultService.getResultData") > 0 && !ConnectionSupportParent.Instance.Busy));
+			Assert.Matches(@"^POST ResultService\.getResultData\(session1001, 10101, [\d_;]+, 1_0, [\d.]+, [\d.]+, 1, ", server.Log.Single(l => l.Contains("getResultData")));
 		}
 	}
 }
