@@ -1,6 +1,7 @@
 // Test helpers: the engine set up as the Player sets it up, and the stand-in server as a process on a free loopback port.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -13,11 +14,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-static class GameHost
+static partial class GameHost
 {
 	// One folder for the whole run, emptied at each start: the game keeps its account file's path from its first use.
 	static readonly string dataDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
 	static bool setUp;
+	static readonly HashSet<string> pending = (HashSet<string>)typeof(AMF.UCSS).GetField("pending", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
 	// A fresh engine (objects, scene, prefs in a new temp folder); with a server, the game's endpoints point at it.
 	public static void Start(StandInServer server = null)
@@ -25,6 +27,8 @@ static class GameHost
 		EngineHost.Reset();
 		// SoundController is a plain static singleton holding engine objects that Reset destroyed (a run has no Reset).
 		typeof(SoundController).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// replies to the last test's requests are dropped, as a run's would be after a restart
+		lock (pending) pending.Clear();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 		EngineHost.SetDataPaths(Path.Combine(dataDir, "persistent"), Path.Combine(dataDir, "cache"));
 		EngineHost.PrintSceneLoads = false;
@@ -138,5 +142,19 @@ static class ScreenText
 	public static bool Shows(string text)
 	{
 		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
+	}
+}
+
+static partial class GameHost
+{
+	// Island, then the first island's mission detail for a player who has seen every tutorial, with the leader shown.
+	public static ExecuteMissionDetail ToMissionDetail(StandInServer server)
+	{
+		ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
+		Exec<ExecuteIsland>().SendMessage("selectIsland");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MissionDetail"));
+		ExecuteMissionDetail detail = Exec<ExecuteMissionDetail>();
+		Assert.True(RunUntil(() => Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
+		return detail;
 	}
 }
