@@ -27,6 +27,9 @@ static class GameHost
 		if (lastDir != null) try { Directory.Delete(lastDir, true); } catch (IOException) { }
 		lastDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
 		EngineHost.SetDataPaths(Path.Combine(lastDir, "persistent"), Path.Combine(lastDir, "cache"));
+		// paths the game keeps in statics from their first use (a run has one data folder, each test its own)
+		typeof(HostUserIDDictionary).GetField("FileName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Application.persistentDataPath + "/UserData.dat");
+		Telmerio.HttpConnection.HTTPConnectionSetting.LocalFilePath = "file:///" + Application.temporaryCachePath + "/";
 		EngineHost.PrintSceneLoads = false;
 		// the Player's own set-up of what scenes and prefabs would hold (registrations outlive Reset)
 		if (!setUp) { Program.SetUp(); setUp = true; }
@@ -87,3 +90,37 @@ public sealed class StandInServer : IDisposable
 
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
+
+// Helpers of the job tests.
+static class Jobs
+{
+	// The Title first, for jobs that need what it sets (session, file list, downloaded bundles and backgrounds); it ends on the Island.
+	public static void AfterTitle(StandInServer server)
+	{
+		GameHost.Start(server);
+		EngineHost.LoadScene("Title");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Island" && SceneIn(), 3000), "stopped in " + Application.loadedLevelName);
+	}
+
+	// The scene change is over: its fade (which blocks touches) is gone.
+	public static bool SceneIn()
+	{
+		return GameObject.Find("FadeInOutPanel(Clone)") == null;
+	}
+
+	// A copy of the server's data with one reply changed (text replaced), for a job that needs another answer.
+	public static string DataWith(string call, string from, string to)
+	{
+		string dir = Directory.CreateDirectory(StandInServer.RepoData + "_" + call).FullName;
+		foreach (string f in Directory.GetFiles(StandInServer.RepoData)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)), true);
+		string reply = Path.Combine(dir, call + ".json");
+		File.WriteAllText(reply, File.ReadAllText(reply).Replace(from, to));
+		return dir;
+	}
+
+	// An active label shows this text.
+	public static bool Shows(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.enabled && l.text == text);
+	}
+}

@@ -1,0 +1,41 @@
+// The event competition as the Player drives it: the running event's ranking, ranks counted by score.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("server")]
+public class EventRankingTests
+{
+	readonly StandInServer server;
+	public EventRankingTests(StandInServer server) { this.server = server; }
+
+	// Each ranking row as it reads: rank, name, score.
+	static string[] Rows()
+	{
+		return Object.FindObjectsOfType<UILabel>().Where(l => l.name == "Rank")
+			.Select(l => string.Join(" ", l.transform.parent.GetComponentsInChildren<UILabel>().Select(c => c.text))).ToArray();
+	}
+
+	[Fact]
+	public void The_ranking_of_the_running_event_is_listed()
+	{
+		Jobs.AfterTitle(server);
+		EngineHost.LoadScene("EventRanking");
+		Assert.True(GameHost.RunUntil(() => Rows().Length > 0));
+		Assert.Equal(new[] { "1 Rival 1200", "2 Pilot 900" }, Rows());
+		Assert.Contains("POST EventService.getCompetitionRanking(" + UserDatas.Instance.sessionId + ", 1)", server.Log);
+	}
+
+	// Equal scores share a rank and the next lower score skips the shared places.
+	[Fact]
+	public void Equal_scores_share_a_rank()
+	{
+		using (StandInServer tied = new StandInServer(Jobs.DataWith("EventService.getCompetitionRanking", "{\"name\":\"Pilot\",\"score\":900}",
+			"{\"name\":\"Pilot\",\"score\":900},{\"name\":\"Ace\",\"score\":900},{\"name\":\"Rookie\",\"score\":800}"))) {
+			Jobs.AfterTitle(tied);
+			EngineHost.LoadScene("EventRanking");
+			Assert.True(GameHost.RunUntil(() => Rows().Length > 0));
+			Assert.Equal(new[] { "1 Rival 1200", "2 Pilot 900", "2 Ace 900", "4 Rookie 800" }, Rows());
+		}
+	}
+}

@@ -1,0 +1,40 @@
+// Hunting as the Player drives it: the target shown, attacked (the guardian battle starts), or searched again without the energy.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("server")]
+public class HuntingTests
+{
+	readonly StandInServer server;
+	public HuntingTests(StandInServer server) { this.server = server; }
+
+	// The Hunting scene after the Title, once it shows the target and the three units' models.
+	static void Open(StandInServer server)
+	{
+		Jobs.AfterTitle(server);
+		EngineHost.LoadScene("Hunting");
+		Assert.True(GameHost.RunUntil(() => Jobs.Shows("Player: Rival") && Object.FindObjectsOfType<DisplayCharacter>().Count(d => d.TelmerioModelObject != null) == 3));
+	}
+
+	[Fact]
+	public void Attack_starts_the_guardian_battle_of_the_targets_mission()
+	{
+		Open(server);
+		GameObject.Find("Execute").SendMessage("OnAttackTarget");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle"));
+		Assert.Contains("POST MissionService.execMission(" + UserDatas.Instance.sessionId + ", 9001)", server.Log);
+	}
+
+	// The search's error code: the popup tells the energy needed (from the reply) and the user's energy.
+	[Fact]
+	public void Search_refused_for_energy_shows_what_it_needs()
+	{
+		using (StandInServer refusing = new StandInServer(Jobs.DataWith("HuntingService.shuffleHuntingTarget", "\"errcode\":0,\"user_info\":{\"token\":\"token1\",\"hunting_energy\":10",
+			"\"errcode\":1,\"user_info\":{\"token\":\"token1\",\"hunting_energy\":600"))) {
+			Open(refusing);
+			GameObject.Find("Execute").SendMessage("OnSearchNextTarget");
+			Assert.True(GameHost.RunUntil(() => Jobs.Shows("Not enough energy to search. Needs 600 and you have 500.")));
+		}
+	}
+}

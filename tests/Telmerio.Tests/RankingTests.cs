@@ -1,0 +1,21 @@
+// The battle-rate ranking as the Player drives it: the top list, then a row's tap opens that player's detail.
+using UnityEngine;
+using Xunit;
+
+[Collection("server")]
+public class RankingTests
+{
+	readonly StandInServer server;
+	public RankingTests(StandInServer server) { this.server = server; }
+
+	[Fact]
+	public void A_rows_tap_shows_that_players_detail()
+	{
+		Jobs.AfterTitle(server);
+		EngineHost.LoadScene("Ranking");
+		Assert.True(GameHost.RunUntil(() => Jobs.Shows("Player: Rival") && Jobs.Shows("Rate: 1200")));
+		EngineHost.Find("RankingScrollViewItem(Clone)", 0).SendMessage("OnClickUserDetail");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "RankingDetail" && Jobs.Shows("Pilot (rate 1000)")));
+		Assert.Contains("POST HuntingService.getBattleLog(" + UserDatas.Instance.sessionId + ", 2001)", server.Log);
+	}
+}
