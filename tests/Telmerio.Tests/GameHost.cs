@@ -58,6 +58,8 @@ static partial class GameHost
 		return dir;
 	}
 
+	public static string Data(string reply, string from, string to) { return Data((reply, s => s.Replace(from, to))); }
+
 	public static void Edit(string dir, string reply, Func<string, string> edit)
 	{
 		string f = Path.Combine(dir, reply + ".json");
@@ -71,7 +73,7 @@ static partial class GameHost
 		if (saved != null) saved();
 		EngineHost.LoadScene("Title");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Island", 3000), "stopped in " + Application.loadedLevelName);
-		Assert.True(RunUntil(() => server.Posts("ShopService.existsLimitedRoulete") > 0));
+		Assert.True(RunUntil(() => server.Posts("ShopService.existsLimitedRoulete") > 0 && SceneIn()));
 		EngineHost.RunFrames(30);
 	}
 
@@ -136,15 +138,6 @@ public sealed class StandInServer : IDisposable
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
 
-static class ScreenText
-{
-	// Whether an active label shows this text (a popup's message, a screen's value).
-	public static bool Shows(string text)
-	{
-		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == text);
-	}
-}
-
 static partial class GameHost
 {
 	// Island, then the first island's mission detail for a player who has seen every tutorial, with the leader shown.
@@ -156,5 +149,17 @@ static partial class GameHost
 		ExecuteMissionDetail detail = Exec<ExecuteMissionDetail>();
 		Assert.True(RunUntil(() => Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
 		return detail;
+	}
+
+	// The scene change is over: its fade (which blocks touches) is gone.
+	public static bool SceneIn()
+	{
+		return GameObject.Find("FadeInOutPanel(Clone)") == null;
+	}
+
+	// Whether an active label shows this text (a popup's message, a screen's value).
+	public static bool Shows(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.enabled && l.text == text);
 	}
 }

@@ -47,7 +47,7 @@ public class PairingTests
 	{
 		int portal = server.Log.Count(l => l.Contains("/launchportal/"));
 		EnterCode(server, "1301", "2261");
-		Assert.True(ScreenText.Shows(Localization.Get("TORRAVIA_PAIRINGCODE_AUTH_ERRTEXT")));
+		Assert.True(GameHost.Shows(Localization.Get("TORRAVIA_PAIRINGCODE_AUTH_ERRTEXT")));
 		GameHost.RunUntil(() => false, 20);
 		Assert.Equal(portal, server.Log.Count(l => l.Contains("/launchportal/")));
 	}

@@ -33,7 +33,7 @@ public class SerialCodeTests
 		GameObject.Find("SerialViews9").SendMessage("OnUpButton");
 		GameObject.Find("SerialViews9").SendMessage("OnUpButton");
 		GameHost.Button(popup, "_submitButton").SendMessage("OnClick");
-		Assert.True(GameHost.RunUntil(() => ScreenText.Shows(Localization.Get("INPUT_SEREALCODE_SUCCESS"))));
+		Assert.True(GameHost.RunUntil(() => GameHost.Shows(Localization.Get("INPUT_SEREALCODE_SUCCESS"))));
 		Assert.Contains("POST MechabonicaService.inputSerialCode(session-1, 2, 1090000002)", server.Log);
 	}
 
@@ -46,7 +46,7 @@ public class SerialCodeTests
 		using (StandInServer refusing = new StandInServer(data)) {
 			GameObject popup = OpenCodePopup(refusing);
 			GameHost.Button(popup, "_submitButton").SendMessage("OnClick");
-			Assert.True(GameHost.RunUntil(() => ScreenText.Shows(Localization.Get("INPUT_SEREALCODE_ERROR_3"))));
+			Assert.True(GameHost.RunUntil(() => GameHost.Shows(Localization.Get("INPUT_SEREALCODE_ERROR_3"))));
 		}
 	}
 }
