@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests
+public class ShopExtendTests
 {
 	static void Ok()
 	{
