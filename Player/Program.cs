@@ -92,6 +92,8 @@ public static class Program
 		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "TutorialArrow", typeof(UISprite), false);
 		EngineHost.RegisterSceneComponent("Shop", "_buyItemWindowGroup", typeof(ShopBuyWindowController), false);
 		EngineHost.RegisterSceneComponent("Shop", "_buyExtendWindowGroup", typeof(ShopBuyHangarSlotWindowController), false);
+		// the Hangar's evolution button opens the evolution tree (no code loads Lab_002)
+		EngineHost.RegisterSceneComponent("Hanger", "evolutionButton", typeof(GotoScene), true, c => ((GotoScene)c).sceneType = GlobalState.SceneType.Lab_002);
 		// references the scenes hold to one object under two fields
 		EngineHost.RegisterSameObject("ExecutePresent.presentParentGameObject", "_itemPartsPeaentScrollViewGrid");
 		// lengths of the arrays of objects the scenes and prefabs hold
@@ -189,7 +191,7 @@ public static class Program
 
 	// The portal's domains (GCConnector's list, by the URL selector a pairing code carries) point at the stand-in server; the
 	// connector is made here as the game makes it on first use.
-	static void PointPortal(string root)
+	public static void PointPortal(string root)
 	{
 		FieldInfo list = typeof(GCConnector).GetField("accessUrlDomainList", BindingFlags.NonPublic | BindingFlags.Instance);
 		IDictionary domains = (IDictionary)list.GetValue(GCConnector.Instance);

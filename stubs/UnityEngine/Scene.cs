@@ -95,7 +95,9 @@ namespace UnityEngine
 				Transform tr = exec.transform.Find((string)c[1]);
 				GameObject g = tr != null ? tr.gameObject : Placeholders.NewObject((string)c[1], exec.m_tr, false);
 				g.m_active = (bool)c[3];
-				Placeholders.Fill(Engine.AddComponent(g, (Type)c[2], false), g, 1);
+				Component added = Engine.AddComponent(g, (Type)c[2], false);
+				Placeholders.Fill(added, g, 1);
+				if (c[4] != null) ((Action<Component>)c[4])(added);
 			}
 			foreach (Transform c in exec.transform.m_children.ToArray()) Engine.Awaken(c.m_go);
 			if (controller != null && !controller.m_destroyed) Engine.Activate(controller);
@@ -281,8 +283,8 @@ namespace UnityEngine
 		/// <summary>Root objects the scene holds besides Execute (found by name with GameObject.Find): built as blank placeholders.</summary>
 		public static void RegisterSceneObjects(string sceneName, params string[] rootNames) { SceneLoader.s_roots[sceneName] = rootNames; }
 
-		/// <summary>A component the scene's object (a child of Execute, e.g. a controller's placeholder field) holds, and whether that object starts active.</summary>
-		public static void RegisterSceneComponent(string sceneName, string objectName, Type component, bool active = true) { SceneLoader.s_comps.Add(new object[] { sceneName, objectName, component, active }); }
+		/// <summary>A component the scene's object (a child of Execute, e.g. a controller's placeholder field) holds, and whether that object starts active; setUp gives it the scene's values.</summary>
+		public static void RegisterSceneComponent(string sceneName, string objectName, Type component, bool active = true, Action<Component> setUp = null) { SceneLoader.s_comps.Add(new object[] { sceneName, objectName, component, active, setUp }); }
 
 		/// <summary>Type of the blank an untyped AssetBundle.Load gives for asset names containing namePart (e.g. "tutorial_" -> Texture2D); default GameObject.</summary>
 		public static void RegisterBundleAsset(string namePart, Type assetType) { AssetBundle.s_types.Add(new KeyValuePair<string, Type>(namePart, assetType)); }

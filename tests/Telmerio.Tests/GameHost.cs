@@ -13,7 +13,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-static class GameHost
+static partial class GameHost
 {
 	// One folder for the whole run, emptied at each start: the game keeps its account file's path from its first use.
 	static readonly string dataDir = Path.Combine(Path.GetTempPath(), "telmerio_tests_" + Guid.NewGuid().ToString("N"));
@@ -27,6 +27,8 @@ static class GameHost
 		typeof(SoundController).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 		EngineHost.SetDataPaths(Path.Combine(dataDir, "persistent"), Path.Combine(dataDir, "cache"));
+		// the game keeps its bundle folder from its first use too, which a test making a bare HTTPRequest may come to before any start
+		Telmerio.HttpConnection.HTTPConnectionSetting.LocalFilePath = "file:///" + Application.temporaryCachePath + "/";
 		EngineHost.PrintSceneLoads = false;
 		// the Player's own set-up of what scenes and prefabs would hold (registrations outlive Reset)
 		if (!setUp) { Program.SetUp(); setUp = true; }
@@ -131,3 +133,45 @@ public sealed class StandInServer : IDisposable
 
 [CollectionDefinition("server")]
 public class ServerCollection : ICollectionFixture<StandInServer> { }
+
+static partial class GameHost
+{
+	// The newest open confirm popup (AlertManager's CloseAndSubmitPopup), its text, and a tap on its OK.
+	public static PopupViewController Popup()
+	{
+		return UnityEngine.Object.FindObjectsOfType<PopupViewController>().LastOrDefault(p => p.gameObject.activeInHierarchy && p.name.StartsWith("CloseAndSubmitPopup"));
+	}
+
+	public static string PopupText() { return Popup() == null ? null : Field<UILabel>(Popup(), "mainTextLabel").text; }
+
+	public static void Submit() { Button(Popup().gameObject, "_submitButton").SendMessage("OnClick"); }
+
+	// Island, then the first island's mission detail with the leader shown (the loading tip requested on the way), for a player who has seen every tutorial.
+	public static ExecuteMissionDetail ToMissionDetail(StandInServer server)
+	{
+		ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
+		Exec<ExecuteIsland>().SendMessage("selectIsland");
+		return MissionDetailShown();
+	}
+
+	// The mission detail scene loaded, with its mission's leader shown.
+	public static ExecuteMissionDetail MissionDetailShown()
+	{
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MissionDetail"));
+		ExecuteMissionDetail detail = Exec<ExecuteMissionDetail>();
+		Assert.True(RunUntil(() => Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
+		return detail;
+	}
+
+	// A roulette wheel flicked once it has its data (its trigger sends OnStartRot as the finger lifts), run until the unit won is shown.
+	public static void Spin(RouletteUtils wheel)
+	{
+		Assert.True(RunUntil(() => wheel.gameObject.activeSelf && !Field<bool>(wheel, "lockRoulette")));
+		EngineHost.SetTouch(TouchPhase.Began, new Vector2(100, 300));
+		EngineHost.RunFrame();
+		EngineHost.SetTouch(TouchPhase.Ended, new Vector2(400, 300));
+		wheel.OnStartRot();
+		EngineHost.ClearTouch();
+		Assert.True(RunUntil(() => wheel.isRotEffectEnd, 900));
+	}
+}

@@ -1,25 +1,13 @@
 // A field mission for a player who has seen every tutorial: the swipe's speed, the run to Boss, the tutorial steps, the loading tips.
-using System.Linq;
 using Telmerio.HttpConnection;
 using UnityEngine;
 using Xunit;
 
 public class MissionTests
 {
-	// Island, then the first island's mission detail with the leader shown (the loading tip requested on the way).
-	static ExecuteMissionDetail ToMissionDetail(StandInServer server)
-	{
-		GameHost.ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
-		GameHost.Exec<ExecuteIsland>().SendMessage("selectIsland");
-		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "MissionDetail"));
-		ExecuteMissionDetail detail = GameHost.Exec<ExecuteMissionDetail>();
-		Assert.True(GameHost.RunUntil(() => GameHost.Field<GameObject>(detail, "telmerioDeployObject").GetComponentsInChildren<DisplayCharacter>().Any(d => d.TelmerioModelObject != null)));
-		return detail;
-	}
-
 	static PlayerCharactor ToMission(StandInServer server)
 	{
-		ToMissionDetail(server).MissionStart();
+		GameHost.ToMissionDetail(server).MissionStart();
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Mission", 600));
 		Assert.True(GameHost.RunUntil(() => GameHost.Field<PlayerCharactor>(GameHost.Exec<ExecuteMission>(), "MyPlayer") != null));
 		return GameHost.Field<PlayerCharactor>(GameHost.Exec<ExecuteMission>(), "MyPlayer");
@@ -55,7 +43,7 @@ public class MissionTests
 	public void Loading_tips_ask_only_for_the_listed_tip_files()
 	{
 		using (StandInServer server = new StandInServer(GameHost.Data(("ResourceFile.getResourceFileInfo", s => s.Replace("{\"file_name\":\"tips_00.unity3d\",\"version\":1,\"key\":\"blank\"},", ""))))) {
-			ToMissionDetail(server);
+			GameHost.ToMissionDetail(server);
 			EngineHost.RunFrames(30);
 			Assert.Equal(0, HTTPRequestControl.Instance.ErrorConnectionCount);
 		}

@@ -1,14 +1,29 @@
-// The shop's extend panel: after buying an engineer slot the panel offers the next one, which the next tap buys.
+// The shop's extend panel: a hangar slot bought with gold; after buying an engineer slot the panel offers the next one, which the next tap buys.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ShopExtendTests
 {
-	static void Ok()
+	[Fact]
+	public void Hangar_slot_bought_from_the_shop_top_is_confirmed_with_its_price_and_reported_by_name()
 	{
-		PopupViewController popup = Object.FindObjectsOfType<PopupViewController>().Last(p => p.gameObject.activeInHierarchy && p.name.StartsWith("CloseAndSubmitPopup"));
-		GameHost.Button(popup.gameObject, "_submitButton").SendMessage("OnClick");
+		using (StandInServer server = new StandInServer()) {
+			GameHost.ToIsland(server);
+			GameHost.Exec<ExecuteIsland>().SendMessage("OnClickShop");
+			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Shop"));
+			UIButton extend = GameHost.Field<UIButton>(GameHost.Exec<ExecuteShop>(), "_dilatationButton");
+			Assert.True(GameHost.RunUntil(() => extend.onClick.Count > 0));
+			extend.SendMessage("OnClick");
+			ShopBuyHangarSlotWindowController panel = GameHost.Field<GameObject>(GameHost.Exec<ExecuteShop>(), "_buyExtendWindowGroup").GetComponent<ShopBuyHangarSlotWindowController>();
+			Assert.True(GameHost.RunUntil(() => GameHost.Field<ShopVo>(panel, "_shopVo")?.hanger?.id == 1));
+
+			GameHost.Button(GameHost.Field<LevelBuyView>(panel, "_hangarLevelBuyView").gameObject, "_levelupButton").SendMessage("OnClick");
+			Assert.Equal("Buy Hangar slot for 100 gold? You have 1,000 gold.", GameHost.PopupText());
+			GameHost.Submit();
+			Assert.True(GameHost.RunUntil(() => GameHost.PopupText() == "You bought Hangar slot."));
+			Assert.StartsWith("POST ShopService.purchaseByGold(session1001, 1,", server.Log.Last(l => l.StartsWith("POST ShopService.purchaseByGold")));
+		}
 	}
 
 	[Fact]
@@ -26,12 +41,12 @@ public class ShopExtendTests
 			GameHost.Edit(data, "ShopService.getShopExtendInfo", s => s.Replace("\"id\":2,\"name\":\"Engineer\"", "\"id\":3,\"name\":\"Engineer 2\""));
 
 			panel.DisplayEngineerSlotUpPopupWindow();
-			Ok();
+			GameHost.Submit();
 			Assert.True(GameHost.RunUntil(() => server.Posts("ShopService.purchaseByGold") == 1));
 			Assert.True(GameHost.RunUntil(() => GameHost.Field<ShopVo>(panel, "_shopVo").engineer.id == 3));
-			Ok();
+			GameHost.Submit();
 			panel.DisplayEngineerSlotUpPopupWindow();
-			Ok();
+			GameHost.Submit();
 			Assert.True(GameHost.RunUntil(() => server.Posts("ShopService.purchaseByGold") == 2));
 			Assert.StartsWith("POST ShopService.purchaseByGold(session1001, 3,", server.Log.Last(l => l.StartsWith("POST ShopService.purchaseByGold")));
 		}

@@ -1,4 +1,4 @@
-// The shop roulette (GachaTelmerio): the offer spun stays the one retried; a stat redrawn shorter keeps no old digit.
+// The shop roulette (GachaTelmerio): a spin shows the unit won; an offer dearer than the gold is not spun but shows the shortage; the offer spun stays the one retried; a stat redrawn shorter keeps no old digit.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,20 +12,54 @@ public class ShopRouletteTests
 			"},{\"id\": 2, \"product_id\": \"2\", \"store_id\": \"\", \"name\": \"gacha_banner_002.png\", \"type\": 0, \"category\": 0, \"num\": 1, \"payment_type\": 2, \"payment_value\": 5000, \"price\": \"5000\"}]}}")));
 	}
 
+	// The roulette page from the shop top's roulette button, its first offer shown.
+	static executeGachaTelmerio ToGacha(StandInServer server)
+	{
+		GameHost.ToIsland(server);
+		GameHost.Exec<ExecuteIsland>().SendMessage("OnClickShop");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Shop", 900));
+		// the shop wires its buttons once its replies are in
+		UIButton roulette = GameHost.Field<UIButton>(GameHost.Exec<ExecuteShop>(), "_telmerioBuyButton");
+		Assert.True(GameHost.RunUntil(() => roulette.onClick.Count > 0));
+		roulette.SendMessage("OnClick");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "GachaTelmerio", 900));
+		executeGachaTelmerio gacha = GameHost.Exec<executeGachaTelmerio>();
+		Assert.True(GameHost.RunUntil(() => gacha._RouletteCost.text != ""));
+		return gacha;
+	}
+
+	[Fact]
+	public void Wheel_flicked_after_the_confirm_spins_and_shows_the_unit_won()
+	{
+		using (StandInServer server = new StandInServer()) {
+			executeGachaTelmerio gacha = ToGacha(server);
+			gacha.OnConfirmRoulettePopup();
+			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
+			GameHost.Spin(gacha._rouletteUI);
+			Assert.Contains("POST RouletteService.execRouletteForShop(session1001, 1)", server.Log);
+			Assert.Equal("Unit", GameHost.Field<UILabel>(gacha._rouletteUI, "_RouletteResultTELMERIOName").text);
+			Assert.Equal("Model", GameHost.Field<UILabel>(gacha._rouletteUI, "_RouletteResultTELMERIOModel").text);
+		}
+	}
+
+	[Fact]
+	public void Offer_dearer_than_the_gold_is_not_spun_and_the_shortage_popup_shows()
+	{
+		using (StandInServer server = new StandInServer(GameHost.Data(("UserService.getUserBasicInfo", s => s.Replace("\"gold\":1000", "\"gold\":50"))))) {
+			executeGachaTelmerio gacha = ToGacha(server);
+			gacha.OnConfirmRoulettePopup();
+			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
+			Assert.True(GameHost.RunUntil(() => gacha._popupShop.gameObject.activeSelf, 30));
+			Assert.Equal("Not enough gold. Needs 100 and you have 50.", GameHost.Field<UILabel>(gacha._popupShop, "mainTextLabel").text);
+			Assert.Equal(0, server.Posts("RouletteService.initRouletteForShop"));
+		}
+	}
+
 	[Fact]
 	public void Swipe_that_spins_the_wheel_leaves_the_offer_so_the_retry_charges_it()
 	{
 		using (StandInServer server = new StandInServer(TwoOffers())) {
-			GameHost.ToIsland(server);
-			GameHost.Exec<ExecuteIsland>().SendMessage("OnClickShop");
-			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Shop", 900));
-			// the shop wires its buttons once its replies are in
-			UIButton roulette = GameHost.Field<UIButton>(GameHost.Exec<ExecuteShop>(), "_telmerioBuyButton");
-			Assert.True(GameHost.RunUntil(() => roulette.onClick.Count > 0));
-			roulette.SendMessage("OnClick");
-			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "GachaTelmerio", 900));
-			executeGachaTelmerio gacha = GameHost.Exec<executeGachaTelmerio>();
-			Assert.True(GameHost.RunUntil(() => gacha._RouletteCost.text != ""));
+			executeGachaTelmerio gacha = ToGacha(server);
 			gacha.OnConfirmRoulettePopup();
 			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
 			Assert.True(GameHost.RunUntil(() => gacha._rouletteUI.gameObject.activeSelf));
