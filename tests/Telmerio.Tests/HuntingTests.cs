@@ -1,4 +1,4 @@
-// Hunting as the Player drives it: the target shown, attacked (the guardian battle starts), or searched again without the energy.
+// Hunting as the Player drives it: the target shown, attacked (the guardian battle starts) and its result told, or searched again without the energy.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,6 +24,24 @@ public class HuntingTests
 		GameObject.Find("Execute").SendMessage("OnAttackTarget");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle"));
 		Assert.Contains("POST MissionService.execMission(" + UserDatas.Instance.sessionId + ", 9001)", server.Log);
+	}
+
+	// The battle over (the game loads Result), the result's next window is HuntingResult: the rate change from getResultData, a
+	// loss when the rate did not rise; its OK goes back to the guardian setup.
+	[Fact]
+	public void Hunting_result_tells_the_rate_change_and_goes_back_to_the_guardian_setup()
+	{
+		Open(server);
+		GameObject.Find("Execute").SendMessage("OnAttackTarget");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle" && !ConnectionSupportParent.Instance.Busy));
+		EngineHost.LoadScene("Result");
+		Assert.True(GameHost.RunUntil(() => {
+			if (Application.loadedLevelName == "Result") GameHost.Exec<ExecuteResult>().PushButtonNextWindow(true);
+			return Application.loadedLevelName == "HuntingResult";
+		}, 900));
+		Assert.True(GameHost.RunUntil(() => GameHost.Shows("HUNTING_RESULT_LOSE against Rival. Rate 1000 -> 1000\nHUNTING_RESULT_NOREWARD")));
+		GameHost.Button(GameHost.Exec<ExecuteHuntingResult>()._popup.gameObject, "_submitButton").SendMessage("OnClick");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "ShieldTelmerioSetting"));
 	}
 
 	// The search's error code: the popup tells the energy needed (from the reply) and the user's energy.

@@ -5,13 +5,6 @@ using Xunit;
 
 public class ShopRouletteTests
 {
-	// Two offers: 100 gold and 5000 gold; the player has 1000.
-	static string TwoOffers()
-	{
-		return GameHost.Data(("ShopService.getShopRouletteInfo", s => s.Replace("}]}}",
-			"},{\"id\": 2, \"product_id\": \"2\", \"store_id\": \"\", \"name\": \"gacha_banner_002.png\", \"type\": 0, \"category\": 0, \"num\": 1, \"payment_type\": 2, \"payment_value\": 5000, \"price\": \"5000\"}]}}")));
-	}
-
 	// The roulette page from the shop top's roulette button, its first offer shown.
 	static executeGachaTelmerio ToGacha(StandInServer server)
 	{
@@ -58,7 +51,7 @@ public class ShopRouletteTests
 	[Fact]
 	public void Swipe_that_spins_the_wheel_leaves_the_offer_so_the_retry_charges_it()
 	{
-		using (StandInServer server = new StandInServer(TwoOffers())) {
+		using (StandInServer server = new StandInServer()) {
 			executeGachaTelmerio gacha = ToGacha(server);
 			gacha.OnConfirmRoulettePopup();
 			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
