@@ -1,5 +1,4 @@
 // Stand-in game server: blank resource files, encrypted the way the game decrypts them (with the game's own code).
-using System;
 using System.Reflection;
 
 namespace GameServer

@@ -5,7 +5,7 @@ using Xunit;
 
 public class ShopRouletteTests
 {
-	// The roulette page from the shop top's roulette button, its first offer shown.
+	// The roulette page from the shop top's roulette button, its first offer shown and its spin confirmed.
 	static executeGachaTelmerio ToGacha(StandInServer server)
 	{
 		GameHost.ToIsland(server);
@@ -18,6 +18,8 @@ public class ShopRouletteTests
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "GachaTelmerio", 900));
 		executeGachaTelmerio gacha = GameHost.Exec<executeGachaTelmerio>();
 		Assert.True(GameHost.RunUntil(() => gacha._RouletteCost.text != ""));
+		gacha.OnConfirmRoulettePopup();
+		GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
 		return gacha;
 	}
 
@@ -26,8 +28,6 @@ public class ShopRouletteTests
 	{
 		using (StandInServer server = new StandInServer()) {
 			executeGachaTelmerio gacha = ToGacha(server);
-			gacha.OnConfirmRoulettePopup();
-			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
 			GameHost.Spin(gacha._rouletteUI);
 			Assert.Contains("POST RouletteService.execRouletteForShop(session1001, 1)", server.Log);
 			Assert.Equal("Unit", GameHost.Field<UILabel>(gacha._rouletteUI, "_RouletteResultTELMERIOName").text);
@@ -40,8 +40,6 @@ public class ShopRouletteTests
 	{
 		using (StandInServer server = new StandInServer(GameHost.Data(("UserService.getUserBasicInfo", s => s.Replace("\"gold\":1000", "\"gold\":50"))))) {
 			executeGachaTelmerio gacha = ToGacha(server);
-			gacha.OnConfirmRoulettePopup();
-			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
 			Assert.True(GameHost.RunUntil(() => gacha._popupShop.gameObject.activeSelf, 30));
 			Assert.Equal("Not enough gold. Needs 100 and you have 50.", GameHost.Field<UILabel>(gacha._popupShop, "mainTextLabel").text);
 			Assert.Equal(0, server.Posts("RouletteService.initRouletteForShop"));
@@ -53,8 +51,6 @@ public class ShopRouletteTests
 	{
 		using (StandInServer server = new StandInServer()) {
 			executeGachaTelmerio gacha = ToGacha(server);
-			gacha.OnConfirmRoulettePopup();
-			GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
 			Assert.True(GameHost.RunUntil(() => gacha._rouletteUI.gameObject.activeSelf));
 
 			GameHost.Swipe(new Vector2(100, 300), new Vector2(400, 300));
