@@ -12,7 +12,7 @@ public class AchievementTests
 	public void A_reached_achievements_reward_is_claimed()
 	{
 		GameHost.ToIsland(server);
-		EngineHost.LoadScene("Achievement");
+		GameHost.Tap("OnClickAchievement", "Achievement");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows("First sortie")));
 		EngineHost.Find("_getAchievementRewordButton", 0).SendMessage("OnClick");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows("You received 100.")));
@@ -28,7 +28,7 @@ public class AchievementTests
 			+ "{\"id\":302,\"type\":3,\"difficulty\":2,\"name\":\"Hunter 2\",\"current\":5,\"goal\":10,\"reward\":0,\"value\":20},"
 			+ "{\"id\":303,\"type\":3,\"difficulty\":3,\"name\":\"Hunter 3\",\"current\":5,\"goal\":50,\"reward\":0,\"value\":30},"))) {
 			GameHost.ToIsland(series);
-			EngineHost.LoadScene("Achievement");
+			GameHost.Tap("OnClickAchievement", "Achievement");
 			Assert.True(GameHost.RunUntil(() => GameHost.Shows("Hunter 2")));
 			Assert.True(GameHost.Shows("5/10"));
 			Assert.False(GameHost.Shows("Hunter 1") || GameHost.Shows("Hunter 3"));

@@ -12,11 +12,8 @@ public class ConfigTests
 	[Fact]
 	public void Language_is_sent_volume_saved_and_token_deleted()
 	{
-		GameHost.Start(server);
-		UserDatas.Instance.sessionId = "session-1";
-		PlayerPrefs.SetString("AccessToken", "token13012260");
-		EngineHost.LoadScene("Config");
-		EngineHost.RunFrame();
+		GameHost.ToIsland(server, () => PlayerPrefs.SetString("AccessToken", "token13012260"));
+		GameHost.Tap("OnClickConfig", "Config");
 		GameObject execute = GameObject.Find("Execute");
 		execute.SendMessage("OnClickLanguageSelect");
 		EngineHost.Find("LanguageLabel(Clone)", 1).SendMessage("OnClick");
@@ -26,7 +23,7 @@ public class ConfigTests
 		lever.SendMessage("OnDragEnd");
 		execute.SendMessage("OnClickDeleteAccessToken");
 		GameObject.Find("NomalPopup_01(Clone)").SendMessage("PushOK");
-		Assert.True(GameHost.RunUntil(() => server.Log.Contains("POST UserService.setUserLanguage(session-1, en)")));
+		Assert.True(GameHost.RunUntil(() => server.Log.Contains("POST UserService.setUserLanguage(session1001, en)")));
 		Assert.Equal(0f, PlayerPrefs.GetFloat("SE_VOL_DATA", -1f));
 		Assert.Equal("NoItem", PlayerPrefs.GetString("AccessToken"));
 	}

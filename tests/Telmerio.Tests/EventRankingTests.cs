@@ -16,12 +16,18 @@ public class EventRankingTests
 			.Select(l => string.Join(" ", l.transform.parent.GetComponentsInChildren<UILabel>().Select(c => c.text))).ToArray();
 	}
 
+	// The Island's event ranking button (its tutorial seen before), once the ranking has its rows.
+	static void Open(StandInServer server)
+	{
+		GameHost.ToIsland(server, () => PlayerPrefs.SetInt(TutorialTools.TUTORIAL_KEY_EVENT_BUTTON, 1));
+		GameHost.Tap("OnClickEventRankingButton", "EventRanking");
+		Assert.True(GameHost.RunUntil(() => Rows().Length > 0));
+	}
+
 	[Fact]
 	public void The_ranking_of_the_running_event_is_listed()
 	{
-		GameHost.ToIsland(server);
-		EngineHost.LoadScene("EventRanking");
-		Assert.True(GameHost.RunUntil(() => Rows().Length > 0));
+		Open(server);
 		Assert.Equal(new[] { "1 Rival 1200", "2 Pilot 900" }, Rows());
 		Assert.Contains("POST EventService.getCompetitionRanking(" + UserDatas.Instance.sessionId + ", 1)", server.Log);
 	}
@@ -32,9 +38,7 @@ public class EventRankingTests
 	{
 		using (StandInServer tied = new StandInServer(GameHost.Data("EventService.getCompetitionRanking", "{\"name\":\"Pilot\",\"score\":900}",
 			"{\"name\":\"Pilot\",\"score\":900},{\"name\":\"Ace\",\"score\":900},{\"name\":\"Rookie\",\"score\":800}"))) {
-			GameHost.ToIsland(tied);
-			EngineHost.LoadScene("EventRanking");
-			Assert.True(GameHost.RunUntil(() => Rows().Length > 0));
+			Open(tied);
 			Assert.Equal(new[] { "1 Rival 1200", "2 Pilot 900", "2 Ace 900", "4 Rookie 800" }, Rows());
 		}
 	}

@@ -79,6 +79,23 @@ static partial class GameHost
 		EngineHost.RunFrames(30);
 	}
 
+	// A tap on a button of the scene's controller (the Player's --send), run until the scene it opens is in.
+	public static void Tap(string handler, string scene)
+	{
+		GameObject.Find("Execute").SendMessage(handler);
+		Assert.True(RunUntil(() => Application.loadedLevelName == scene && SceneIn(), 600), "stopped in " + Application.loadedLevelName);
+	}
+
+	// What the engine printed (the web view's URLs, the Android bridge's calls) while the action ran.
+	public static string Printed(Action run)
+	{
+		TextWriter stdout = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try { run(); } finally { Console.SetOut(stdout); }
+		return printed.ToString();
+	}
+
 	// The scene's controller (the Execute object's component).
 	public static T Exec<T>() where T : Component { return GameObject.Find("Execute").GetComponent<T>(); }
 

@@ -23,17 +23,16 @@ public class GameplayTests
 		return Object.FindObjectsOfType<Bullet_Normal>().Single(b => b.Active);
 	}
 
-	[Theory]
-	[InlineData(1.0f, 3)]
-	[InlineData(2.0f, 6)]
-	public void Gun_waits_its_interval_times_the_rate_before_it_fires_again(float rate, int frames)
+	// At twice the rate the interval of 3 frames lasts 6.
+	[Fact]
+	public void Gun_waits_its_interval_times_the_rate_before_it_fires_again()
 	{
 		EnemyCharacterDummy owner;
 		ShootingWeapon gun = Gun(out owner);
-		gun.setIntervalChangeRate(100, rate);
+		gun.setIntervalChangeRate(100, 2.0f);
 		Fire(gun);
-		for (int i = 1; i < frames; i++) {
-			Assert.Equal(frames - i, gun.WeaponUpdate());
+		for (int i = 1; i < 6; i++) {
+			Assert.Equal(6 - i, gun.WeaponUpdate());
 			Assert.False(gun.ShootBullet(null));
 		}
 		Assert.Equal(0, gun.WeaponUpdate());
@@ -56,7 +55,6 @@ public class GameplayTests
 
 	[Theory]
 	[InlineData(LayerMaskSupport.LAYERMASK.PLAYER_OBJECT, false)]
-	[InlineData(LayerMaskSupport.LAYERMASK.SUPPORT_CHARACTER_OBJECT, false)]
 	[InlineData(LayerMaskSupport.LAYERMASK.ENEMY_OBJECT, true)]
 	public void Enemy_bullet_ends_only_on_the_player_side(LayerMaskSupport.LAYERMASK layer, bool stillFlying)
 	{

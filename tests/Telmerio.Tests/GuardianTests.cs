@@ -13,7 +13,7 @@ public class GuardianTests
 	void Appoint(string islandItem, string island, int turn, long unit)
 	{
 		GameHost.ToIsland(server);
-		EngineHost.LoadScene("ShieldTelmerioSetting");
+		GameHost.Tap("OnClickHunting", "ShieldTelmerioSetting");
 		Assert.True(GameHost.RunUntil(() => GameObject.Find(islandItem) != null));
 		GameObject.Find(islandItem).SendMessage("OnSelect1st");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows("Guards of " + island) && GameHost.SceneIn()));

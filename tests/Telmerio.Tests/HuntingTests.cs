@@ -13,20 +13,12 @@ public class HuntingTests
 	static void Open(StandInServer server)
 	{
 		GameHost.ToIsland(server);
-		EngineHost.LoadScene("Hunting");
+		GameHost.Tap("OnClickHunting", "ShieldTelmerioSetting");
+		GameHost.Tap("OnBattleClick", "Hunting");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows("Player: Rival") && Object.FindObjectsOfType<DisplayCharacter>().Count(d => d.TelmerioModelObject != null) == 3));
 	}
 
-	[Fact]
-	public void Attack_starts_the_guardian_battle_of_the_targets_mission()
-	{
-		Open(server);
-		GameObject.Find("Execute").SendMessage("OnAttackTarget");
-		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle"));
-		Assert.Contains("POST MissionService.execMission(" + UserDatas.Instance.sessionId + ", 9001)", server.Log);
-	}
-
-	// The battle over (the game loads Result), the result's next window is HuntingResult: the rate change from getResultData, a
+	// The attack starts the target's mission; the battle over (the game loads Result), the result's next window is HuntingResult: the rate change from getResultData, a
 	// loss when the rate did not rise; its OK goes back to the guardian setup.
 	[Fact]
 	public void Hunting_result_tells_the_rate_change_and_goes_back_to_the_guardian_setup()
@@ -34,6 +26,7 @@ public class HuntingTests
 		Open(server);
 		GameObject.Find("Execute").SendMessage("OnAttackTarget");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle" && !ConnectionSupportParent.Instance.Busy));
+		Assert.Contains("POST MissionService.execMission(" + UserDatas.Instance.sessionId + ", 9001)", server.Log);
 		EngineHost.LoadScene("Result");
 		Assert.True(GameHost.RunUntil(() => {
 			if (Application.loadedLevelName == "Result") GameHost.Exec<ExecuteResult>().PushButtonNextWindow(true);

@@ -1,6 +1,4 @@
 // Linking the phone from the Island's cloud button: a good pairing code reaches the portal and the link plugin, a bad one no request.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,12 +12,8 @@ public class PairingTests
 	// The Island's cloud button (its tutorial seen before), then the code typed in the popup's two fields and sent.
 	static void EnterCode(StandInServer server, string first, string second)
 	{
-		GameHost.Start(server);
+		GameHost.ToIsland(server, () => PlayerPrefs.SetInt(TutorialTools.TUTORIAL_KEY_GCCONNECT_SUCCESS, 1));
 		Program.PointPortal(server.Root.TrimEnd('/'));
-		UserDatas.Instance.sessionId = "session-1";
-		TutorialTools.Instance.setTutorialFlag(TutorialTools.TUTORIAL_KEY_GCCONNECT_SUCCESS);
-		EngineHost.LoadScene("Island");
-		EngineHost.RunFrame();
 		GameObject.Find("Execute").SendMessage("OnClickCloudButton");
 		GameObject popup = UnityEngine.Object.FindObjectsOfType<TorraViaPairingCodePopupViewController>().Single().gameObject;
 		GameObject.Find("_pairingCodeA").GetComponent<UILabel>().text = first;
@@ -30,16 +24,15 @@ public class PairingTests
 	[Fact]
 	public void Good_code_reaches_the_portal_and_starts_the_link_plugin()
 	{
-		TextWriter stdout = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		EnterCode(server, "1301", "2260");
-		bool linked = GameHost.RunUntil(() => GCConnector.Instance.isEnableGCConnect);
-		Console.SetOut(stdout);
+		bool linked = false;
+		string printed = GameHost.Printed(() => {
+			EnterCode(server, "1301", "2260");
+			linked = GameHost.RunUntil(() => GCConnector.Instance.isEnableGCConnect);
+		});
 		Assert.True(linked);
 		Assert.Contains("GET /launchportal/virtualGamepad/CheckPairingCode.php?pairingCode=13012260", server.Log);
 		Assert.Contains("GET /launchportal/virtualGamepad/VirtualGamepadConnect.php?accessToken=token13012260", server.Log);
-		Assert.Contains("[Android] startClient(127.0.0.1, 8900, security13012260)", printed.ToString());
+		Assert.Contains("[Android] startClient(127.0.0.1, 8900, security13012260)", printed);
 	}
 
 	[Fact]

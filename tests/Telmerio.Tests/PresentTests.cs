@@ -10,7 +10,7 @@ public class PresentTests
 	{
 		using (StandInServer server = new StandInServer(GameHost.Data(call, from, to))) {
 			GameHost.ToIsland(server);
-			EngineHost.LoadScene("Present");
+			GameHost.Tap("OnClickPresentBox", "Present");
 			Assert.True(GameHost.RunUntil(() => GameHost.Shows("2 / 100")));
 			EngineHost.Find("getButton", 0).SendMessage("OnClick");
 			then(server);

@@ -12,7 +12,8 @@ public class RankingTests
 	public void A_rows_tap_shows_that_players_detail()
 	{
 		GameHost.ToIsland(server);
-		EngineHost.LoadScene("Ranking");
+		GameHost.Tap("OnClickHunting", "ShieldTelmerioSetting");
+		GameHost.Tap("OnBattleRakingViewClick", "Ranking");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows("Player: Rival") && GameHost.Shows("Rate: 1200")));
 		EngineHost.Find("RankingScrollViewItem(Clone)", 0).SendMessage("OnClickUserDetail");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "RankingDetail" && GameHost.Shows("Pilot (rate 1000)")));

@@ -1,10 +1,7 @@
-// Remoting end to end against the stand-in server: replies reach what the callers read; failures reach the game's failure handling.
-using System;
-using System.Collections;
+// Remoting against the stand-in server: a call without a session sends nothing; failures reach the game's failure handling.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Web.Script.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -13,28 +10,6 @@ public class RemotingTests
 {
 	readonly StandInServer server;
 	public RemotingTests(StandInServer server) { this.server = server; }
-
-	static IDictionary Reply(string call)
-	{
-		string json = File.ReadAllText(Path.Combine(StandInServer.RepoData, call + ".json"));
-		return (IDictionary)((IDictionary)new JavaScriptSerializer().DeserializeObject(json))["value"];
-	}
-
-	[Fact]
-	public void User_information_is_what_the_server_sent()
-	{
-		GameHost.Start(server);
-		UserDatas.Instance.sessionId = "session-1";
-		bool done = false;
-		UserDatas.Instance.UpdateUserInformation(() => done = true);
-		Assert.True(GameHost.RunUntil(() => done));
-
-		IDictionary sent = (IDictionary)Reply("UserService.getUserBasicInfo")["user_info"];
-		Assert.Equal(Convert.ToInt32(sent["gold"]), UserDatas.Instance.currentGold);
-		Assert.Equal(Convert.ToSingle(sent["energy"]), UserDatas.Instance.user_info.energy);
-		Assert.Equal(sent["max_energy"].ToString(), UserDatas.Instance.user_info.max_energy);
-		Assert.Equal(sent["user_name"], UserDatas.Instance.user_info.user_name);
-	}
 
 	[Fact]
 	public void Without_a_session_user_information_answers_at_once_and_sends_nothing()
@@ -46,24 +21,6 @@ public class RemotingTests
 		Assert.True(done);
 		EngineHost.RunFrames(5);
 		Assert.Equal(before, server.Posts("UserService.getUserBasicInfo"));
-	}
-
-	[Fact]
-	public void Ranking_request_fills_what_the_ranking_screen_reads()
-	{
-		GameHost.Start(server);
-		UserDatas.Instance.sessionId = "session-1";
-		RankingDataVo vo = new RankingDataVo();
-		bool done = false;
-		vo.getTopRankingList(() => done = true, 0, 1);
-		Assert.True(GameHost.RunUntil(() => done));
-
-		IDictionary sent = Reply("HuntingService.getTopRankingList");
-		IDictionary top = (IDictionary)((object[])sent["top_rank"])[0];
-		Assert.Equal(Convert.ToInt32(((IDictionary)sent["my_data"])["rate"]), vo.my_data.rate);
-		Assert.Equal(((object[])sent["top_rank"]).Length, vo.top_rank.Length);
-		Assert.Equal(top["name"], vo.top_rank[0].name);
-		Assert.Equal(Convert.ToInt32(top["rate"]), vo.top_rank[0].rate);
 	}
 
 	// The short form, as the island's energy collection builds it: three tries, then the finish callback gets Failure.

@@ -1,5 +1,4 @@
-// News and serial code (Mechabonica): the code set on a campaign's wheels is sent as set; the server's refusal is shown.
-using System.IO;
+// Serial code (Mechabonica's Serial tab): the code set on a campaign's wheels is sent as set; the server's refusal is shown.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,12 +9,11 @@ public class SerialCodeTests
 	readonly StandInServer server;
 	public SerialCodeTests(StandInServer server) { this.server = server; }
 
-	// Mechabonica, its Serial tab, then the second campaign's plate: the code popup.
+	// The Island's Mechabonica button, its Serial tab, then the second campaign's plate: the code popup.
 	static GameObject OpenCodePopup(StandInServer server)
 	{
-		GameHost.Start(server);
-		UserDatas.Instance.sessionId = "session-1";
-		EngineHost.LoadScene("Mechabonica");
+		GameHost.ToIsland(server);
+		GameHost.Tap("OnClickMechabonica", "Mechabonica");
 		// the first page (a web view) opens once the news are marked read
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<WebViewObject>().Any()));
 		GameObject.Find("Execute").SendMessage("PushButton_SERIAL");
@@ -34,16 +32,13 @@ public class SerialCodeTests
 		GameObject.Find("SerialViews9").SendMessage("OnUpButton");
 		GameHost.Button(popup, "_submitButton").SendMessage("OnClick");
 		Assert.True(GameHost.RunUntil(() => GameHost.Shows(Localization.Get("INPUT_SEREALCODE_SUCCESS"))));
-		Assert.Contains("POST MechabonicaService.inputSerialCode(session-1, 2, 1090000002)", server.Log);
+		Assert.Contains("POST MechabonicaService.inputSerialCode(session1001, 2, 1090000002)", server.Log);
 	}
 
 	[Fact]
 	public void Refused_code_shows_the_reason_the_server_gave()
 	{
-		string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "telmerio_serial_refused")).FullName;
-		foreach (string f in Directory.GetFiles(StandInServer.RepoData)) File.Copy(f, Path.Combine(data, Path.GetFileName(f)), true);
-		File.WriteAllText(Path.Combine(data, "MechabonicaService.inputSerialCode.json"), "{\"result\":\"OK\",\"value\":{\"errcode\":3}}");
-		using (StandInServer refusing = new StandInServer(data)) {
+		using (StandInServer refusing = new StandInServer(GameHost.Data("MechabonicaService.inputSerialCode", "\"errcode\":0", "\"errcode\":3"))) {
 			GameObject popup = OpenCodePopup(refusing);
 			GameHost.Button(popup, "_submitButton").SendMessage("OnClick");
 			Assert.True(GameHost.RunUntil(() => GameHost.Shows(Localization.Get("INPUT_SEREALCODE_ERROR_3"))));
