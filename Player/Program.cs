@@ -85,15 +85,25 @@ public static class Program
 		// components the scenes' objects hold
 		EngineHost.RegisterSceneComponent("Island", "_InfomationBanner", typeof(InformationBannerController), false);
 		EngineHost.RegisterSceneComponent("Island", "EventViewLayer", typeof(Transform), false);
-		EngineHost.RegisterSceneComponent("Island", "_PresentBoxButton/InfoBG", typeof(UISprite));
+		// the count badge of each menu button the Island updates from icon_info
+		foreach (string n in new[] { "_AchievementButton", "_HangarButton", "_MechabonicaButton", "_PresentBoxButton", "_ShopButton" }) EngineHost.RegisterSceneComponent("Island", n + "/InfoBG", typeof(UISprite));
 		EngineHost.RegisterSceneComponent("Config", "_FelloPush", typeof(FelloPush));
 		foreach (string n in new[] { "BGMLever", "SELever" }) EngineHost.RegisterSceneComponent("Config", n, typeof(ConfigSliderControl));
-		foreach (Type t in new[] { typeof(Camera), typeof(UICamera) }) EngineHost.RegisterSceneComponent("Config", "UICamera", t);
+		// the UI camera is orthographic, one unit a screen pixel (as the UI root scales it), its centre at the levers' start
+		EngineHost.RegisterSceneComponent("Config", "UICamera", typeof(Camera), true, c => { ((Camera)c).orthographic = true; ((Camera)c).orthographicSize = Screen.height / 2f; });
+		EngineHost.RegisterSceneComponent("Config", "UICamera", typeof(UICamera));
 		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "TutorialArrow", typeof(UISprite), false);
+		// the guardian setup's UI root holds the scene's objects (a new player's tutorial lock disables every button under it)
+		EngineHost.RegisterSceneComponent("ShieldTelmerioSetting", "_UIRoot", typeof(Transform), true, c => { foreach (Transform t in c.transform.parent.Cast<Transform>().ToArray()) t.parent = c.transform; });
 		EngineHost.RegisterSceneComponent("Shop", "_buyItemWindowGroup", typeof(ShopBuyWindowController), false);
 		EngineHost.RegisterSceneComponent("Shop", "_buyExtendWindowGroup", typeof(ShopBuyHangarSlotWindowController), false);
 		// the Hangar's evolution button opens the evolution tree (no code loads Lab_002)
 		EngineHost.RegisterSceneComponent("Hanger", "evolutionButton", typeof(GotoScene), true, c => ((GotoScene)c).sceneType = GlobalState.SceneType.Lab_002);
+		// each screen's back button goes back to the scene it came from (MissionDetail's is the one its controller holds); where
+		// the controller has OnBackButton, the button's tap calls it too
+		foreach (string s in new[] { "EventRanking", "HuntingLog", "Ranking", "Hunting" }) EngineHost.RegisterSceneComponent(s, "BackButton", typeof(UIButton), true, c => ((UIButton)c).onClick.Add(new EventDelegate(c.transform.parent.GetComponent<MonoBehaviour>(), "OnBackButton")));
+		foreach (string s in new[] { "Achievement", "Config", "Mechabonica", "Present", "Hanger", "MissionDetail", "Lab_002", "Lab_003", "EventRanking", "HuntingLog", "Ranking", "Hunting" })
+			EngineHost.RegisterSceneComponent(s, s == "MissionDetail" ? "_backButton" : "BackButton", typeof(GotoScene), true, c => { ((GotoScene)c).isEnableSetPreviousScene = true; c.name = "BackButton"; });
 		// references the scenes hold to one object under two fields
 		EngineHost.RegisterSameObject("ExecutePresent.presentParentGameObject", "_itemPartsPeaentScrollViewGrid");
 		// lengths of the arrays of objects the scenes and prefabs hold
@@ -113,6 +123,8 @@ public static class Program
 		foreach (string n in new[] { "RetryButton", "GotoTitle" }) EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/NetworkErrorPopup", n, typeof(UIButton));
 		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/TorraViaPairingCodePopup", null, typeof(TorraViaPairingCodePopupViewController));
 		EngineHost.RegisterPrefabComponent("Prefabs/Common/Popup/SerialCodePopup", null, typeof(SerialCodePopupController));
+		// an island row's three guardian slots, under the names the code finds them by
+		EngineHost.RegisterPrefabComponent("Prefabs/Battle/ShieldSettingScrillViewItem", null, typeof(ShieldInfoScrollItem), c => { for (int i = 0; i < 3; i++) c.transform.Find("ShieldTelmerio" + i).name = "ShieldTelmerio_0" + (i + 1); });
 		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyItemButtonView", null, typeof(BuyItemViewController));
 		EngineHost.RegisterPrefabComponent("Prefabs/Shop/BuyEnergyButtonView", null, typeof(BuyEnergyViewController));
 		foreach (string n in new[] { "LogStatus", "LogDetail", "TimeLabel" }) EngineHost.RegisterPrefabComponent("Prefabs/Hunting/HuntingLog", n, typeof(UILabel));

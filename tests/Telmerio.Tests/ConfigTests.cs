@@ -20,14 +20,24 @@ public class ConfigTests
 		GameObject execute = GameObject.Find("Execute");
 		execute.SendMessage("OnClickLanguageSelect");
 		EngineHost.Find("LanguageLabel(Clone)", 1).SendMessage("OnClick");
-		// a drag of the SE lever: the touch's world point (the UI camera's own, at depth 0) is the track's start
-		GameObject lever = GameObject.Find("SELever");
-		lever.SendMessage("OnDrag", Vector2.zero);
-		lever.SendMessage("OnDragEnd");
 		execute.SendMessage("OnClickDeleteAccessToken");
 		GameObject.Find("NomalPopup_01(Clone)").SendMessage("PushOK");
 		Assert.True(GameHost.RunUntil(() => server.Log.Contains("POST UserService.setUserLanguage(session-1, en)")));
-		Assert.Equal(0f, PlayerPrefs.GetFloat("SE_VOL_DATA", -1f));
 		Assert.Equal("NoItem", PlayerPrefs.GetString("AccessToken"));
+	}
+
+	// A drag of the SE lever: it goes under the finger, a quarter of its track right of its start (the screen's middle), and
+	// that volume is saved.
+	[Fact]
+	public void Lever_saves_the_volume_under_the_finger()
+	{
+		GameHost.ToIsland(server);
+		GameHost.Exec<ExecuteIsland>().SendMessage("OnClickConfig");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Config"));
+		EngineHost.SetTouch(TouchPhase.Moved, new Vector2(505, 320));
+		EngineHost.RunFrame();
+		GameObject.Find("SELever").SendMessage("OnDrag", Vector2.zero);
+		EngineHost.ClearTouch();
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SE_VOL_DATA", -1f));
 	}
 }

@@ -1,4 +1,5 @@
-// Guardian setup as the Player drives it: an island's slot is tapped, a unit chosen in the Hangar and appointed there.
+// Guardian setup as the Player drives it: an island's slot is tapped, a unit chosen in the Hangar and appointed there; a new player's setup locked to one slot.
+using System.Linq;
 using Telmerio.HuntingVo;
 using UnityEngine;
 using Xunit;
@@ -37,5 +38,16 @@ public class GuardianTests
 		Appoint("ShieldSettingScrillViewItem0", "Island 1", 1, 102);
 		Assert.Contains("POST HuntingService.removeGuardian(" + UserDatas.Instance.sessionId + ", 101)", server.Log);
 		Assert.Contains("POST HuntingService.placeGuardian(" + UserDatas.Instance.sessionId + ", 1001, 102)", server.Log);
+	}
+
+	// A new player's first setup: the tutorial lock leaves only the first island's first slot usable.
+	[Fact]
+	public void A_new_players_setup_leaves_only_the_first_islands_first_slot_usable()
+	{
+		GameHost.ToIsland(server);
+		GameHost.Exec<ExecuteIsland>().SendMessage("OnClickHunting");
+		Assert.True(GameHost.RunUntil(() => GameObject.Find("ShieldSettingScrillViewItem1") != null));
+		UIButton slot = GameObject.Find("ShieldSettingScrillViewItem0/ShieldTelmerio_01/Button").GetComponent<UIButton>();
+		Assert.Equal(new[] { slot }, GameHost.Exec<ExecuteShieldTelmerioSetting>().GetComponentsInChildren<UIButton>(true).Where(b => b.isEnabled));
 	}
 }

@@ -1,4 +1,4 @@
-// The battle-rate ranking as the Player drives it: the top list, then a row's tap opens that player's detail.
+// The battle-rate ranking as the Player drives it: the top list, then a row's tap opens that player's detail (view only).
 using UnityEngine;
 using Xunit;
 
@@ -17,5 +17,7 @@ public class RankingTests
 		EngineHost.Find("RankingScrollViewItem(Clone)", 0).SendMessage("OnClickUserDetail");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "RankingDetail" && GameHost.Shows("Pilot (rate 1000)")));
 		Assert.Contains("POST HuntingService.getBattleLog(" + UserDatas.Instance.sessionId + ", 2001)", server.Log);
+		// view only: the islands' guardian slots show no select button
+		Assert.DoesNotContain(Object.FindObjectsOfType<UIButton>(), b => b.name == "Button");
 	}
 }
