@@ -10,7 +10,6 @@ typedef void (*userstatus_cb)(int user_id);
 static int initialized;
 static unsigned int seed;
 static time_t start;
-static message_cb on_message;
 
 int clik_initialize(void)
 {
@@ -22,9 +21,9 @@ int clik_initialize(void)
     return 1;
 }
 
+/* No message is ever sent here, so the message callback is not kept. */
 void clik_subscribe_for_message(message_cb callback)
 {
-    on_message = callback;
 }
 
 /* No user ever connects here, so the status callbacks are not kept. */
@@ -46,11 +45,3 @@ int clik_system_get_input_only_pairing_code(int *life_time_seconds, char *code)
     return 1;
 }
 
-/* For runs and tests: hands a message to the subscribed callback; returns 1 if one was subscribed. */
-int clik_deliver_message(const char *message)
-{
-    if (!on_message)
-        return 0;
-    on_message(message);
-    return 1;
-}
