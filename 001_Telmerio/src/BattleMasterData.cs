@@ -1,4 +1,3 @@
-// Game code: master data rows the battle reads (map lines, enemies, bosses, boss-stage pops).
 using System.Collections.Generic;
 using Telmerio.Network.DataType;
 
@@ -73,13 +72,22 @@ public class BossMasterData
 	public BossMasterData() {}
 
 	/// <summary>
-	/// ハンティングの守護ゾイド(ID と名前、モデルは player_id から: icon と同じ 6 桁)
+	/// A hunting guardian unit: id, name and battle record from the reply, the model from player_id (6 digits, as its icon)
 	/// </summary>
 	public BossMasterData(bossList _boss)
 	{
-		ID = _boss.id;
-		Name = _boss.name;
+		PlayerVo vo = new PlayerVo();
+		vo.parseplayerInfo(_boss);
+		ID = vo.id;
+		Name = vo.name;
 		ModelName = string.Format("model_{0:D6}", _boss.player_id);
+		Life = vo.life;
+		Attack = vo.atk;
+		Defense = vo.def;
+		Speed = vo.speed;
+		Boss_speed = vo.BossSpeed;
+		SkillID = vo.skill_id;
+		Weapons = vo.weaponList;
 	}
 }
 

@@ -1,4 +1,3 @@
-// Game code: a boss's special attack (marks the targets when charging starts, fires at the marks).
 using UnityEngine;
 using System.Collections.Generic;
 

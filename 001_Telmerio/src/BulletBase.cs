@@ -1,4 +1,3 @@
-// Game code: base of every bullet (flight, range limit, hit on the opposing side, pooling by Active).
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-// Game code: bullet pools (one per weapon, and the enemies' shared pools) and hit effects.
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

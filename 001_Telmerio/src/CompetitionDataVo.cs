@@ -1,4 +1,3 @@
-// Game request: running ranking events (competitions) and an event's ranking (EventService).
 using System;
 using Telmerio.Network.DataType;
 

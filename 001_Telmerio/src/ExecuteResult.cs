@@ -141,8 +141,7 @@ public class ExecuteResult : BaseBehaviour {
 
 		SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo = null;
 
-		SoundController.getInstance().LoadResource(SoundController.SOUND.BGM_Result, null);
-		SoundController.getInstance().SoundPlay(SoundController.SOUND_TYPE.TYPE_BGM, SoundController.SOUND.BGM_Result, 1F, true);
+		SoundController.getInstance().LoadResource(SoundController.SOUND.BGM_Result, () => SoundController.getInstance().SoundPlay(SoundController.SOUND_TYPE.TYPE_BGM, SoundController.SOUND.BGM_Result, 1F, true));
 		enumerator = null;
 		sequence = new SequentialAction();
 		start_IntervalRankAnimation = false;

@@ -1,4 +1,3 @@
-// Game code: the Title scene controller (login, resource download, then the Island).
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,11 +39,15 @@ public class ExecuteTitle : BaseBehaviour
 		// UCSS setup of the API and PurchaseService endpoints; every request needs it.
 		ConnectionSupportParent.Initialize();
 
-		// ログイン with this host's account (the debug menu saves the chosen one): the reply gives the account id,
+		// Log in with this host's account (the debug menu saves the chosen one): the reply gives the account id,
 		// kept for this host, and the session id every later request sends.
 		bool isDone = false;
 		ConnectionSupport.SimpleRequest("UserService.login", (DictionaryEntry d) => {
 			Hashtable value = (Hashtable)d.Value;
+			// A refused login (result NG) holds no ids; the retry window it opens logs in again.
+			if (!value.ContainsKey("session_id")) {
+				return;
+			}
 			UserDatas.Instance.sessionId = value["session_id"].ToString();
 			UserSaveData.setUserId(value["user_id"].ToString());
 			HostUserIDDictionary.setHostUserID(value["user_id"].ToString());

@@ -1,5 +1,3 @@
-// Game code: the battle's enums and constant sets (weapons, bullets, enemy AI, unit types, UI anchors).
-
 /// <summary>
 /// 武器の種類(Weapon.Type)
 /// </summary>
@@ -100,7 +98,7 @@ public enum ENEMYAI
 }
 
 /// <summary>
-/// ゾイドのタイプ(PlayerVo.type、サーバ値)。NONE は重力なし、NON はフィールドオブジェクト
+/// A unit's type (PlayerVo.type, the server's value). NONE has no gravity, NON is a field object
 /// </summary>
 public enum TELMERIO_TYPE
 {

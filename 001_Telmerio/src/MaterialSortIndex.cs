@@ -1,4 +1,3 @@
-// Game code: sort key put on material list items.
 using UnityEngine;
 
 public class MaterialSortIndex : MonoBehaviour

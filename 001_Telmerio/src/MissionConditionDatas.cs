@@ -1,4 +1,3 @@
-// Game request: a mission's master data (clear conditions, bosses, map lines, enemies, boss-stage pops) from MissionService, kept for the battle scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;

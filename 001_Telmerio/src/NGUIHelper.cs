@@ -1,4 +1,3 @@
-// Game code: one-call NGUI tweens (from, to, delay, duration).
 using UnityEngine;
 
 public static class NGUIHelper

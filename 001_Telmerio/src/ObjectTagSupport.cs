@@ -1,5 +1,3 @@
-// Game code: the object tags the battle sets and compares (map panels, field objects).
-
 public static class ObjectTagSupport
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Game code: the battle's pause switch and the component that freezes an object's animators while paused.
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -529,11 +529,11 @@ public class PlayerCharactor : PlayerCharacterBase
 			yield return null;
 		}
 		isPlayingFinishCameraAction = false;
-		// The callback runs once, after the 30-frame move. The follow loop below never exits on
-		// its own.
+		// The callback runs once, after the 30-frame move. The follow loop below ends once the
+		// unit is destroyed.
 		callback.Invoke();
 
-		while(true)
+		while(CharacterTransform != null)
 		{
 			PlayerCameraParentObjectTransform.position = CharacterTransform.GetChild(0).transform.position + new Vector3( 0f, 16f, -18f + CameraAnimationAdditionPoint ) + temp * (float)FinishCameraActionFrame;
 

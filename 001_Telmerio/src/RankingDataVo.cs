@@ -1,4 +1,3 @@
-// Game request: battle-rate top ranking and the player's own record (HuntingService).
 using System;
 using Telmerio.Network.DataType;
 

@@ -1,4 +1,3 @@
-// Game request: another player's battle record and guarded islands (HuntingService).
 using System;
 using Telmerio.Network.DataType;
 

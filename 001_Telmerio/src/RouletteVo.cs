@@ -1,4 +1,3 @@
-// Game request: unit roulette after a result and in the shop (RouletteService).
 using System;
 using Telmerio.Network.DataType;
 

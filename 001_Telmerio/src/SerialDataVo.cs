@@ -1,4 +1,3 @@
-// Game request: serial code campaigns and code entry (MechabonicaService).
 using System;
 using Telmerio.Network.DataType;
 

@@ -1,4 +1,3 @@
-// Game code: the scroll list of shield islands.
 using UnityEngine;
 
 public class ShieldIslandListView : MonoBehaviour

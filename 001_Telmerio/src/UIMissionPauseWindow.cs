@@ -1,4 +1,3 @@
-// Game code: the battle's pause window (mission name, retire and return buttons).
 using UnityEngine;
 using Telmerio.Network.DataType;
 

@@ -1,4 +1,3 @@
-// Game code: the battle's score read-out.
 using UnityEngine;
 
 namespace BattleParameters

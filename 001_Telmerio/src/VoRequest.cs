@@ -1,4 +1,3 @@
-// Game code: the request form the added request classes share (session id first, the reply to the caller's parser, the retry window on failure).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-// Game code: base of every weapon (owner, range, power, interval) and the weapon factory.
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,4 @@
-// The mission result (Result) as a won battle leaves it: each reward row is a material of getResultData, its total adding the count the item list gave.
+// The mission result (Result) as a won battle leaves it: its music plays, and each reward row is a material of getResultData, its total adding the count the item list gave.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class ResultTests
 {
 	[Fact]
-	public void Won_mission_shows_the_result_materials_with_their_new_totals()
+	public void Won_mission_plays_the_result_music_and_shows_the_materials_with_their_new_totals()
 	{
 		using (StandInServer server = new StandInServer()) {
 			GameHost.ToIsland(server);
@@ -23,6 +23,9 @@ public class ResultTests
 			Assert.Equal("[00ffff]Material 1[-]", row.itemName.text);
 			Assert.Equal("x  2", row.itemCount.text);
 			Assert.EndsWith(" 5", row.itemTotalCount.text);
+			AudioSource bgm = Object.FindObjectsOfType<AudioSource>().Single(a => a.loop);
+			Assert.Equal("BGM_Result", bgm.clip.name);
+			Assert.True(bgm.isPlaying);
 		}
 	}
 }

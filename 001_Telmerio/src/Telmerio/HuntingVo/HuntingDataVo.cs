@@ -1,4 +1,3 @@
-// Game request: hunting target, revenge target and support shuffle (HuntingService), kept in a MissionDetailVo.
 using System;
 using System.Collections.Generic;
 using Telmerio.Network.DataType;

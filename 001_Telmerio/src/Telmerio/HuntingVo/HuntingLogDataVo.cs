@@ -1,4 +1,3 @@
-// Game request: hunting attack and defence history (HuntingService).
 using System;
 using Telmerio.Network.DataType;
 

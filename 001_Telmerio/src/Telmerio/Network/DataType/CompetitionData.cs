@@ -1,4 +1,3 @@
-// Game data: ranking events (competitions), their rewards and ranking rows.
 namespace Telmerio.Network.DataType
 {
 	public class competitionInfo

@@ -1,8 +1,7 @@
-// Game data: hunting replies (guarded islands, prepare/guardian results, battle history, ranking rows).
 namespace Telmerio.Network.DataType
 {
 	/// <summary>
-	/// 防衛アイランドと守護ゾイド
+	/// A guarded island and its guardian units
 	/// </summary>
 	public class shieldIslandData
 	{

@@ -1,5 +1,3 @@
-// Game data: the island map reply (islands, user state, events, banners, notices).
-
 /// <summary>
 /// アイランド情報(IslandService.getIslandList)
 /// </summary>

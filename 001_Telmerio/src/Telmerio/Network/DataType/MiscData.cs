@@ -1,4 +1,3 @@
-// Game data: achievements, presents, file list, notices, serial campaigns, lab/hangar replies, boss skill.
 namespace Telmerio.Network.DataType
 {
 	public class achievement

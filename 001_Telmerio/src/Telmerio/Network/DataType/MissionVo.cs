@@ -1,4 +1,3 @@
-// Game data: mission detail reply (mission, user, hunting target) and mission constants.
 namespace Telmerio.Network.DataType
 {
 	public class MissionVo
@@ -71,13 +70,8 @@ namespace Telmerio.Network.DataType
 		public rewardData reward_data = new rewardData();
 	}
 
-	public class bossList
+	public class bossList : playerInfo
 	{
-		public int id;
-		public long player_id;
-		public string name;
-		public int level;
-		public int star;
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-// Game data: a Telmerio (player unit) as the server sends it, and the copies made from it.
 namespace Telmerio.Network.DataType
 {
 	public class playerInfo : NetworkVoBase<playerInfo>
@@ -66,7 +65,7 @@ namespace Telmerio.Network.DataType
 	}
 
 	/// <summary>
-	/// リザルト・ルーレットで入手したゾイド
+	/// A unit won on the result's roulette
 	/// </summary>
 	public class telmerioData : playerInfo
 	{

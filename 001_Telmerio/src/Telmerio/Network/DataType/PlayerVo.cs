@@ -1,4 +1,3 @@
-// Game data: a unit's battle parameters, built from the server's player record.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,7 +29,7 @@ public class PlayerVo
 	public List<WeaponVo> weaponList = new List<WeaponVo>();
 
 	/// <summary>
-	/// サーバのゾイド情報からパラメータを設定する
+	/// Sets the parameters from the server's unit record
 	/// </summary>
 	public void parseplayerInfo(playerInfo _info)
 	{

@@ -1,4 +1,3 @@
-// Game data: mission result reply (score, materials, experience, island rule, roulette cost, rewards).
 namespace Telmerio.Network.DataType
 {
 	public class scoreList

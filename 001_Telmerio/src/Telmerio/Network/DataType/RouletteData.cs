@@ -1,4 +1,3 @@
-// Game data: roulette (gacha) line-up, cost and result.
 namespace Telmerio.Network.DataType
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Game data: shop products, the user's shop state, and the store purchase records.
 using Calvara.Networks;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Game data: one weapon of a unit (player, support, enemy or boss).
 using UnityEngine;
 
 public class WeaponVo
