@@ -1,7 +1,6 @@
 // The phone as gamepad for a cloud mission (GCController): a tap sends the fire button; a message without the session id
 // ends the link; the cloud's ToRoulette message reaches the won-unit screen.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,17 +45,9 @@ public class ControllerTests
 			Link(server);
 			ToController();
 			// the Android plugin's calls, as the stand-in bridge prints them
-			TextWriter output = Console.Out;
-			StringWriter printed = new StringWriter();
-			Console.SetOut(printed);
-			try {
-				// a tap: the finger down and lifted in place
-				GameHost.Swipe(new Vector2(300, 300), new Vector2(300, 300));
-				EngineHost.RunFrames(5);
-			} finally {
-				Console.SetOut(output);
-			}
-			Assert.Contains("[Android] sendButton(1, 1)" + Environment.NewLine + "[Android] sendButton(1, 0)", printed.ToString());
+			// a tap: the finger down and lifted in place
+			string printed = GameHost.Printed(() => { GameHost.Swipe(new Vector2(300, 300), new Vector2(300, 300)); EngineHost.RunFrames(5); });
+			Assert.Contains("[Android] sendButton(1, 1)" + Environment.NewLine + "[Android] sendButton(1, 0)", printed);
 		}
 	}
 

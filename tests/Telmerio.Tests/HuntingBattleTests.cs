@@ -13,10 +13,9 @@ public class HuntingBattleTests
 	{
 		using (StandInServer server = new StandInServer()) {
 			GameHost.ToIsland(server, () => TutorialTools.Instance.setTutorialFlags());
-			GameHost.Exec<ExecuteIsland>().SendMessage("OnClickHunting");
-			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "ShieldTelmerioSetting" && GameHost.SceneIn()));
-			GameHost.Exec<ExecuteShieldTelmerioSetting>().SendMessage("OnBattleClick");
-			Assert.True(GameHost.RunUntil(() => GameHost.Shows("Player: Rival") && GameHost.SceneIn()));
+			GameHost.Tap("OnClickHunting", "ShieldTelmerioSetting");
+			GameHost.Tap("OnBattleClick", "Hunting");
+			Assert.True(GameHost.RunUntil(() => GameHost.Shows("Player: Rival")));
 			GameHost.Exec<ExecuteHunting>().SendMessage("OnAttackTarget");
 			List<GuardianEnemy> guardians = null;
 			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "HuntingBattle" && (guardians = GameHost.Field<List<GuardianEnemy>>(GameHost.Exec<ExecuteHantingBattle>(), "GuardianEnemys")) != null, 900));

@@ -1,6 +1,4 @@
 // A field mission for a player who has seen every tutorial: the swipe's speed, the run to Boss (or to Result without a boss), the tutorial steps, the loading tips.
-using System;
-using System.IO;
 using System.Linq;
 using Telmerio.HttpConnection;
 using UnityEngine;
@@ -63,16 +61,7 @@ public class MissionTests
 			EngineHost.RunUntil(() => Application.loadedLevelName == "Result", 3000);
 			Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Result" && server.Posts("ResultService.getResultData") > 0 && !ConnectionSupportParent.Instance.Busy));
 			Assert.Matches(@"^POST ResultService\.getResultData\(session1001, 10101, [\d_;]+, 1_0, [\d.]+, [\d.]+, 1, ", server.Log.Single(l => l.Contains("getResultData")));
-			TextWriter output = Console.Out;
-			StringWriter printed = new StringWriter();
-			Console.SetOut(printed);
-			try {
-				EngineHost.LoadScene("Island");
-				EngineHost.RunFrames(5);
-			} finally {
-				Console.SetOut(output);
-			}
-			Assert.DoesNotContain("[exception]", printed.ToString());
+			Assert.DoesNotContain("[exception]", GameHost.Printed(() => { EngineHost.LoadScene("Island"); EngineHost.RunFrames(5); }));
 		}
 	}
 }
