@@ -99,11 +99,13 @@ public static class Program
 		EngineHost.RegisterSceneComponent("Shop", "_buyExtendWindowGroup", typeof(ShopBuyHangarSlotWindowController), false);
 		// the Hangar's evolution button opens the evolution tree (no code loads Lab_002)
 		EngineHost.RegisterSceneComponent("Hanger", "evolutionButton", typeof(GotoScene), true, c => ((GotoScene)c).sceneType = GlobalState.SceneType.Lab_002);
-		// each screen's back button goes back to the scene it came from (MissionDetail's is the one its controller holds); where
-		// the controller has OnBackButton, the button's tap calls it too
+		// each screen's back button goes back to the scene it came from; where the controller has OnBackButton, the button's tap
+		// calls it too
 		foreach (string s in new[] { "EventRanking", "HuntingLog", "Ranking", "Hunting" }) EngineHost.RegisterSceneComponent(s, "BackButton", typeof(UIButton), true, c => ((UIButton)c).onClick.Add(new EventDelegate(c.transform.parent.GetComponent<MonoBehaviour>(), "OnBackButton")));
-		foreach (string s in new[] { "Achievement", "Config", "Mechabonica", "Present", "Hanger", "MissionDetail", "Lab_002", "Lab_003", "EventRanking", "HuntingLog", "Ranking", "Hunting" })
-			EngineHost.RegisterSceneComponent(s, s == "MissionDetail" ? "_backButton" : "BackButton", typeof(GotoScene), true, c => { ((GotoScene)c).isEnableSetPreviousScene = true; c.name = "BackButton"; });
+		foreach (string s in new[] { "Achievement", "Config", "Mechabonica", "Present", "Hanger", "Lab_002", "Lab_003", "EventRanking", "HuntingLog", "Ranking", "Hunting" })
+			EngineHost.RegisterSceneComponent(s, "BackButton", typeof(GotoScene), true, c => ((GotoScene)c).isEnableSetPreviousScene = true);
+		// MissionDetail's (the one its controller holds) goes to the Island, or, as the controller sets it for an event island, to EventRanking
+		EngineHost.RegisterSceneComponent("MissionDetail", "_backButton", typeof(GotoScene), true, c => { ((GotoScene)c).sceneType = GlobalState.SceneType.Island; c.name = "BackButton"; });
 		// references the scenes hold to one object under two fields
 		EngineHost.RegisterSameObject("ExecutePresent.presentParentGameObject", "_itemPartsPeaentScrollViewGrid");
 		// lengths of the arrays of objects the scenes and prefabs hold

@@ -1,4 +1,4 @@
-// The event competition as the Player drives it: the running event's ranking, ranks counted by score.
+// The event competition as the Player drives it: the running event's ranking, ranks counted by score; its island's mission detail goes back to it.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -30,6 +30,10 @@ public class EventRankingTests
 		Open(server);
 		Assert.Equal(new[] { "1 Rival 1200", "2 Pilot 900" }, Rows());
 		Assert.Contains("POST EventService.getCompetitionRanking(" + UserDatas.Instance.sessionId + ", 1)", server.Log);
+		// the event island's mission detail goes back to the ranking
+		GameHost.Tap("GotoEventMissionDetail", "MissionDetail");
+		GameObject.Find("BackButton").SendMessage("OnClick");
+		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "EventRanking"));
 	}
 
 	// Equal scores share a rank and the next lower score skips the shared places.
