@@ -49,7 +49,7 @@ public class HuntingLogTests
 			EngineHost.RunFrame();
 			GameObject info = GameHost.Field<GameObject>(GameHost.Exec<ExecuteHuntingLog>(), "EnemyInfo");
 			UITexture icon = GameHost.Field<UITexture>(info.GetComponent<HuntingLogEnemyInfo>(), "_LeaderIcon");
-			Assert.Single(icon.GetComponentsInChildren<Transform>(true).Where(t => t.name == "stars"));
+			Assert.Single(icon.GetComponentsInChildren<Transform>(true), t => t.name == "stars");
 		}
 	}
 }
