@@ -112,6 +112,9 @@ public static class Program
 		EngineHost.RegisterArrayLength("ShieldInfoScrollItem.ShieldTelmerio", 3);
 		EngineHost.RegisterArrayLength("ExecuteRanking.myRankingRate", 4);
 		EngineHost.RegisterArrayLength("EventRankingRewardPlateController.GoodsViews", 4);
+		// a number plate's digits, from the ones place up (the Result's total score counts up through 8), and its two commas
+		EngineHost.RegisterArrayLength("DisplayValue.numberList", 8);
+		EngineHost.RegisterArrayLength("DisplayValue.commaList", 2);
 		// what the game's untyped loads from its downloaded bundles get, by asset name
 		foreach (string n in new[] { "island_", "tutorial_", "tips_", "modelicon_", "shop_roulette_", "icon_" }) EngineHost.RegisterBundleAsset(n, typeof(Texture2D));
 		foreach (string n in new[] { "BGM_", "_SE_", "_JINGLE_" }) EngineHost.RegisterBundleAsset(n, typeof(AudioClip));

@@ -139,7 +139,8 @@ namespace UnityEngine
 			if (ft.IsAbstract) return null;
 			GameObject g = NewObject(name, holder.m_tr, holder.m_asset);
 			Component comp = ft == typeof(Transform) ? g.m_tr : Engine.AddComponent(g, ft, false);
-			if (depth < 2 && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
+			// deeper parts stay blank, except those with arrays of a registered length (a number plate's digits)
+			if ((depth < 2 || s_lengths.Keys.Any(k => k.StartsWith(ft.Name + "."))) && comp.GetType().Assembly == own) Fill(comp, g, depth + 1);
 			return comp;
 		}
 

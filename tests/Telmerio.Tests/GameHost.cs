@@ -198,6 +198,12 @@ static partial class GameHost
 		return UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.enabled && l.text == text);
 	}
 
+	// The digits a number plate shows, highest first (each digit sprite's name ends in its digit).
+	public static string Digits(DisplayValue plate)
+	{
+		return string.Concat(plate.GetNumberList().Where(s => s.enabled).Reverse().Select(s => s.spriteName.Last()));
+	}
+
 	// A roulette wheel flicked once it has its data (its trigger sends OnStartRot as the finger lifts), run until the unit won is shown.
 	public static void Spin(RouletteUtils wheel)
 	{

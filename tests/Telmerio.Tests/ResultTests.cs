@@ -1,4 +1,4 @@
-// The mission result (Result) as a won battle leaves it: its music plays, and each reward row is a material of getResultData, its total adding the count the item list gave.
+// The mission result (Result) as a won battle leaves it: its music plays, its total score shows, and each reward row is a material of getResultData, its total adding the count the item list gave.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,6 +20,8 @@ public class ResultTests
 			EngineHost.LoadScene("Result");
 			ResultItemScript row = null;
 			Assert.True(GameHost.RunUntil(() => (row = Object.FindObjectsOfType<ResultItemScript>().FirstOrDefault(r => r.name == "1")) != null && !ConnectionSupportParent.Instance.Busy, 600));
+			// the total score once its count-up has ended
+			Assert.Equal("1200", GameHost.Digits(GameHost.Field<DisplayValue>(GameHost.Field<Result01LeftWindowController>(GameHost.Exec<ExecuteResult>(), "_result01LeftWindowCtl"), "_totalScoreValue")));
 			Assert.Equal("[00ffff]Material 1[-]", row.itemName.text);
 			Assert.Equal("x  2", row.itemCount.text);
 			Assert.EndsWith(" 5", row.itemTotalCount.text);

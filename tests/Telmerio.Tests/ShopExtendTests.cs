@@ -1,4 +1,4 @@
-// The shop's extend panel: a hangar slot bought with gold; after buying an engineer slot the panel offers the next one, which the next tap buys.
+// The shop's extend panel: a hangar slot, its current and next count shown, bought with gold; after buying an engineer slot the panel offers the next one, which the next tap buys.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +18,12 @@ public class ShopExtendTests
 			ShopBuyHangarSlotWindowController panel = GameHost.Field<GameObject>(GameHost.Exec<ExecuteShop>(), "_buyExtendWindowGroup").GetComponent<ShopBuyHangarSlotWindowController>();
 			Assert.True(GameHost.RunUntil(() => GameHost.Field<ShopVo>(panel, "_shopVo")?.hanger?.id == 1));
 
-			GameHost.Button(GameHost.Field<LevelBuyView>(panel, "_hangarLevelBuyView").gameObject, "_levelupButton").SendMessage("OnClick");
+			LevelBuyView hangar = GameHost.Field<LevelBuyView>(panel, "_hangarLevelBuyView");
+			// the player's 3 hangars, and 4 once bought
+			Assert.Equal("3", GameHost.Digits(GameHost.Field<DisplayValue>(hangar, "_beforeLevelValue")));
+			Assert.Equal("4", GameHost.Digits(GameHost.Field<DisplayValue>(hangar, "_afterLevelValue")));
+
+			GameHost.Button(hangar.gameObject, "_levelupButton").SendMessage("OnClick");
 			Assert.Equal("Buy Hangar slot for 100 gold? You have 1,000 gold.", GameHost.PopupText());
 			GameHost.Submit();
 			Assert.True(GameHost.RunUntil(() => GameHost.PopupText() == "You bought Hangar slot."));
