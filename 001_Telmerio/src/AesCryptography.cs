@@ -73,9 +73,14 @@ public static class AesCryptography
         byte[] plainBytes = new byte[encBytes.Length];
         MemoryStream msDecrypt = new MemoryStream( encBytes );
         CryptoStream csDecrypt = new CryptoStream( msDecrypt , decryptor , CryptoStreamMode.Read );
-        // The buffer is as long as the input. Bytes beyond what this single Read returns stay
-        // zero.
-        csDecrypt.Read( plainBytes , 0 , plainBytes.Length );
-        return ( plainBytes );
+        // The buffer is as long as the input. Reads repeat until the stream ends, and only the
+        // bytes actually read are returned.
+        int totalRead = 0;
+        int readCount;
+        while( ( readCount = csDecrypt.Read( plainBytes , totalRead , plainBytes.Length - totalRead ) ) > 0 )
+        {
+            totalRead += readCount;
+        }
+        return ( plainBytes.Take( totalRead ).ToArray() );
     }
 }
