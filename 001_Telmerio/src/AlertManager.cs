@@ -117,15 +117,17 @@ public class AlertManager : SingletonMonoBehaviour<AlertManager> {
 
 			int pairingCode = popupController.GetPairingCode();
 			// A code with a length other than 8 reopens a fresh popup carrying the error text;
-			// this popup is not destroyed on that path.
+			// this popup is destroyed on that path.
 			if(pairingCodeString.Length != 8) {
 				PlayCancelSE();
+				Destroy(popupController.gameObject);
 				SingletonMonoBehaviour<AlertManager>.Instance.DisplayTorraViaPairingCodePopup(message, Localization.Get("INPUT_PAIRING_CODE_ERROR"), submitCallback, closeCallback);
 			} else if(pairingCode == 0){
 				PlayCancelSE();
+				Destroy(popupController.gameObject);
 				SingletonMonoBehaviour<AlertManager>.Instance.DisplayTorraViaPairingCodePopup(message, Localization.Get("INPUT_PAIRING_CODE_ERROR"), submitCallback, closeCallback);
 			} else {
-				// Only on a valid code is this popup destroyed and submitCallback run.
+				// Only on a valid code is submitCallback run.
 				SingletonMonoBehaviour<GCConnector>.Instance.InputPairingCode(popupController.GetPairingCode());
 				Destroy(popupController.gameObject);
 				if(submitCallback != null) submitCallback();
