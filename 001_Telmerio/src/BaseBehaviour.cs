@@ -325,7 +325,7 @@ public class BaseBehaviour : MonoBehaviour
 									// Holding this reference pauses the keep-alive loop until the
 									// popup's callback destroys it.
 									GCDisconnectDialog = NGUITools.AddChild(parent, Resources.Load<GameObject>(DisconnectPopupPath)).GetComponent<NomalPopupViewContloller01>();
-									GCDisconnectDialog.gameObject.layer |= LayerMask.NameToLayer("TelmerioUtilLayer");
+									GCDisconnectDialog.gameObject.layer = LayerMask.NameToLayer("TelmerioUtilLayer");
 									GCDisconnectDialog.ShowPopupView((bool isSubmit) => {
 										// 最新UIに対応させたのでisSubmitは不要 2015/8/3
 										if (this is ExecuteController || this is ExecuteMissionDetail || this is ExecuteHanger) {
