@@ -459,8 +459,8 @@ public class BossScenePlayerCharactor : PlayerCharacterBase
 		}
 
 		// Alpha falls from 1 to 0 over StartCameraFadeOutFrame calls. With 15 it reaches 0 on the
-		// 15th call, which unlocks swipe input and long presses. The extra decrement below has no
-		// effect on the fade itself.
+		// 15th call, which unlocks swipe input and long presses. The decrement below runs only
+		// once the fade has ended.
 		if (StartFadeOutTrigger){
 			--StartCameraAnimationFrame;
 			float _alpha = StartCameraAnimationFrame * 1f
@@ -473,7 +473,9 @@ public class BossScenePlayerCharactor : PlayerCharacterBase
 			}
 		}
 
-		StartCameraAnimationFrame--;
+		if (StartFadeOutTrigger == false) {
+			StartCameraAnimationFrame--;
+		}
 
 		return(StartCameraAnimationFinished);
 	}
