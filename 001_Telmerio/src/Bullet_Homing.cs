@@ -62,15 +62,15 @@ public class Bullet_Homing : BulletBase {
 		_currentx = (_currentx > 180 ) ? _currentx - 360 : _currentx;
 		_nextangelx = (_nextangelx > 180 ) ? _nextangelx - 360 : _nextangelx;
 		
-		_rotatex = (_rotatex > 180 ) ? _rotatex - 360 : _rotatex;
+		_rotatex = (_rotatex > 180 ) ? _rotatex - 360 : ((_rotatex < -180 ) ? _rotatex + 360 : _rotatex);
 		
 		_currenty = (_currenty > 180 ) ? _currenty - 360 : _currenty;
 		_nextangely = (_nextangely > 180 ) ? _nextangely - 360 : _nextangely;
-		_rotatey = (_rotatey > 180 ) ? _rotatey - 360 : _rotatey;
+		_rotatey = (_rotatey > 180 ) ? _rotatey - 360 : ((_rotatey < -180 ) ? _rotatey + 360 : _rotatey);
 			
 		_currentz = (_currentz > 180 ) ? _currentz - 360 : _currentz;
 		_nextangelz = (_nextangelz > 180 ) ? _nextangelz - 360 : _nextangelz;
-		_rotatez = (_rotatez > 180 ) ? _rotatez - 360 : _rotatez;
+		_rotatez = (_rotatez > 180 ) ? _rotatez - 360 : ((_rotatez < -180 ) ? _rotatez + 360 : _rotatez);
 	
 	
 		_rotatex = (Mathf.Abs( _rotatex ) > (AngleUpdateLimit/30.0f )) ? (( _rotatex) < 0 ? -(AngleUpdateLimit/30.0f) : (AngleUpdateLimit/30.0f) ) : _rotatex;
