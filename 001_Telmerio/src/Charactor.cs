@@ -675,6 +675,10 @@ public abstract class Charactor
             Obj.transform.localEulerAngles = Vector3.zero;
             Obj.transform.localScale = Vector3.one;
         }
+        else
+        {
+            Obj = Obj.transform.FindChild(name).gameObject;
+        }
 
         // キャラクターの親子関係で生成するルートオブジェクトを取得
         CharacterRootObject = GameObject.Find("Chara").gameObject;
