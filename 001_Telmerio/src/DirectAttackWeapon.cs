@@ -199,9 +199,9 @@ public class DirectAttackWeapon : DirectAttackWeaponBase {
 			// frames. For example, a MotionTime of 0.5 with 4 extra frames gives 15 + 4 = 19.
 			ParentObject.SetActionStopFrame(Mathf.CeilToInt(MotionTime * 30) + ActionStopSettingFrame, true);
 		}
-		// Here the rounding happens before the multiply, so 0.5 seconds gives 1 * 30 = 30 frames,
-		// not the 15 that the boss classes get.
-		ActionFrame = Mathf.CeilToInt(MotionTime) * 30;
+		// Here the rounding happens after the multiply, so 0.5 seconds gives 15 frames,
+		// the same as the boss classes get.
+		ActionFrame = Mathf.CeilToInt(MotionTime * 30);
 		HitFrame = HitFrameDefault;
 
 		// Clears CanUse before setInterval, which is expected to turn it back on once the cooldown
@@ -248,7 +248,7 @@ public class DirectAttackWeapon : DirectAttackWeaponBase {
 		{
 			ParentObject.SetActionStopFrame(Mathf.CeilToInt(MotionTime * 30) + ActionStopSettingFrame, true);
 		}
-		ActionFrame = Mathf.CeilToInt(MotionTime) * 30;
+		ActionFrame = Mathf.CeilToInt(MotionTime * 30);
 		HitFrame = HitFrameDefault;
 
 		CanUse = false;
