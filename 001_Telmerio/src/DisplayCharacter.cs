@@ -183,6 +183,11 @@ public class DisplayCharacter : MonoBehaviour
 			CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_INFO, "CreateWeaponFromResource:" + item.WeaponResource + " TargetMount:" + item.MountPositionIndex);
 			//Weaponを乗せる台座位置を決定する
 			GameObject mountPoint = getWeaponMountPositionObject (item.MountPositionIndex);
+			if (mountPoint == null)
+			{
+				Destroy (weaponObject);
+				continue;
+			}
 			//Zoidsのしたについて初期化
 			weaponObject.transform.parent = mountPoint.transform;
 			weaponObject.transform.localPosition = Vector3.zero;
