@@ -94,7 +94,7 @@ public class DisplayNumber : MonoBehaviour
     {
         // float.ToString can output exponent form or more decimals than expected, and each
         // character becomes one sprite.
-        this.SettingNumber = value.ToString();
+        this.SettingNumber = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         //画像更新
         this.UpdateViewNumber();
