@@ -92,8 +92,11 @@ public class DropItemController{
         GameObject	tItemResourceObject	=	(ResourceLoader.Instance.GetLoadedResource( string.Format( "Mission/DropMaterial_{0}", ItemDropDatas[_character].ID ), true ))	as	GameObject;
 			LoadedItemPrefab.Add( ItemDropDatas[ _character ].ID, tItemResourceObject );
 		}
+    if( CreatedItemObjects.ContainsKey( ItemDropDatas[_character].ID ) == false ){
+      CreatedItemObjects.Add( ItemDropDatas[_character].ID, new List<ItemObject>() );
+    }
 
-    // CreatedItemObjects is indexed directly, so LoadItemPrefab must already have run for this ID.
+    // CreatedItemObjects gets an empty pool above if none exists yet for this ID.
     // Inactive instances are free for reuse.
     List<ItemObject>	tItemObjList	=	CreatedItemObjects[ ItemDropDatas[_character].ID ].Where(	g => g.gameObject.activeSelf == false ).ToList();
 
