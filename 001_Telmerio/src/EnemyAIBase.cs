@@ -756,7 +756,7 @@ public class EnemyAIParts_PlayerEscape
 			EscapeMoveRemin = EscapeMoveNum;	// 移動する距離を設定
 			// When the two are within 1 unit on x, the side is picked at random, 50/50. Otherwise
 			// the sign of the x offset decides it.
-			EscapeLeftorRight = _distance < 1f ? (UnityEngine.Random.Range(0, 100) < 50 ? 1 : -1) : (_toTarget.x < 0 ? 1 : -1);
+			EscapeLeftorRight = _distance < 1f ? (UnityEngine.Random.Range(0, 100) < 50 ? 1 : -1) : (_toTarget.x < 0 ? -1 : 1);
 
 			// その方向に動くと画面端に行く
 			if (Mathf.Abs(ParentEnemy.CharacterTransform.position.x + EscapeMoveNum * EscapeLeftorRight) > (MissionMapController.MaxLine * MissionMapController.LineSpaceX))
