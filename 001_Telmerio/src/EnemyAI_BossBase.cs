@@ -318,7 +318,7 @@ public abstract class EnemyAI_BossBase : EnemyAIBase
 			Chara.CharacterTransform.eulerAngles = _angle;
 			float _DeltaAngle = Mathf.DeltaAngle(_angle.y, _target.y);
 			if (Mathf.Abs(_DeltaAngle) < 0.1f) {
-				return Vector3.zero;
+				_DeltaAngle = 0f;
 			}
 			// The turn is capped at the per-frame step, so the boss never overshoots the target
 			// yaw.
