@@ -226,7 +226,7 @@ public class EnemyCharactor : Charactor
         }
         
         // AIType is still its default here because SetEnemyType runs after the constructor, so
-        // this check sees the default value and not the final type.
+        // every enemy gets a gauge; SetEnemyType hides it again for a non-acting field object.
         if(this.AIType != ENEMYAI.NONACTION_FIELDOBJECT
         && this.AIType != ENEMYAI.NONACTION_CANNOT_TARGET_FIELDOBJECT
         && this.AIType != ENEMYAI.NONACTION_NOROTATION_FIELDOBJECT
@@ -426,6 +426,12 @@ public class EnemyCharactor : Charactor
         // renaming an ENEMYAI member changes how it behaves.
         bool isFieldObject = this.AIType.ToString().IndexOf("FIELDOBJECT") != -1 ? true : false;
         int layerNumber = -1;
+
+        // 動作しないフィールドオブジェクトはHPゲージを表示しない
+        if (this._lifegauge != null)
+        {
+            this._lifegauge.transform.parent.gameObject.SetActive(!(isFieldObject && this.AIType.ToString().IndexOf("NONACTION") != -1));
+        }
 
         // レイヤーを更新(デフォルトは敵オブジェクト)
         layerNumber = LayerMaskSupport.getLayerNumber(LayerMaskSupport.LAYERMASK.ENEMY_OBJECT);
@@ -842,6 +848,12 @@ public class EnemyCharactor : Charactor
                 true,
                 false
             );
+
+            // ダメージ時のデリゲートが登録されていたら呼び出し
+            if(this.EnemyDamageDelegate != null)
+            {
+                this.EnemyDamageDelegate(eventListener.CollisionCharacter, _damage);
+            }
 			
 			// 体力が0以下になったら死亡処理へ
 			if(GetStatus().LifePoint <= 0)
@@ -907,6 +919,12 @@ public class EnemyCharactor : Charactor
                 true,
                 true,
                 false);
+
+            // ダメージ時のデリゲートが登録されていたら呼び出し
+            if(this.EnemyDamageDelegate != null)
+            {
+                this.EnemyDamageDelegate(bullet.getWeaponData().getParentCharacter(), _damage);
+            }
 			
 			// 体力が0以下になったら死亡処理へ
 			if(GetStatus().LifePoint <= 0)
@@ -961,6 +979,12 @@ public class EnemyCharactor : Charactor
 				true,
 				false
 			);
+
+			// ダメージ時のデリゲートが登録されていたら呼び出し
+			if(this.EnemyDamageDelegate != null)
+			{
+				this.EnemyDamageDelegate(bullet.getWeaponData().getParentCharacter(), _damage);
+			}
 						
 			// 体力が0以下になったら死亡処理へ
 			if(GetStatus().LifePoint <= 0)
