@@ -977,7 +977,7 @@ public class ExecuteBoss : BaseBehaviour
 					SingletonMonoBehaviour<UserDatas>.Instance.missionUserResultData.playerLifePoint = this.MyPlayer.GetStatus().LifePoint * 1.0f;
 					SingletonMonoBehaviour<UserDatas>.Instance.missionUserResultData.killEnemyScore = this.BossScore;
 					SingletonMonoBehaviour<UserDatas>.Instance.missionUserResultData.missionClear = this.BossClear;
-					SingletonMonoBehaviour<UserDatas>.Instance.missionUserResultData.bossRestLife = this.BossCharacter.GetStatus().LifePoint;
+					if (this.BossCharacter != null) SingletonMonoBehaviour<UserDatas>.Instance.missionUserResultData.bossRestLife = this.BossCharacter.GetStatus().LifePoint;
 					
 					SoundController.getInstance().SoundPlayFade( SoundController.SOUND_TYPE.TYPE_BGM, SoundController.SOUND.BGM_Boss, 1.0f, SoundController.FADE_TYPE.OUT, 10, true );
 					SoundController.getInstance().UnsetRootParentObject();
