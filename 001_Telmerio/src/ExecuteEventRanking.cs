@@ -80,8 +80,16 @@ public class ExecuteEventRanking : BaseBehaviour
 			}
 		}
 
-		// This throws if there is no competition or no type-4 island with that id.
-		IslandData Target = IslandDataDic[""+_competitionDataVo._competitionInfo.competitions[0].info.island_id];
+		// Nothing happens if there is no competition or no type-4 island with that id.
+		if (_competitionDataVo._competitionInfo.competitions.Length == 0)
+		{
+			return;
+		}
+		IslandData Target;
+		if (!IslandDataDic.TryGetValue(""+_competitionDataVo._competitionInfo.competitions[0].info.island_id, out Target))
+		{
+			return;
+		}
 		
 		DataDelivery_Island_Mission.setData_IslandId(Target.id);
 		DataDelivery_Island_Mission.setData_IslandType(Target.type);
