@@ -455,7 +455,7 @@ public class ExecuteHanger : MenuBehaviour
 				// entries.
 				playerInfoController.OnDestroy();
 
-				if(kpDictionaryHangerData[hangarNo].lock_status == "unlocked") {
+				if(kpDictionaryHangerData[hangarNo].lock_status == "unlocked" && kpDictionaryHangerData[hangarNo].player_id != 0) {
 						hangarListViewContloller.gameObject.SetActive(true);
 						playerInfoController.Init();
 						HangarUserPlayerData playerUserInfomationdata = SingletonMonoBehaviour<HangerVo>.Instance._extraVo.hangarPlayerInfomation;
