@@ -143,13 +143,21 @@ public class ExecuteHunting : BaseBehaviour
 					SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo.sendRevengeRequest(delegate
 					{
 						SingletonMonoBehaviour<UserDatas>.Instance.UserToken = SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.user_info.token;
-						// After a revenge request, the display is refreshed only when a leader
-						// reload is pending; otherwise _isEnableDraw is never set here and the
-						// loop below keeps waiting.
+						// After a revenge request, a pending leader reload also hides the panel and
+						// clears the reload flag; in both cases user information is refreshed before
+						// _isEnableDraw is set.
 						if (SingletonMonoBehaviour<TelmerioUtil>.Instance.isLeaderReload)
 						{
 							this._HuntingPanel.alpha = 0f;
 							SingletonMonoBehaviour<TelmerioUtil>.Instance.isLeaderReload = false;
+							SingletonMonoBehaviour<UserDatas>.Instance.UpdateUserInformation(delegate
+							{
+								this.setDisplay();
+								_isEnableDraw = true;
+							});
+						}
+						else
+						{
 							SingletonMonoBehaviour<UserDatas>.Instance.UpdateUserInformation(delegate
 							{
 								this.setDisplay();
