@@ -283,7 +283,7 @@ public class ExecuteLab003 : MenuBehaviour
                     component.gameObject.SetActive (false);
                     // temp.price is read here; temp stays null when the user has no record of this
                     // item, so only owned-but-short items are safe to price.
-                    if (keepItemNum < item.count && isParentTreeStatus && nowlevel >= requirelevel) {
+                    if (temp != null && keepItemNum < item.count && isParentTreeStatus && nowlevel >= requirelevel) {
                         GetItemPriceExecuteCallbackAction (component.gameObject, keepItemNum, item, temp.price);
                     }
                 }
