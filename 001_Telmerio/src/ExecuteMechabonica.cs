@@ -158,6 +158,9 @@ public class ExecuteMechabonica : MenuBehaviour {
       this.SerialViewRoot.SetActive(true);
       this.Serial.GetCampainDatas((System.Action) (() =>
       {
+        for (int index = 0; index < this.SerialSelectPlates.Count; ++index)
+          UnityEngine.Object.Destroy((UnityEngine.Object) this.SerialSelectPlates[index]);
+        this.SerialSelectPlates.Clear();
         foreach (Campain Data in (System.Collections.Generic.IEnumerable<Campain>) this.Serial.campains)
         {
           SingleSerialContent singleSerialContent = SingleSerialContent.Create(this.SerialContentView.gameObject, Data, (System.Action<Campain>) (Data01 =>

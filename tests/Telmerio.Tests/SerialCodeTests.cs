@@ -9,8 +9,8 @@ public class SerialCodeTests
 	readonly StandInServer server;
 	public SerialCodeTests(StandInServer server) { this.server = server; }
 
-	// The Island's Mechabonica button, its Serial tab, then the second campaign's plate: the code popup.
-	static GameObject OpenCodePopup(StandInServer server)
+	// The Island's Mechabonica button, then its Serial tab, once the campaigns' plates show.
+	static void OpenSerialTab(StandInServer server)
 	{
 		GameHost.ToIsland(server);
 		GameHost.Tap("OnClickMechabonica", "Mechabonica");
@@ -18,6 +18,12 @@ public class SerialCodeTests
 		Assert.True(GameHost.RunUntil(() => Object.FindObjectsOfType<WebViewObject>().Any()));
 		GameObject.Find("Execute").SendMessage("PushButton_SERIAL");
 		Assert.True(GameHost.RunUntil(() => GameObject.Find("SingleSerialContent_2") != null));
+	}
+
+	// The Serial tab, then the second campaign's plate: the code popup.
+	static GameObject OpenCodePopup(StandInServer server)
+	{
+		OpenSerialTab(server);
 		GameObject.Find("SingleSerialContent_2").SendMessage("OnClick");
 		return Object.FindObjectsOfType<SerialCodePopupController>().Single().gameObject;
 	}
@@ -43,5 +49,18 @@ public class SerialCodeTests
 			GameHost.Button(popup, "_submitButton").SendMessage("OnClick");
 			Assert.True(GameHost.RunUntil(() => GameHost.Shows(Localization.Get("INPUT_SEREALCODE_ERROR_3"))));
 		}
+	}
+
+	// The Serial tab tapped again rebuilds its list: each campaign keeps one plate.
+	[Fact]
+	public void Serial_tab_tapped_again_lists_each_campaign_once()
+	{
+		OpenSerialTab(server);
+		int lists = server.Posts("MechabonicaService.getCampainList");
+		GameObject.Find("Execute").SendMessage("PushButton_SERIAL");
+		Assert.True(GameHost.RunUntil(() => server.Posts("MechabonicaService.getCampainList") > lists && !ConnectionSupportParent.Instance.Busy));
+		GameHost.RunUntil(() => false, 5);
+		Assert.Equal(new[] { "SingleSerialContent_1", "SingleSerialContent_2" },
+			Object.FindObjectsOfType<SingleSerialContent>().Select(c => c.name).OrderBy(n => n).ToArray());
 	}
 }
