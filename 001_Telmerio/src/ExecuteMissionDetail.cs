@@ -640,8 +640,8 @@ public class ExecuteMissionDetail : BaseBehaviour
 		    // Takes the first DisplayCharacter under the deploy object, so this throws if the
 		    // player's model has not been created yet by GetMissionDetailCallback.
 		    DisplayCharacter dc = telmerioDeployObject.GetComponentsInChildren<DisplayCharacter>()[0]; 
-		    // When the model object is null the callback is skipped entirely, so the fade and
-		    // startMission never run while touch stays disabled until OnDisable.
+		    // When the model object is null the turn animation is skipped and the callback runs
+		    // at once.
 		    if (dc.TelmerioModelObject != null)
 		    {
 				Animator zoidAnimator = dc.TelmerioModelObject.GetComponent<Animator>();
@@ -665,6 +665,14 @@ public class ExecuteMissionDetail : BaseBehaviour
 					_callback ();
 				}
 			}
+			else if (_callback != null)
+			{
+				_callback ();
+			}
+		}
+		else if (_callback != null)
+		{
+			_callback ();
 		}
 	}
 }
