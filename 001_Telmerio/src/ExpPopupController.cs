@@ -94,16 +94,17 @@ public class ExpPopupController : MonoBehaviour
         float _beginTime = Time.time;
         float _duration = 1.0f;
 
-        // Already at or past the next cap: nothing animates, isFinishAnimation stays false and the
-        // tutorial step is skipped.
-        if (_nowExp >= _nowLevelMaxLimitExp)
+        // Already at or past the next cap: nothing animates, the animation counts as finished and
+        // the tutorial step still runs.
+        bool _alreadyCapped = _nowExp >= _nowLevelMaxLimitExp;
+        if (_alreadyCapped)
         {
-            yield break;
+            isFinishAnimation = true;
         }
 
         
 
-        while(true)
+        while(!_alreadyCapped)
         {
             float _time = (Time.time - _beginTime) / _duration;
             _barSize = Mathf.Min(_expBar.barSize + 0.00001f, 1.0f);
