@@ -167,9 +167,13 @@ public class HSVColor
 
             int i;
             float f, p, q, t;
+            // Brings H into 0 to 360 so the sector and the fraction below agree.
+            H %= 360;
+            if (H < 0) H += 360;
+            if (H >= 360) H = 0;
             // Picks one of six 60-degree sectors; 360 wraps back to sector 0.
             i = (int)(H / 60) % 6;
-            // Negative hues give a negative sector number, made positive here.
+            // H is wrapped above, so the sector number is never negative here.
             if (i < 0) i *= -1;
 
             // f is how far H is into its sector, from 0 to 1.
