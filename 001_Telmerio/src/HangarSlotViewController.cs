@@ -88,7 +88,6 @@ public class HangarListViewContloller : MonoBehaviour
             listIconIndex = new int[listHanger.Count];
             for (int i = 0; i < listHanger.Count; i++)
             {
-                setIcon(i, listHanger[i]);
                 listIconIndex[i] = i;
             }
 
@@ -123,6 +122,10 @@ public class HangarListViewContloller : MonoBehaviour
                 }
                 listIconShow[i] = index2;
             }
+            for (int i = 0; i < listHanger.Count; i++)
+            {
+                setIcon(i, listHanger[i]);
+            }
         }
         else
         {
@@ -144,9 +147,9 @@ public class HangarListViewContloller : MonoBehaviour
                 {
                     index2 -= listHanger.Count;
                 }
-                setIcon(i, listHanger[index2]);
                 listIconIndex[i] = index2;
                 listIconShow[i] = i;
+                setIcon(i, listHanger[index2]);
             }
         }
         for (int i = 0; i < listIconIndex.Length; i++)
@@ -526,7 +529,7 @@ public class HangarListViewContloller : MonoBehaviour
                             de.parameters[0].obj = _button;
                             _button.onClick.Add(de);
                         }
-                        else if(index!=GetShowingIndexOfCurrent())
+                        else if(FindShowingIndexFromIndex(index)!=GetShowingIndexOfCurrent())
                         {
                             _button.isEnabled = false;
                         }
