@@ -387,9 +387,12 @@ public class HangerVo : SingletonMonoBehaviour<HangerVo>
         };
         Action<string, ConnectionSupport> callback_Finish = delegate(string status, ConnectionSupport r)
         {
-            // Unlike most calls here, failure is silently dropped: no retry window and no
-            // callback.
-            if (status == ConnectionSupport.Success)
+            // As with the other calls here, failure opens the retry window.
+            if (status.Equals(ConnectionSupport.Failure))
+            {
+                TelmerioUtil.Instance.RetryWindowControl(r, null);
+            }
+            else if (status == ConnectionSupport.Success)
             {
                 sucsessCallback();
             }
@@ -475,9 +478,12 @@ public class HangerVo : SingletonMonoBehaviour<HangerVo>
         };
         Action<string, ConnectionSupport> callback_Finish = delegate(string status, ConnectionSupport r)
         {
-            // Only success is handled; on failure no retry window opens and the success callback
-            // never runs.
-            if (status == ConnectionSupport.Success)
+            // On failure the retry window opens; the success callback runs only on success.
+            if (status.Equals(ConnectionSupport.Failure))
+            {
+                TelmerioUtil.Instance.RetryWindowControl(r, null);
+            }
+            else if (status == ConnectionSupport.Success)
             {
                 sucsessCallback();
             }
