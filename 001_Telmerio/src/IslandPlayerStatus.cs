@@ -87,7 +87,7 @@ public class IslandPlayerStatus
 		{
 			//お金の上限が0以上かつ、お金が上限よりオーバーしていないこと
 			//0の場合はお金の上限なし
-			if(_moneyMax > 0 && this._money > _moneyMax)
+			if(_moneyMax > 0 && value > _moneyMax)
 			{
 
 			}
@@ -128,7 +128,7 @@ public class IslandPlayerStatus
 		{
 			//エネルギーの上限が0以上かつ、エネルギーが上限よりオーバーしていないこと
 			//0の場合はエネルギーの上限なし
-			if(_energyMax > 0 && this._energy > _energyMax)
+			if(_energyMax > 0 && value > _energyMax)
 			{
 					
 			}
