@@ -192,7 +192,7 @@ public class MapGroundPanelController
         }
 
         // ここに到達しているということはパネルが全て使用済みであるため新規追加を行わないといけない
-        GameObject tmpReturnObj = CreateWallPanel(MapPlatePrefab, MapBlockParentObject, MapGroundPanels.Count);
+        GameObject tmpReturnObj = CreateWallPanel(WallPlatePrefab, MapBlockParentObject, MapGroundPanels.Count);
         MapWallPanels.Add(tmpReturnObj);
 
         return tmpReturnObj;
