@@ -106,9 +106,12 @@ public class MissionFieldController
         RenderSettings.ambientLight = tmpFsd.Mission_AmbientColor;
 
         if (!String.IsNullOrEmpty(tmpFsd.Mission_AnimationMaterialObjectName)) {
-            // The animated material is taken from the first copy only.
+            // The animated material is taken from the first copy and shared with the other copies.
             GameObject _matObj = FieldModelInstance[0].transform.FindChild(tmpFsd.Mission_AnimationMaterialObjectName).gameObject;
             AnimationMaterial = _matObj.renderer.material;
+            for (int _i = 1; _i < FieldModelInstance.Count; _i++) {
+                FieldModelInstance[_i].transform.FindChild(tmpFsd.Mission_AnimationMaterialObjectName).gameObject.renderer.sharedMaterial = AnimationMaterial;
+            }
         }
 
         GameObject _backGroundView = MonoBehaviour.Instantiate(Resources.Load("Prefabs/BackGroundView") as GameObject) as GameObject;
