@@ -369,12 +369,12 @@ public class MultiPlayPartner : Charactor {
             // inCircleRadius 20.4, the offset is 21 units, turned by that angle.
             if (magnitude < FieldData.inCircleRadius) {
                 ResetMoveState();
-                CharacterTransform.position = (Quaternion.Euler(0, SideMoveRotate - 90.0f, 0) * new Vector3(NowTargetCharacter.CharacterTransform.position.x, 0, Mathf.CeilToInt(FieldData.inCircleRadius)));
+                CharacterTransform.position = temp + (Quaternion.Euler(0, SideMoveRotate - 90.0f, 0) * new Vector3(0, 0, Mathf.CeilToInt(FieldData.inCircleRadius)));
                 ResetForcedRemoval();
             }
             if (magnitude > FieldData.outCircleRadius) {
                 ResetMoveState();
-                CharacterTransform.position = (Quaternion.Euler(0, SideMoveRotate - 90.0f, 0) * new Vector3(NowTargetCharacter.CharacterTransform.position.x, 0, Mathf.FloorToInt(FieldData.outCircleRadius)));
+                CharacterTransform.position = temp + (Quaternion.Euler(0, SideMoveRotate - 90.0f, 0) * new Vector3(0, 0, Mathf.FloorToInt(FieldData.outCircleRadius)));
                 ResetForcedRemoval();
             }
 
