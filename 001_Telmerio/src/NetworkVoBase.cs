@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using AMF;
@@ -90,8 +91,8 @@ public class NetworkVoBase<T>
 							obj = pi.GetValue(_targetObj, null);
 						}
 
-						// The first member whose name equals the key wins.
-						this.parseAMFObject((AMFObject)node.Value, obj);
+						// The first member whose name equals the key wins; a null member is left as it is.
+						if (obj != null) this.parseAMFObject((AMFObject)node.Value, obj);
 						break;
 					}
 				}
@@ -130,7 +131,7 @@ public class NetworkVoBase<T>
 							}
 							else if (!string.IsNullOrEmpty(data.ToString()))
 							{
-								fi.SetValue(targetObject, float.Parse(data.ToString()));
+								fi.SetValue(targetObject, float.Parse(data.ToString(), CultureInfo.InvariantCulture));
 							}
 						}
 						else if (fi.FieldType == typeof(int))
@@ -167,7 +168,7 @@ public class NetworkVoBase<T>
 							}
 							else if (!string.IsNullOrEmpty(data.ToString()))
 							{
-								fi.SetValue(targetObject, double.Parse(data.ToString()));
+								fi.SetValue(targetObject, double.Parse(data.ToString(), CultureInfo.InvariantCulture));
 							}
 						}
 						else if (fi.FieldType == typeof(AMFObject))
@@ -179,9 +180,9 @@ public class NetworkVoBase<T>
 							// object type
 							object obj = fi.GetValue(targetObject);
 
-							if (obj != null)
+							if (obj != null || fi.FieldType.IsArray)
 							{
-								if (obj.GetType().IsArray == false)
+								if (obj != null && obj.GetType().IsArray == false)
 								{
 									// For a non-array object, data must be an object[]; its
 									// entries are parsed into that existing instance.
@@ -234,7 +235,7 @@ public class NetworkVoBase<T>
 							}
 							else if (!string.IsNullOrEmpty(data.ToString()))
 							{
-								pi.SetValue(targetObject, float.Parse(data.ToString()), null);
+								pi.SetValue(targetObject, float.Parse(data.ToString(), CultureInfo.InvariantCulture), null);
 							}
 						}
 						else if (pi.PropertyType == typeof(int))
@@ -271,7 +272,7 @@ public class NetworkVoBase<T>
 							}
 							else if (!string.IsNullOrEmpty(data.ToString()))
 							{
-								pi.SetValue(targetObject, double.Parse(data.ToString()), null);
+								pi.SetValue(targetObject, double.Parse(data.ToString(), CultureInfo.InvariantCulture), null);
 							}
 						}
 						else if (pi.PropertyType == typeof(AMFObject))
