@@ -552,7 +552,10 @@ GetGameObject().layer = playernumber;
         }
 
         //スペシャル武器にアクション種別がない
-        getSPWeapon().WeaponUpdate();
+        if (getSPWeapon() != null)
+        {
+            getSPWeapon().WeaponUpdate();
+        }
 
         PlayerCharacterUpdate();
     }
