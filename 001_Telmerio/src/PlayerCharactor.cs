@@ -174,7 +174,7 @@ public class PlayerCharactor : PlayerCharacterBase
 				CollisionAttackFrame = CollisionAttackDefaultFrame;
 				Status status = GetStatus();
 				// Rounded up, so Power 7 becomes 14.
-				status.Power = (int)Mathf.CeilToInt((float)status.Power * CollisionAttackPowerUpRate);
+				status.Power = (int)Mathf.CeilToInt((float)GetDefaultStatus().Power * CollisionAttackPowerUpRate);
 				SetStatus( status );
 				CanUseCollisionEvent = false;
 				// Turning the effect off before on restarts it even if it is still playing.
@@ -407,10 +407,10 @@ public class PlayerCharactor : PlayerCharacterBase
 		}
 
 		
-		// Each counted hit removes one speed step, the same size as a down swipe. No lower bound
-		// is applied here.
+		// Each counted hit removes one speed step, the same size as a down swipe. Speed does not
+		// go below MinSpeed.
 		float temp = (MaxSpeed - MinSpeed) / ( SpeedSplit * 1.0f );
-		NowSpeed -= temp;
+		NowSpeed = Mathf.Max( NowSpeed - temp, MinSpeed );
 	}
 
 	private void MissionPlayerTriggerEvent_Enter(Collider _collider )
@@ -456,7 +456,7 @@ public class PlayerCharactor : PlayerCharacterBase
 	private void JumpFinishEvent()
 	{
 		// Landing costs one speed step.
-		NowSpeed -= (MaxSpeed - MinSpeed ) / (SpeedSplit * 1f);
+		NowSpeed = Mathf.Max( NowSpeed - (MaxSpeed - MinSpeed ) / (SpeedSplit * 1f), MinSpeed );
 		if(RunningEffect != null)
 		RunningEffect.Effect.SetActive( true );
 	}
