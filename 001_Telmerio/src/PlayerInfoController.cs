@@ -104,14 +104,14 @@ public class PlayerInfoController : MonoBehaviour
 			{
 				if(Localization.Get("LEVEL_LEVELMAX") == key)
 				{
-					// Log10 is undefined for 0 and negatives, so value2 must parse as a positive
-					// integer here. int.Parse throws if it is not numeric.
-					int keta2 = (int)Mathf.Log10(int.Parse(value2))+1;
+					// Log10 is undefined for 0 and negatives, so the value is taken as at least 1
+					// here. int.Parse throws if it is not numeric.
+					int keta2 = (int)Mathf.Log10(Mathf.Max(1, int.Parse(value2)))+1;
 					backupSize = keta2*24 + 80;
 				}
 				else
 				{
-					int keta2 = (int)Mathf.Log10(int.Parse(value2))+1;
+					int keta2 = (int)Mathf.Log10(Mathf.Max(1, int.Parse(value2)))+1;
 					backupSize = keta2*24 + 24;
 				}
 			}
