@@ -70,13 +70,15 @@ public class ResoucePopupController : MonoBehaviour
 		// UpdateBar clamps the value to 1 so the bar ends exactly at its final value.
 		float _beginTime = Time.time;
 		float _duration = 1.0f;
+		bool _rankUpShown = false;
 		while ( true ) {
 			float _time = ( Time.time - _beginTime ) / _duration;
 			float _nowBarSize = UpdateBar( _time );
 			
 			// The rank-up effect and sound are only for reaching 100 percent from a situation that
 			// was below 100 before.
-			if ( _nowBarSize >= 100 && _ruleSituation.b_rule_situation < 100 ) {
+			if ( !_rankUpShown && _nowBarSize >= 100 && _ruleSituation.b_rule_situation < 100 ) {
+				_rankUpShown = true;
 				_RankUpTextSprite.SetActive ( true );
 				_RankUpTextSprite.GetComponent<Animator> ().SetTrigger ( "Open" );
 				
