@@ -202,9 +202,14 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
             if (_asset == null)
             {
                 CmnSystem.DebugLog(CmnSystem.LOG_LEVEL_ERROR, "[ ResourceLoader ] AssetError! Target:" + _target);
-				// On failure the entry stays null and no callback runs. isAllLoadComplete then
-				// stays false, and the error count checked in Update reports the failure.
+				// On failure the entry stays null, so isAllLoadComplete stays false. Waiting
+				// callbacks receive null, and Update reports the failure.
 				isLoadError = true;
+				if ( FinishDelegates.ContainsKey(_target) ){
+					var _failed = FinishDelegates[_target];
+					FinishDelegates.Remove(_target);
+					if ( _failed != null ) _failed(null);
+				}
             }
             else
             {
@@ -275,6 +280,7 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
 
 		LoadedResource.Remove(_target);
 		ResourceLastLoadTime.Remove(_target);
+		FinishDelegates.Remove(_target);
 
 
 	}
@@ -440,10 +446,11 @@ public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
 			     isLoadStart = false;
 		     return;
         }
-        // Any counted connection error ends the batch with the failure callback. Downloads still
-        // pending stay in LoadedResource as null.
-        if (Telmerio.HttpConnection.HTTPRequestControl.Instance.ErrorConnectionCount > 0)
+        // Any counted connection error or asset error ends the batch with the failure callback.
+        // Downloads still pending stay in LoadedResource as null.
+        if (Telmerio.HttpConnection.HTTPRequestControl.Instance.ErrorConnectionCount > 0 || isLoadError)
         {
+			isLoadError = false;
 			if ( AllLoadFinishDelegate_Failure != null ) AllLoadFinishDelegate_Failure();
             isLoadStart = false;
 
