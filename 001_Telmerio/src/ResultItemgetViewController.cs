@@ -136,7 +136,7 @@ public class ResultItemgetViewController : MonoBehaviour
 					displayUpdate_ = false;
 				}
 
-				return true;
+				return false;
 			}
 
 			// Adds one per 0.05 s. A long frame may add several, e.g. 0.12 s adds 2 and carries
@@ -146,19 +146,21 @@ public class ResultItemgetViewController : MonoBehaviour
 				return true;
 			}
 		
-			while(delayOfCount >= COUNT_DELAY) {
+			int previousItemCount = currentItemCount;
+			while(delayOfCount >= COUNT_DELAY && currentItemCount < materialList.count) {
 				delayOfCount -= COUNT_DELAY;
 				currentItemCount++;
 			}
 		
 			// A digit sprite is added as the count reaches 10 and again at 100, so this mode shows
 			// at most three digits.
-			if (currentItemCount == 10) {
+			if (previousItemCount < 10 && currentItemCount >= 10) {
 				numberSprite10 = (NGUITools.AddChild(displayValue.gameObject, Resources.Load(RANKUP_NUMBER_PATH) as GameObject)).GetComponent<UISprite>();
 				numberSprite10.name = currentItemCount.ToString();
 				displayValue.AddNumber(numberSprite10);
 				numberBasePointUIGrid.Reposition();
-			} else if (currentItemCount == 100) {
+			}
+			if (previousItemCount < 100 && currentItemCount >= 100) {
 				numberSprite100 = (NGUITools.AddChild(displayValue.gameObject, Resources.Load(RANKUP_NUMBER_PATH) as GameObject)).GetComponent<UISprite>();
 				numberSprite100.name = currentItemCount.ToString();
 				displayValue.AddNumber(numberSprite100);
@@ -184,6 +186,9 @@ public class ResultItemgetViewController : MonoBehaviour
 			}
 			if (numberSprite100 != null){
 				TweenAlpha.Begin(numberSprite100.gameObject, 0.2f * 0.5f, 0);
+			}
+			foreach (UISprite digitSprite in displayValue.GetComponentsInChildren<UISprite>()) {
+				TweenAlpha.Begin(digitSprite.gameObject, 0.2f * 0.5f, 0);
 			}
 			return false;
 		});
