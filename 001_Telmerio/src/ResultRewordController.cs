@@ -114,6 +114,7 @@ public class ResultRewordController : MonoBehaviour {
 		if (sequence != null) {
 			sequence.Clear ();
 			if (resultItemScript != null){
+				resultItemScript.gameObject.SetActive(true);
 				SetTweenToEnd(resultItemScript.gameObject);
 				resultItemScript = null;
 			}
