@@ -147,6 +147,7 @@ public class RouletteUtils : BaseBehaviour
 	private IEnumerator initializeRightPanel()
 	{
 		_telmerioIndex.Clear();
+		ViewRouletteDatas.Clear();
 		int _index = 0;
 		// The grid is disabled while textures load and repositioned once at the end.
 		_rightPanel.enabled = false;
