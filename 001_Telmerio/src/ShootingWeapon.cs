@@ -18,8 +18,8 @@ public class ShootingWeapon : Weapon
     private BULLET_CATEGORY WeaponBulletCategory;
 
     private GameObject WeaponInstance;
-    private List<GameObject> WeaponChargeEffects;//近距離攻撃の場合多いかも
-    private List<ParticleSystem> ChargeEffectPSysList;
+    private List<GameObject> WeaponChargeEffects = new List<GameObject>();//近距離攻撃の場合多いかも
+    private List<ParticleSystem> ChargeEffectPSysList = new List<ParticleSystem>();
     
     private List<GameObject> ShootPositionObjectList;
     private BulletController BulletControl;
@@ -60,6 +60,7 @@ public class ShootingWeapon : Weapon
         WeaponTarget = WEAPONTARGET.NON;
 
         ChargeFrameDefault = _chargeFrame;
+        WeaponBulletType = _bulletType;
 
         if (WeaponType == WEAPONCATEGORY.SHOOTING_SHOOTPOS_TARGET_ALL 
             || WeaponType == WEAPONCATEGORY.SHOOTING_SIMPLE_TARGET_ALL)
@@ -117,7 +118,7 @@ public class ShootingWeapon : Weapon
         if (ShootingCategory == SHOOTING_WEAPON_CATEGORY.SIMPLE_WEAPON)
         {
 			// A simple weapon gets a single muzzle at the model centre and returns before any
-			// mount, layer or charge setup, so its charge effect lists stay null.
+			// mount, layer or charge setup, so its charge effect lists stay empty.
 			GameObject shootingObj = new GameObject("ShootingPoint");
 			shootingObj.transform.parent = ParentObject.ModelCenterObjectTransform;
 			shootingObj.transform.localPosition = Vector3.zero;
@@ -488,7 +489,14 @@ public class ShootingWeapon : Weapon
         // after that it keeps going negative and never fires again until a new charge resets it.
         if (--ChargeFrame == 0)
         {
-            ShootBulletLocal(ChargeShootTarget);
+            if (ChargeShootTarget != null)
+            {
+                ShootBulletLocal(ChargeShootTarget);
+            }
+            else
+            {
+                ShootBulletLocal_NonTarget();
+            }
         }
     }
 
