@@ -77,13 +77,14 @@ public class ShopBuyRouletteWindowController : BaseShopWindowController
 			BuyRouletteViewController buyTelmerioViewController = productGameObject.GetComponent <BuyRouletteViewController>();
 			//アイコン画像を読込
 			Texture iconTexture = null;
+			bool iconLoaded = false;
 			SingletonMonoBehaviour <ResourceLoader>.Instance.LoadResource("Textures/Shop/shop_roulette_" + productData.product_id, (UnityEngine.Object bundleObj) =>
 			{
 				iconTexture = bundleObj as Texture;
+				iconLoaded = true;
 			}, true, false);
-			// Waits for each icon in turn. If a load never yields a Texture, this loop never ends
-			// and the processing view stays up.
-			while (iconTexture == null)
+			// Waits for each icon load to finish in turn; a load that yields no Texture leaves the icon empty.
+			while (!iconLoaded)
 			{
 				yield return null;
 			}
