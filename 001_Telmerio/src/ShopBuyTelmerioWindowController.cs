@@ -67,13 +67,15 @@ public class ShopBuyTelmerioWindowController : BaseShopWindowController
             GameObject productGameObject = NGUITools.AddChild(_scrollView.gameObject, Resources.Load<GameObject>("Prefabs/Shop/BuyTelmerioButtonView"));
             BuyTelmerioViewController buyTelmerioViewController = productGameObject.GetComponent<BuyTelmerioViewController>();
             Texture iconTexture = null;
+            bool iconLoaded = false;
             SingletonMonoBehaviour<ResourceLoader>.Instance.LoadResource("Textures/Common/ModelIcon/modelicon_" + product.product_id, delegate(Object bundleObj)
             {
                 iconTexture = bundleObj as Texture;
+                iconLoaded = true;
             });
-            // Waits each frame for the icon; if the loader never yields a Texture this loop never
-            // exits and later rows are never built.
-            while (iconTexture == null)
+            // Waits each frame until the loader has answered for the icon, whether or not it
+            // yielded a Texture.
+            while (!iconLoaded)
             {
                 yield return null;
             }
