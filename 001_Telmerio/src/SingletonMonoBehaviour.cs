@@ -13,6 +13,10 @@ public class SingletonMonoBehaviour<T> : BaseBehaviour where T : SingletonMonoBe
 		{
 			if (instance == null)
 			{
+				instance = FindObjectOfType<T>();
+			}
+			if (instance == null)
+			{
 				// Create GameObject
 				GameObject obj = new GameObject("_" + typeof(T).Name);
 				// The holder object survives scene loads, so the instance persists for the whole

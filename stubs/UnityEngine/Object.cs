@@ -57,6 +57,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])Engine.FindObjectsOfType(typeof(T)); }
+		public static T FindObjectOfType<T>() where T : Object { T[] found = FindObjectsOfType<T>(); return found.Length > 0 ? found[0] : null; }
 	}
 
 	public sealed class GameObject : Object
