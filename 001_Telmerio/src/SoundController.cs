@@ -267,11 +267,11 @@ public class SoundController
         {
             return;
         }
-        // This detaches the registered parent itself from its own parent, not only the sound root;
-        // the stored parent reference is kept, so SoundPlay still reads its position.
+        // Only the sound root is detached; the stored parent reference is cleared, so SoundPlay
+        // falls back to the origin.
         if (SoundObjectRootParent != null)
         {
-            SoundObjectRootParent.transform.parent = null;
+            SoundObjectRootParent = null;
         }
         SoundObjectRoot.transform.parent = null;
     }
@@ -486,14 +486,15 @@ public class SoundController
             // まずはじめに、同じサウンドがなっているかチェックする
             foreach (SoundObject currentSource in SourceList_SE)
             {
-                // A source whose last clip matches but has finished is replayed as is, keeping its
-                // old volume, loop and position rather than the values passed now.
+                // A source whose last clip matches but has finished is replayed with the volume,
+                // loop and position passed now.
                 if (ResourcePath[(int)_sound].IndexOf(currentSource.PlayingSoundName) == -1)
                 {
                     continue;
                 }
                 if (currentSource.isSoundPlaying == false)
                 {
+                    currentSource.SetClip(source, _type == SOUND_TYPE.TYPE_SE ? false : true, _volume, _position);
                     currentSource.PlaySound();
                     return currentSource;
                 }
