@@ -121,6 +121,7 @@ public class SoundObject : MonoBehaviour
         }
 
         // フェードの種類構造体にぶち込む
+        bool wasFadingOut = FadeType == SoundController.FADE_TYPE.OUT;
         FadeType = _type;
         DefaultCountFade = _fadeCount;
 
@@ -128,7 +129,7 @@ public class SoundObject : MonoBehaviour
         FadeSoundVolume = _fadeVolume;
 
         // 再生中なら現ボリュームを利用する
-        if (this.isSoundPlaying)
+        if (this.isSoundPlaying && !(_type == SoundController.FADE_TYPE.IN && wasFadingOut))
         {
             FadeSoundVolume = this.Volume;
         }
