@@ -72,11 +72,11 @@ public class SpecialWeapon_3WayShoot_Multi : SpecialWeaponBase_TargetMulti
 		{
 			return;
 		}
-		// The target vector is rotated +30° about the world Y axis. Unlike the line shots, all
+		// The target is rotated +30° about the Y axis through the craft. Unlike the line shots, all
 		// three bullets start from the same model-centre point.
 		if (_bs is Bullet_Special)
 		{
-			(_bs as Bullet_Special).setTarget(Quaternion.Euler(new Vector3(0, 30, 0)) * _targetPos);//現在ターゲットを設定
+			(_bs as Bullet_Special).setTarget(Quaternion.Euler(new Vector3(0, 30, 0)) * (_targetPos - ParentObject.CharacterTransform.position) + ParentObject.CharacterTransform.position);//現在ターゲットを設定
 		}
 		
 		_bs.SettingPenetration(true);//貫通設定
@@ -94,7 +94,7 @@ public class SpecialWeapon_3WayShoot_Multi : SpecialWeaponBase_TargetMulti
 		// This is the mirror of the right shot, at -30°.
 		if (_bs is Bullet_Special)
 		{
-			(_bs as Bullet_Special).setTarget(Quaternion.Euler(new Vector3(0, -30, 0)) * _targetPos);//現在ターゲットを設定
+			(_bs as Bullet_Special).setTarget(Quaternion.Euler(new Vector3(0, -30, 0)) * (_targetPos - ParentObject.CharacterTransform.position) + ParentObject.CharacterTransform.position);//現在ターゲットを設定
 		}
 		
 		_bs.SettingPenetration(true);//貫通設定
