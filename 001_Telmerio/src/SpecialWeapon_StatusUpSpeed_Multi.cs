@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 #region スピードアップ
 /// <summary>
@@ -18,7 +19,7 @@ public class SpecialWeapon_StatusUpSpeed_Multi : SpecialWeaponBase_TargetMulti
 	/// </summary>
 	/// <param name="_c">パーティクルがついてくるキャラ</param>
 	/// <param name="_vo">自機情報</param>
-	public SpecialWeapon_StatusUpSpeed_Multi(Charactor _c, PlayerVo _vo) : this(_c,_vo.max_sp, int.Parse( _vo.SpecialWeaponData.Value1 ),float.Parse( _vo.SpecialWeaponData.Value2 ),  false )
+	public SpecialWeapon_StatusUpSpeed_Multi(Charactor _c, PlayerVo _vo) : this(_c,_vo.max_sp, int.Parse( _vo.SpecialWeaponData.Value1 ),float.Parse( _vo.SpecialWeaponData.Value2, CultureInfo.InvariantCulture ),  false )
 	{
 	}
 
