@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 #region 射撃開始時間変更
 /// <summary>
@@ -19,7 +20,7 @@ public class SpecialWeapon_WeaponIntervalChange_Multi : SpecialWeaponBase_Target
 	/// </summary>
 	/// <param name="_c">パーティクルがついてくるキャラ</param>
 	/// <param name="_vo">自機情報</param>
-	public SpecialWeapon_WeaponIntervalChange_Multi(Charactor _c, PlayerVo _vo) : this(_c,_vo.max_sp, int.Parse( _vo.SpecialWeaponData.Value1 ), float.Parse( _vo.SpecialWeaponData.Value2 ))
+	public SpecialWeapon_WeaponIntervalChange_Multi(Charactor _c, PlayerVo _vo) : this(_c,_vo.max_sp, int.Parse( _vo.SpecialWeaponData.Value1 ), float.Parse( _vo.SpecialWeaponData.Value2, CultureInfo.InvariantCulture ))
 	{
 	}
 
