@@ -34,11 +34,11 @@ public class SpritePlateController : MonoBehaviour
 	/// </summary>
 	static public void RemoveAllSpriteResource()
 	{
-		foreach (string _resourcePath in LoadedSprites.Keys)
+		foreach (string _resourcePath in new List<string>(LoadedSprites.Keys))
 		{
 			LoadedSprites[_resourcePath] = null;
 		}
-		foreach (string _resourcePath in LoadedSeparatorSprites.Keys)
+		foreach (string _resourcePath in new List<string>(LoadedSeparatorSprites.Keys))
 		{
 			LoadedSeparatorSprites[_resourcePath] = null;
 		}
@@ -254,6 +254,11 @@ public class SpritePlateController : MonoBehaviour
 				PlateSpriteList[count].gameObject.SetActive(false);
 			}
 		}
+		//使用するSeparatorのみ表示する
+		for (int count = 0; count < PlateSeparatorList.Count; count++)
+		{
+			PlateSeparatorList[count].gameObject.SetActive(count * SeparatorInsertRepeatNum + SeparatorInsertRepeatNum < set.Length);
+		}
 		//Anchorの算出
 		switch (PlateAnchor)
 		{
@@ -316,9 +321,9 @@ public class SpritePlateController : MonoBehaviour
 			_plate.gameObject.transform.localPosition = newPositions[set.Length - 1 - count];
 
 			//一つ前のSpriteをプレート表示したあとにエレメントを表示する(※描画はlocalpositionを見て最後に動かした方が前面に描画されるため)
-			if (count != 0 && SeparatorInsertRepeatNum != 0 && count % SeparatorInsertRepeatNum == 0 && ((count / SeparatorInsertRepeatNum) > PlateSeparatorList.Count))
+			if (count != 0 && SeparatorInsertRepeatNum != 0 && count % SeparatorInsertRepeatNum == 0)
 			{
-				SpritePlate _plateSeparate = PlateSeparatorList.Count > count / SeparatorInsertRepeatNum ? PlateSeparatorList[count / SeparatorInsertRepeatNum] : null;
+				SpritePlate _plateSeparate = PlateSeparatorList.Count >= count / SeparatorInsertRepeatNum ? PlateSeparatorList[count / SeparatorInsertRepeatNum - 1] : null;
 
 				if (_plateSeparate == null)
 				{
