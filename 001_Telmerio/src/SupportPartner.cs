@@ -236,13 +236,13 @@ public class SupportPartner : Charactor
         if( _em < FieldData.inCircleRadius )
         {
             ResetMoveState();
-            CharacterTransform.position = Quaternion.Euler( 0 , SideMoveRotate - 180.0f , 0 ) * new Vector3( AxisTargetCharacter.CharacterTransform.position.x , CharacterTransform.position.y , Mathf.CeilToInt( FieldData.inCircleRadius ) );
+            CharacterTransform.position = _mekawari + Quaternion.Euler( 0 , SideMoveRotate - 180.0f , 0 ) * new Vector3( 0.0f , CharacterTransform.position.y , Mathf.CeilToInt( FieldData.inCircleRadius ) );
             ResetForcedRemoval();
         }
         if( _em > FieldData.outCircleRadius )
         {
             ResetMoveState();
-            CharacterTransform.position = Quaternion.Euler( 0 , SideMoveRotate - 180.0f , 0 ) * new Vector3( AxisTargetCharacter.CharacterTransform.position.x , CharacterTransform.position.y , Mathf.FloorToInt( FieldData.outCircleRadius ) );
+            CharacterTransform.position = _mekawari + Quaternion.Euler( 0 , SideMoveRotate - 180.0f , 0 ) * new Vector3( 0.0f , CharacterTransform.position.y , Mathf.FloorToInt( FieldData.outCircleRadius ) );
             ResetForcedRemoval();
         }
 
