@@ -220,6 +220,7 @@ namespace Telmerio.HttpConnection
         {
             StandbyRunningRequest.Clear();
             ErrorRequest.Clear();
+            ErrorCodes.Clear();
 
             // Running requests are cancelled before the list is cleared; standby ones are only
             // dropped.
