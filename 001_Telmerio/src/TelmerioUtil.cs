@@ -869,7 +869,11 @@ public class TelmerioUtil : SingletonMonoBehaviour<TelmerioUtil>
 			}
 		});
 		//アラートがあるか
-		if(SingletonMonoBehaviour<AlertManager>.Instance.MissionStartTorraviaCheckIfFailedDisplayTorraviaAlertPopup()) failedCallback();
+		if(SingletonMonoBehaviour<AlertManager>.Instance.MissionStartTorraviaCheckIfFailedDisplayTorraviaAlertPopup())
+		{
+			failedCallback();
+			return;
+		}
 
 		Connection_execMission.AddFinishCallBack((string s, ConnectionSupport cs) => {
 			if (s.Equals(ConnectionSupport.Failure))
