@@ -399,7 +399,7 @@ public class TutorialTools : SingletonMonoBehaviour<TutorialTools> {
 
 				// Needs needsShowTutorialTexture to be true, which the block above sets when the
 				// sequence begins.
-				if(isTutorialSequenceON(TUTORIAL_KEY_TRANSACTION_SEQUENDCE_EVOLUTION) && needsShowTutorialTexture
+				if(isTutorialSequenceON(TUTORIAL_KEY_TRANSACTION_SEQUENDCE_EVOLUTION) && needsShowTutorialTexture && !isLock
 				){
 					needsShowTutorialTexture = false;
 					showTutorialTexture(TUTORIAL_KEY_EVOLUTION,()=>{
