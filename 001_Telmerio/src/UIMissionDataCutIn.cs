@@ -10,9 +10,9 @@ public class UIMissionDataCutIn : MonoBehaviour {
 		
 		UIMissionDataCutIn _instance = ((GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Mission/UI/UIMissionDataCutIn"))).GetComponent<UIMissionDataCutIn>();
 
-		// Every text mesh is cleared, so the _missionText argument never appears on the banner.
+		// Every text mesh is set to the _missionText argument, so it appears on the banner.
 		foreach( var _Mesh in _instance.MissionDataMeshs ) {
-			_Mesh.text = string.Empty;
+			_Mesh.text = _missionText;
 		}
 
 		_instance.Anim.SetTrigger("AnimationTrigger");
