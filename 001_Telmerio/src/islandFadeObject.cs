@@ -47,6 +47,9 @@ public class IslandFadeObject {
 				//マテリアル用
 				_obj = IObj.createSpriteObject ("black_filter",_parent,"skybox/foundImage",new Vector3(0,0,-9),new Vector3(1,1,1),Quaternion.Euler(0,0,0));
 			}
+			if (_obj == null) {
+				return;
+			}
 			SpriteRenderer sp = _obj.transform.GetComponent<SpriteRenderer> ();
 			if (sp) {
 				//シェーダーを反映できるように、マテリアル取得
