@@ -29,6 +29,10 @@ namespace GCSDKUnity
         private static UserStatusCallback m_UserConnected;
         private static UserStatusCallback m_UserDisconnected;
 
+        private static readonly MessageReceivedCallback m_NativeMessageReceived = OnMessageRecieved;
+        private static readonly UserStatusCallback m_NativeUserConnected = OnUserConnected;
+        private static readonly UserStatusCallback m_NativeUserDisconnected = OnUserDisconnected;
+
         /// <summary>
         /// Keeps the game's handlers; call before the first Initialize so they are subscribed.
         /// </summary>
@@ -57,10 +61,10 @@ namespace GCSDKUnity
 
                 if (m_ClikAttached)
                 {
-                    // Method groups become new delegate instances passed to native code; nothing
-                    // here keeps them alive after this call.
-                    clik_subscribe_for_message(OnMessageRecieved);
-                    clik_subscribe_for_userstatus(OnUserConnected, OnUserDisconnected);
+                    // Delegates passed to native code are held in static fields so they stay
+                    // alive for the lifetime of the process.
+                    clik_subscribe_for_message(m_NativeMessageReceived);
+                    clik_subscribe_for_userstatus(m_NativeUserConnected, m_NativeUserDisconnected);
                 }
             }
         }
