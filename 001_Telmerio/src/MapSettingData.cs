@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Field settings read from "Key:v1,v2,..." lines. A key that is absent keeps the default set on
@@ -106,7 +107,7 @@ public class MapSettingData
                 Mission_AmbientColor = getColor( rawKeyValue[key].Split( ',' ) );
             }
 		    if ( key == "Mission_FieldLightIntensity" ) {
-		    	Mission_FieldLightIntensity = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ] ) * 1.00f;
+		    	Mission_FieldLightIntensity = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ], CultureInfo.InvariantCulture ) * 1.00f;
             }
 		    if ( key == "Mission_FieldFogUse" ) {
                 Mission_FieldFogUse = getBool( rawKeyValue[key].Split( ',' ) );
@@ -126,8 +127,8 @@ public class MapSettingData
 				}
 		    }
 		    if ( key == "Mission_FieldFogRange" ) {
-                Mission_FieldFogRange[0] = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ] ) * 1.000f;
-                Mission_FieldFogRange[1] = float.Parse( rawKeyValue[key].Split( ',' )[ 1 ] ) * 1.000f;
+                Mission_FieldFogRange[0] = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ], CultureInfo.InvariantCulture ) * 1.000f;
+                Mission_FieldFogRange[1] = float.Parse( rawKeyValue[key].Split( ',' )[ 1 ], CultureInfo.InvariantCulture ) * 1.000f;
             }
 
 		    if ( key == "Boss_FieldLightColor" ) {
@@ -140,7 +141,7 @@ public class MapSettingData
                 Boss_AmbientColor = getColor( rawKeyValue[key].Split( ',' ) );
             }
 		    if ( key == "Boss_FieldLightIntensity" ) {
-		    	Boss_FieldLightIntensity = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ] ) * 1.00f;
+		    	Boss_FieldLightIntensity = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ], CultureInfo.InvariantCulture ) * 1.00f;
             }
 		    if ( key == "Boss_FieldFogUse" ) {
                 Boss_FieldFogUse = getBool( rawKeyValue[key].Split( ',' ) );
@@ -159,8 +160,8 @@ public class MapSettingData
 				}
 		    }
 		    if ( key == "Boss_FieldFogRange" ) {
-                Boss_FieldFogRange[0] = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ] ) * 1.000f;
-                Boss_FieldFogRange[1] = float.Parse( rawKeyValue[key].Split( ',' )[ 1 ] ) * 1.000f;
+                Boss_FieldFogRange[0] = float.Parse( rawKeyValue[key].Split( ',' )[ 0 ], CultureInfo.InvariantCulture ) * 1.000f;
+                Boss_FieldFogRange[1] = float.Parse( rawKeyValue[key].Split( ',' )[ 1 ], CultureInfo.InvariantCulture ) * 1.000f;
             }
 	    }
     }
@@ -171,7 +172,7 @@ public class MapSettingData
 
     private Vector3 getVector3( string[] _splitString )
 	{
-		return new Vector3( float.Parse( _splitString[ 0 ] ), float.Parse( _splitString[ 1 ] ), float.Parse( _splitString[ 2 ] ) );
+		return new Vector3( float.Parse( _splitString[ 0 ], CultureInfo.InvariantCulture ), float.Parse( _splitString[ 1 ], CultureInfo.InvariantCulture ), float.Parse( _splitString[ 2 ], CultureInfo.InvariantCulture ) );
 	}
 
 	private Color getColor( string[] _splitData )
