@@ -376,7 +376,7 @@ public class BossScenePlayerCharactor : PlayerCharacterBase
 			// Snaps the player back onto the inner ring at the angle tracked by SideMoveRotate.
 			// The ceiling rounds the radius up so the next frame's distance is not below the limit
 			// again.
-			CharacterTransform.position = Quaternion.Euler(0, SideMoveRotate, 0 ) * new Vector3(AxisTargetCharacter.CharacterTransform.position.x, CharacterTransform.position.y, Mathf.CeilToInt(BossMapData.inCircleRadius));
+			CharacterTransform.position = _targetPosition + Quaternion.Euler(0, SideMoveRotate, 0 ) * new Vector3(0, CharacterTransform.position.y, Mathf.CeilToInt(BossMapData.inCircleRadius));
 			ResetForcedRemoval();
 		}
 
@@ -385,7 +385,7 @@ public class BossScenePlayerCharactor : PlayerCharacterBase
 			ResetMoveState();
 			// Uses the floor for the outer ring for the same reason, so the snapped position lies
 			// inside the limit rather than on or past it.
-			CharacterTransform.position = Quaternion.Euler(0, SideMoveRotate, 0 ) * new Vector3(AxisTargetCharacter.CharacterTransform.position.x, CharacterTransform.position.y, Mathf.FloorToInt(BossMapData.outCircleRadius));
+			CharacterTransform.position = _targetPosition + Quaternion.Euler(0, SideMoveRotate, 0 ) * new Vector3(0, CharacterTransform.position.y, Mathf.FloorToInt(BossMapData.outCircleRadius));
 			ResetForcedRemoval();
 		}
 		//▲▲▲移動制限処理
