@@ -71,18 +71,18 @@ public class ExecuteMechabonica : MenuBehaviour {
   private bool isOpenInpurSerialPop;
 
   public void OnExit() {
-    if ((UnityEngine.Object) this.webViewRoot != (UnityEngine.Object) null) {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewObject);
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewRoot);
+    if (this.webViewRoot != null) {
+      UnityEngine.Object.Destroy(this.webViewObject);
+      UnityEngine.Object.Destroy(this.webViewRoot);
     }
   }
 
   private void OnDestroy()
   {
-    if ((UnityEngine.Object) this.webViewRoot != (UnityEngine.Object) null)
+    if (this.webViewRoot != null)
     {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewObject);
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewRoot);
+      UnityEngine.Object.Destroy(this.webViewObject);
+      UnityEngine.Object.Destroy(this.webViewRoot);
     }
   }
 
@@ -108,17 +108,17 @@ public class ExecuteMechabonica : MenuBehaviour {
     this._mechabonicaVo = new MechabonicaVo();
     // The badges and the serial button depend on the server reply. The first page opens only after
     // the read-mark request completes.
-    this._mechabonicaVo.ExistsNewInformationExecute((System.Action) (() =>
+    this._mechabonicaVo.ExistsNewInformationExecute(() =>
     {
       this._newinfoSprite.gameObject.SetActive(this._mechabonicaVo.info.newinfo >= 1);
       this._neweventSprite.gameObject.SetActive(this._mechabonicaVo.info.newevent >= 1);
       this._serialButton.gameObject.SetActive(this._mechabonicaVo.info.serial == 1);
-      this._mechabonicaVo.AlreadyReadInformationExecute((System.Action) (() =>
+      this._mechabonicaVo.AlreadyReadInformationExecute(() =>
       {
         this.StartSceneInAnimation();
         this.ChangePage(ExecuteMechabonica.MechabonicaType.INFO);
-      }), UserSaveData.GetSessionId());
-    }), UserSaveData.GetSessionId());
+      }, UserSaveData.GetSessionId());
+    }, UserSaveData.GetSessionId());
   }
 
   private void ChangePage(
@@ -152,37 +152,37 @@ public class ExecuteMechabonica : MenuBehaviour {
       return;
     string js = string.Empty;
     if (this._selectType == ExecuteMechabonica.MechabonicaType.SERIAL) {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewRoot);
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewObject);
+      UnityEngine.Object.Destroy(this.webViewRoot);
+      UnityEngine.Object.Destroy(this.webViewObject);
       float PositionY = 0.0f;
       this.SerialViewRoot.SetActive(true);
-      this.Serial.GetCampainDatas((System.Action) (() =>
+      this.Serial.GetCampainDatas(() =>
       {
         for (int index = 0; index < this.SerialSelectPlates.Count; ++index)
-          UnityEngine.Object.Destroy((UnityEngine.Object) this.SerialSelectPlates[index]);
+          UnityEngine.Object.Destroy(this.SerialSelectPlates[index]);
         this.SerialSelectPlates.Clear();
-        foreach (Campain Data in (System.Collections.Generic.IEnumerable<Campain>) this.Serial.campains)
+        foreach (Campain Data in this.Serial.campains)
         {
-          SingleSerialContent singleSerialContent = SingleSerialContent.Create(this.SerialContentView.gameObject, Data, (System.Action<Campain>) (Data01 =>
+          SingleSerialContent singleSerialContent = SingleSerialContent.Create(this.SerialContentView.gameObject, Data, Data01 =>
           {
             // The flag stops a second input popup from opening until the current one is closed or
             // answered.
             if (this.isOpenInpurSerialPop)
               return;
             this.isOpenInpurSerialPop = true;
-            SingletonMonoBehaviour<AlertManager>.Instance.DisplaySieralCodeInput(Data01, (System.Action) (() =>
+            SingletonMonoBehaviour<AlertManager>.Instance.DisplaySieralCodeInput(Data01, () =>
             {
               CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] ClosePopCallBack");
               this.isOpenInpurSerialPop = false;
-            }), (System.Action<Campain, string>) ((campainData, serialCode) =>
+            }, (campainData, serialCode) =>
             {
               CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] SubmitCallBack  InputSerialCode:" + this.Serial);
-              this.Serial.InputSerialData(campainData, serialCode, (System.Action<int>) (errorCode =>
+              this.Serial.InputSerialData(campainData, serialCode, errorCode =>
               {
                 CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] SerialInputCheckFinish");
                 // Every result popup clears the flag from either of its buttons, so input is
                 // allowed again.
-                System.Action buttonCB = (System.Action) (() => this.isOpenInpurSerialPop = false);
+                System.Action buttonCB = () => this.isOpenInpurSerialPop = false;
                 switch (errorCode)
                 {
                   case 0:
@@ -201,58 +201,58 @@ public class ExecuteMechabonica : MenuBehaviour {
                     SingletonMonoBehaviour<AlertManager>.Instance.DisplayNormalPopup(Localization.Get("INPUT_SEREALCODE_ERROR_4"), buttonCB, buttonCB, "NormalPopupView_B", PopupViewController.ButtonType.OK, true);
                     break;
                 }
-              }));
-            }));
-          }));
+              });
+            });
+          });
           UIDragScrollView dragScrollView = singleSerialContent.gameObject.AddComponent<UIDragScrollView>();
           dragScrollView.scrollView = this.SerialContentView;
           singleSerialContent.gameObject.transform.localPosition = new Vector3(0.0f, PositionY, 0.0f);
           // Plates are stacked downward with a 10 unit gap below each one.
-          PositionY -= (float) singleSerialContent.GetComponent<UIWidget>().height + 10f;
-          ((UnityEngine.Object) singleSerialContent.gameObject).name = "SingleSerialContent_" + Data.campainId;
+          PositionY -= singleSerialContent.GetComponent<UIWidget>().height + 10f;
+          singleSerialContent.gameObject.name = "SingleSerialContent_" + Data.campainId;
           this.SerialSelectPlates.Add(singleSerialContent.gameObject);
         }
         this.SerialContentView.ResetPosition();
         CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] GetSerialDataFinish!");
-      }));
+      });
     } else {
       this.SerialViewRoot.SetActive(false);
       for (int index = 0; index < this.SerialSelectPlates.Count; ++index)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.SerialSelectPlates[index]);
+        UnityEngine.Object.Destroy(this.SerialSelectPlates[index]);
       this.SerialSelectPlates.Clear();
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewRoot);
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewObject);
+      UnityEngine.Object.Destroy(this.webViewRoot);
+      UnityEngine.Object.Destroy(this.webViewObject);
       // A new web view is made for every page, and the old one is destroyed first, so only one
       // native view exists at a time.
       this.webViewRoot = new GameObject();
       this.webViewObject = this.webViewRoot.AddComponent<WebViewObject>();
-      this.webViewObject.Init((System.Action<string>) (msg =>
+      this.webViewObject.Init(msg =>
       {
         // The page script reports "clicked". The view is then made visible again.
         if (!(msg == "clicked"))
           return;
         this.webViewObject.SetVisibility(true);
-      }));
+      });
       this.webViewObject.LoadURL(url);
       float width = 1280f;
       float height = 720f;
       // This value is never used below.
-      float num1 = (float) Screen.height / height;
+      float num1 = Screen.height / height;
       float num2 = 0.027f;
       float num3 = 0.3f;
       float num4 = 0.18f;
       float num5 = 0.05f;
-      float num10 = (float) Screen.width * num2;
-      float num11 = (float) Screen.width * num3;
-      float num12 = (float) Screen.width / width;
+      float num10 = Screen.width * num2;
+      float num11 = Screen.width * num3;
+      float num12 = Screen.width / width;
       // Margins assume a 1280x720 layout scaled to the screen width and centred vertically. For
       // example, on a 1920x1080 screen the scale is 1.5, the height is 1080 and the offset is 0.
       // That gives left 51, right 576, top 194 and bottom 54.
       float num13 = height * num12;
-      float num14 = ((float) Screen.height - num13) / 2f;
+      float num14 = (Screen.height - num13) / 2f;
       float num15 = num13 * num4 + num14;
       float num16 = num13 * num5 + num14;
-      CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] Calc Webview Margin >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>\nScreenSize W:" + (object) Screen.width + " H:" + (object) Screen.height + "\nCaledMargin Left   :" + (object) Mathf.FloorToInt(num10) + "\nCaledMargin Right  :" + (object) Mathf.FloorToInt(num11) + "\nCaledMargin Top    :" + (object) Mathf.FloorToInt(num15) + "\nCaledMargin Bottom :" + (object) Mathf.FloorToInt(num16) + "\n");
+      CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] Calc Webview Margin >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>\nScreenSize W:" + Screen.width + " H:" + Screen.height + "\nCaledMargin Left   :" + Mathf.FloorToInt(num10) + "\nCaledMargin Right  :" + Mathf.FloorToInt(num11) + "\nCaledMargin Top    :" + Mathf.FloorToInt(num15) + "\nCaledMargin Bottom :" + Mathf.FloorToInt(num16) + "\n");
       this.webViewObject.SetMargins(Mathf.FloorToInt(num10), Mathf.FloorToInt(num15), Mathf.FloorToInt(num11), Mathf.FloorToInt(num16));
       this.webViewObject.SetVisibility(true);
       if (!string.IsNullOrEmpty(js))
@@ -267,7 +267,7 @@ public class ExecuteMechabonica : MenuBehaviour {
   {
     this.PlayOKSE();
     this.ChangeButtonSprite(this._infoButton);
-    this._mechabonicaVo.AlreadyReadInformationExecute((System.Action) (() => this._newinfoSprite.gameObject.SetActive(false)), UserSaveData.GetSessionId());
+    this._mechabonicaVo.AlreadyReadInformationExecute(() => this._newinfoSprite.gameObject.SetActive(false), UserSaveData.GetSessionId());
     this.ChangePage(ExecuteMechabonica.MechabonicaType.INFO);
   }
 
@@ -275,7 +275,7 @@ public class ExecuteMechabonica : MenuBehaviour {
   {
     this.PlayOKSE();
     this.ChangeButtonSprite(this._eventButton);
-    this._mechabonicaVo.AlreadyReadEventInformationExecute((System.Action) (() => this._neweventSprite.gameObject.SetActive(false)), UserSaveData.GetSessionId());
+    this._mechabonicaVo.AlreadyReadEventInformationExecute(() => this._neweventSprite.gameObject.SetActive(false), UserSaveData.GetSessionId());
     this.ChangePage(ExecuteMechabonica.MechabonicaType.EVENT);
   }
 
@@ -292,8 +292,8 @@ public class ExecuteMechabonica : MenuBehaviour {
     this.ChangeButtonSprite(this._inquiryButton);
     // The native web view is removed so it does not cover the popup. Both popup buttons then
     // rebuild the previous page and restore its highlight.
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.webViewObject);
-    System.Action ButtonActiveChange = (System.Action) (() =>
+    UnityEngine.Object.Destroy(this.webViewObject);
+    System.Action ButtonActiveChange = () =>
     {
       switch (this._selectType)
       {
@@ -325,18 +325,18 @@ public class ExecuteMechabonica : MenuBehaviour {
           this.ChangeButtonSprite(this._termsOfUseButton);
           break;
       }
-    });
-    SingletonMonoBehaviour<AlertManager>.Instance.DisplayNormalPopup(Localization.Get("MECHABOINCA_POP_INQUIRY"), (System.Action) (() =>
+    };
+    SingletonMonoBehaviour<AlertManager>.Instance.DisplayNormalPopup(Localization.Get("MECHABOINCA_POP_INQUIRY"), () =>
     {
       // The user id is encoded to UTF-8 bytes, then Base64, and placed into the form URL's {0}.
-      Application.OpenURL(string.Format(ExecuteMechabonica.MechabonicaJumpPage[4], (object) Convert.ToBase64String(System.Text.Encoding.GetEncoding("UTF-8").GetBytes(SingletonMonoBehaviour<UserDatas>.Instance.userId))));
+      Application.OpenURL(string.Format(ExecuteMechabonica.MechabonicaJumpPage[4], Convert.ToBase64String(System.Text.Encoding.GetEncoding("UTF-8").GetBytes(SingletonMonoBehaviour<UserDatas>.Instance.userId))));
       this.ChangePage(this._selectType);
       ButtonActiveChange();
-    }), (System.Action) (() =>
+    }, () =>
     {
       this.ChangePage(this._selectType);
       ButtonActiveChange();
-    }), "NormalPopupView_A", PopupViewController.ButtonType.OK, true);
+    }, "NormalPopupView_A", PopupViewController.ButtonType.OK, true);
   }
 
   public void PushButton_TERMS_OF_USE()
