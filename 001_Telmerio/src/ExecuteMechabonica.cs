@@ -237,23 +237,23 @@ public class ExecuteMechabonica : MenuBehaviour {
       float width = 1280f;
       float height = 720f;
       // This value is never used below.
-      float num1 = Screen.height / height;
-      float num2 = 0.027f;
-      float num3 = 0.3f;
-      float num4 = 0.18f;
-      float num5 = 0.05f;
-      float num10 = Screen.width * num2;
-      float num11 = Screen.width * num3;
-      float num12 = Screen.width / width;
+      float screenHeightRate = Screen.height / height;
+      float leftMarginRate = 0.027f;
+      float rightMarginRate = 0.3f;
+      float topMarginRate = 0.18f;
+      float bottomMarginRate = 0.05f;
+      float leftMargin = Screen.width * leftMarginRate;
+      float rightMargin = Screen.width * rightMarginRate;
+      float scale = Screen.width / width;
       // Margins assume a 1280x720 layout scaled to the screen width and centred vertically. For
       // example, on a 1920x1080 screen the scale is 1.5, the height is 1080 and the offset is 0.
       // That gives left 51, right 576, top 194 and bottom 54.
-      float num13 = height * num12;
-      float num14 = (Screen.height - num13) / 2f;
-      float num15 = num13 * num4 + num14;
-      float num16 = num13 * num5 + num14;
-      CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] Calc Webview Margin >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>\nScreenSize W:" + Screen.width + " H:" + Screen.height + "\nCaledMargin Left   :" + Mathf.FloorToInt(num10) + "\nCaledMargin Right  :" + Mathf.FloorToInt(num11) + "\nCaledMargin Top    :" + Mathf.FloorToInt(num15) + "\nCaledMargin Bottom :" + Mathf.FloorToInt(num16) + "\n");
-      this.webViewObject.SetMargins(Mathf.FloorToInt(num10), Mathf.FloorToInt(num15), Mathf.FloorToInt(num11), Mathf.FloorToInt(num16));
+      float scaledHeight = height * scale;
+      float verticalOffset = (Screen.height - scaledHeight) / 2f;
+      float topMargin = scaledHeight * topMarginRate + verticalOffset;
+      float bottomMargin = scaledHeight * bottomMarginRate + verticalOffset;
+      CmnSystem.DebugLog(0, "[ ExecuteMechabonica ] Calc Webview Margin >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>\nScreenSize W:" + Screen.width + " H:" + Screen.height + "\nCaledMargin Left   :" + Mathf.FloorToInt(leftMargin) + "\nCaledMargin Right  :" + Mathf.FloorToInt(rightMargin) + "\nCaledMargin Top    :" + Mathf.FloorToInt(topMargin) + "\nCaledMargin Bottom :" + Mathf.FloorToInt(bottomMargin) + "\n");
+      this.webViewObject.SetMargins(Mathf.FloorToInt(leftMargin), Mathf.FloorToInt(topMargin), Mathf.FloorToInt(rightMargin), Mathf.FloorToInt(bottomMargin));
       this.webViewObject.SetVisibility(true);
       if (!string.IsNullOrEmpty(js))
         this.webViewObject.EvaluateJS(js);
