@@ -285,36 +285,36 @@ public class ExecuteHunting : BaseBehaviour
         // Search is allowed only when no revenge log id is reserved.
         this._enableSearch = (SingletonMonoBehaviour<TelmerioUtil>.Instance._reserveHuntingRevengeLogId == 0L);
         this.WinningPercentage.text = string.Format("{0} ({1} %)", SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.def_win_count, SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.def_win_rate);
-        foreach (GetMaterialItem current in this.RewardItems)
+        foreach (GetMaterialItem rewardItem in this.RewardItems)
         {
-            UnityEngine.Object.Destroy(current.gameObject);
+            UnityEngine.Object.Destroy(rewardItem.gameObject);
         }
         this.RewardItems.Clear();
-        GameObject gameObject = GameObject.Find("GetMaterialTitle");
+        GameObject rewardTitle = GameObject.Find("GetMaterialTitle");
         // Reward rows start 30 units below the reward title and step down 30 each. With one reward
-        // the row sits at title.y - 30, and num then becomes title.y - 30 - 30 - 10 = title.y -
+        // the row sits at title.y - 30, and layoutY then becomes title.y - 30 - 30 - 10 = title.y -
         // 70.
-        float num = gameObject.transform.localPosition.y - 30f;
-        GameObject gameObject2 = this._HuntingPanel.transform.FindChild("RewordGroup").FindChild("ScrollView").gameObject;
-        GameObject original = Resources.Load<GameObject>("Prefabs/Hunting/GetMaterialItem");
-        List<ExecuteHunting.ItemData> list = new List<ExecuteHunting.ItemData>();
-        list.Add(new ExecuteHunting.ItemData((int)SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.id, SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.item_name, SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.num));
-        float num2 = -30f;
-        foreach (ExecuteHunting.ItemData current2 in list)
+        float layoutY = rewardTitle.transform.localPosition.y - 30f;
+        GameObject scrollView = this._HuntingPanel.transform.FindChild("RewordGroup").FindChild("ScrollView").gameObject;
+        GameObject rewardPrefab = Resources.Load<GameObject>("Prefabs/Hunting/GetMaterialItem");
+        List<ExecuteHunting.ItemData> rewards = new List<ExecuteHunting.ItemData>();
+        rewards.Add(new ExecuteHunting.ItemData((int)SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.id, SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.item_name, SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.reward_data.num));
+        float rowStep = -30f;
+        foreach (ExecuteHunting.ItemData reward in rewards)
         {
-            GetMaterialItem component = (UnityEngine.Object.Instantiate(original) as GameObject).GetComponent<GetMaterialItem>();
-            component.setData(current2.ID, current2.Name, current2.Num);
-            component.transform.parent = gameObject2.transform;
-            component.transform.localPosition = new Vector3(0f, num + num2 * (float)this.RewardItems.Count, 0f);
-            component.transform.localScale = Vector3.one;
-            this.RewardItems.Add(component);
+            GetMaterialItem rewardRow = (UnityEngine.Object.Instantiate(rewardPrefab) as GameObject).GetComponent<GetMaterialItem>();
+            rewardRow.setData(reward.ID, reward.Name, reward.Num);
+            rewardRow.transform.parent = scrollView.transform;
+            rewardRow.transform.localPosition = new Vector3(0f, layoutY + rowStep * this.RewardItems.Count, 0f);
+            rewardRow.transform.localScale = Vector3.one;
+            this.RewardItems.Add(rewardRow);
         }
         // Moves the layout cursor past every reward row plus a 10-unit gap before the shield
         // section.
-        num += (float)(-30 * this.RewardItems.Count) - 10f;
-        GameObject gameObject3 = GameObject.Find("ShieldInfoTitle");
-        gameObject3.transform.localPosition = new Vector3(-125f, num, 0f);
-        bool flag = false;
+        layoutY += -30 * this.RewardItems.Count - 10f;
+        GameObject shieldTitle = GameObject.Find("ShieldInfoTitle");
+        shieldTitle.transform.localPosition = new Vector3(-125f, layoutY, 0f);
+        bool hasSkill = false;
         this.SkillName.text = Localization.Get("NOTHING");
         this.SkillIcon01.spriteName = string.Empty;
         this.SkillIcon02.spriteName = string.Empty;
@@ -336,36 +336,36 @@ public class ExecuteHunting : BaseBehaviour
                     this.SkillIcon02.spriteName = string.Format("skill_icon_{0:00}", SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.combi_data[i].icon_type_id);
                 }
             }
-            flag = true;
+            hasSkill = true;
         }
         // Drops 70 units, plus 65 more when a skill block is shown. This overrides the title
         // position set a few lines earlier.
-        num += -70f + (flag ? -65f : 0f);
-        GameObject gameObject4 = GameObject.Find("ShieldInfoTitle");
-        gameObject4.transform.localPosition = new Vector3(-125f, num, 0f);
+        layoutY += -70f + (hasSkill ? -65f : 0f);
+        GameObject shieldTitleBelowSkill = GameObject.Find("ShieldInfoTitle");
+        shieldTitleBelowSkill.transform.localPosition = new Vector3(-125f, layoutY, 0f);
         // Removes the shield rows from the previous draw by the names given to them below
         // ("ShieldInfoItem" followed by an index). It relies on the prefab's own name being
         // "ShieldInfoItem".
         for (int j = 0; j < 3; j++)
         {
-            GameObject gameObject5 = GameObject.Find("ShieldInfoItem" + j);
-            if (gameObject5 != null)
+            GameObject oldShieldRow = GameObject.Find("ShieldInfoItem" + j);
+            if (oldShieldRow != null)
             {
-                UnityEngine.Object.Destroy(gameObject5);
+                UnityEngine.Object.Destroy(oldShieldRow);
             }
         }
-        GameObject original2 = Resources.Load<GameObject>("Prefabs/Hunting/ShieldInfoItem");
+        GameObject shieldRowPrefab = Resources.Load<GameObject>("Prefabs/Hunting/ShieldInfoItem");
         for (int k = 0; k < 3; k++)
         {
-            ShieldTelmerioInfoItem component2 = (UnityEngine.Object.Instantiate(original2) as GameObject).GetComponent<ShieldTelmerioInfoItem>();
-            bossList bossList = SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.boss_list[k];
-            component2.Initialize(bossList.player_id, bossList.level, bossList.star);
-            component2.transform.parent = gameObject2.transform;
-            component2.transform.localScale = Vector3.one;
-            // Each shield row is 145 units apart, starting 110 below the title: rows at num-110,
-            // num-255 and num-400.
-            component2.transform.localPosition = new Vector3(0f, num + -110f + k * -145, 0f);
-            component2.name = original2.name + string.Empty + k;
+            ShieldTelmerioInfoItem shieldRow = (UnityEngine.Object.Instantiate(shieldRowPrefab) as GameObject).GetComponent<ShieldTelmerioInfoItem>();
+            bossList boss = SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.target_info.boss_list[k];
+            shieldRow.Initialize(boss.player_id, boss.level, boss.star);
+            shieldRow.transform.parent = scrollView.transform;
+            shieldRow.transform.localScale = Vector3.one;
+            // Each shield row is 145 units apart, starting 110 below the title: rows at layoutY-110,
+            // layoutY-255 and layoutY-400.
+            shieldRow.transform.localPosition = new Vector3(0f, layoutY + -110f + k * -145, 0f);
+            shieldRow.name = shieldRowPrefab.name + string.Empty + k;
         }
         SingletonMonoBehaviour<UserDatas>.Instance.UserToken = SingletonMonoBehaviour<TelmerioUtil>.Instance._huntingDataVo._missionDetailVo.user_info.token;
     }
