@@ -84,7 +84,7 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
       this._nowLevel.text = string.Format("{0:D}", nowLevel);
       this._requireLevel.text = string.Format("{0:D}", this.requireLevel);
     }
-    Texture2D plateTexture = (Texture2D) null;
+    Texture2D plateTexture = null;
     SingletonMonoBehaviour<ResourceLoader>.Instance.LoadResource("Textures/Common/ModelIcon/modelicon_" + treeData.id, (Action<UnityEngine.Object>) (bundleObj =>
     {
       plateTexture = bundleObj as Texture2D;
@@ -94,45 +94,45 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
     // this loop keeps yielding for good.
     while (plateTexture == null) {
 
-      yield return (object) null;
+      yield return null;
 
     }
 
-    this.telmerioTexture.mainTexture = (Texture) plateTexture;
+    this.telmerioTexture.mainTexture = plateTexture;
     this.telmerioTexture.fixedAspect = true;
     // Multiplying by 1f leaves the size unchanged, so these lines write back the same width and
     // height.
-    float tmpWidth = (float) ((UIWidget) this.telmerioTexture).width * 1f;
-    float tmpHeight = (float) ((UIWidget) this.telmerioTexture).height * 1f;
-    ((UIWidget) this.telmerioTexture).width = (int) tmpWidth;
-    ((UIWidget) this.telmerioTexture).height = (int) tmpHeight;
-    ((Behaviour) this.preNodeSprite).enabled = false;
-    ((Behaviour) this.nextNodeSprite).enabled = false;
-    ((UIWidget) this.telmerioTexture).depth = 2;
-    SingletonMonoBehaviour<TelmerioUtil>.Instance.drawStar(treeData.star, ((Component) this.telmerioTexture).gameObject, new Vector3(0.0f, -28f, 0.0f),  32, 0, -6, 0, true);
+    float tmpWidth = this.telmerioTexture.width * 1f;
+    float tmpHeight = this.telmerioTexture.height * 1f;
+    this.telmerioTexture.width = (int) tmpWidth;
+    this.telmerioTexture.height = (int) tmpHeight;
+    this.preNodeSprite.enabled = false;
+    this.nextNodeSprite.enabled = false;
+    this.telmerioTexture.depth = 2;
+    SingletonMonoBehaviour<TelmerioUtil>.Instance.drawStar(treeData.star, this.telmerioTexture.gameObject, new Vector3(0.0f, -28f, 0.0f),  32, 0, -6, 0, true);
     if (!treeData.IsAlreadyDone) {
       this.itemRequireNum = new Dictionary<long, TreeTelmerioPlateComponent.ItemNumInfo>();
       foreach (LabUserEvolutionItem evolutionItem in treeData.evolution_item) {
         // Indexing throws KeyNotFoundException if the user item table has no entry for a required
         // material.
-        LabUserItem iteminfo = SingletonMonoBehaviour<LabVo>.Instance.labUserItemData.Get()[(long) evolutionItem.item_id];
+        LabUserItem iteminfo = SingletonMonoBehaviour<LabVo>.Instance.labUserItemData.Get()[evolutionItem.item_id];
         int keepItemNum = iteminfo.num;
         int evolutionItemNum = evolutionItem.count;
-        GameObject go = NGUITools.AddChild(((Component) this._glid).gameObject, Resources.Load<GameObject>("Prefabs/Lab/Lab_002/ITemView"));
+        GameObject go = NGUITools.AddChild(this._glid.gameObject, Resources.Load<GameObject>("Prefabs/Lab/Lab_002/ITemView"));
         EvolutionTreeSpriteLabelView spriteLabelView = go.GetComponent<EvolutionTreeSpriteLabelView>();
-        MaterialSortIndex _sort = ((Component) spriteLabelView).gameObject.AddComponent<MaterialSortIndex>();
+        MaterialSortIndex _sort = spriteLabelView.gameObject.AddComponent<MaterialSortIndex>();
         _sort.id = evolutionItem.item_id;
         // The format pads the item id to two digits, so id 7 gives "icon_material_b_07".
-        string itemSpriteName = string.Format("icon_material_b_{0:00}", (object) evolutionItem.item_id);
+        string itemSpriteName = string.Format("icon_material_b_{0:00}", evolutionItem.item_id);
         spriteLabelView.SetIcon(itemSpriteName, 0.7f);
         // Add throws on a duplicate item_id, so each material may appear only once in
         // evolution_item.
-        this.itemRequireNum.Add((long) evolutionItem.item_id, new TreeTelmerioPlateComponent.ItemNumInfo(go, keepItemNum, evolutionItemNum, iteminfo.price));
+        this.itemRequireNum.Add(evolutionItem.item_id, new TreeTelmerioPlateComponent.ItemNumInfo(go, keepItemNum, evolutionItemNum, iteminfo.price));
         // OK marks and buy buttons appear only for materials listed in itemListDictionary, and
         // only when the parent is the selected, finished unit.
-        if (itemListDictionary.ContainsKey((long) evolutionItem.item_id) && this.isParentCurrent) {
+        if (itemListDictionary.ContainsKey(evolutionItem.item_id) && this.isParentCurrent) {
             if (evolutionItemNum <= keepItemNum) {
-                GameObject spriteGameObject = NGUITools.AddChild(((Component) spriteLabelView).gameObject, Resources.Load<GameObject>("Prefabs/Lab/Lab_002/OKorNG"));
+                GameObject spriteGameObject = NGUITools.AddChild(spriteLabelView.gameObject, Resources.Load<GameObject>("Prefabs/Lab/Lab_002/OKorNG"));
                 spriteGameObject.transform.localPosition = new Vector3(0.0f, -85f, 0.0f);
                 // A flag of 0 means the evolution tutorial is not finished, so a bouncing pointer
                 // is added to guide the player.
@@ -148,7 +148,7 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
             else if (evolutionItemNum > keepItemNum && this.CanEvolutionLevel()) {
                 // When a material is short and the player meets the level, a gold buy button is
                 // added. Without enough level, only the count label is shown.
-                this.GetItemPriceExecuteCallbackAction(((Component) spriteLabelView).gameObject, evolutionItem);
+                this.GetItemPriceExecuteCallbackAction(spriteLabelView.gameObject, evolutionItem);
             }
         }
         this.UpdateItemNumLabel(go, keepItemNum, evolutionItemNum);
@@ -181,7 +181,7 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
       // The row crossed from short to enough, so the buy button is swapped for an OK mark.
       if (keyValuePair.Value.exists_num < keyValuePair.Value.require_num && num >= keyValuePair.Value.require_num) {
         if (transform != null)
-          UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
+          UnityEngine.Object.Destroy(transform.gameObject);
         GameObject obj = NGUITools.AddChild(keyValuePair.Value.obj, Resources.Load<GameObject>("Prefabs/Lab/Lab_002/OKorNG"));
         obj.transform.localPosition = new Vector3(0.0f, -85f, 0.0f);
         flag = true;
@@ -243,7 +243,7 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
   /// No buy button is added for materials with a price of zero or less.
   /// </summary>
   private void GetItemPriceExecuteCallbackAction(GameObject parentGameObject, LabUserEvolutionItem evolutionItem) {
-    TreeTelmerioPlateComponent.ItemNumInfo itemNumInfo = this.itemRequireNum[(long) evolutionItem.item_id];
+    TreeTelmerioPlateComponent.ItemNumInfo itemNumInfo = this.itemRequireNum[evolutionItem.item_id];
     if (itemNumInfo.price <= 0)
       return;
     // The total gold price is shortfall times unit price, computed in int.
@@ -259,15 +259,15 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
   private void AddItemBuyPopupEventTrigger(GameObject targetGameObject, LabUserEvolutionItem evolutionItem) {
     // Price and count are read again at click time, so they reflect any purchases made after the
     // button was built.
-    EventDelegate.Add(targetGameObject.AddComponent<UIEventTrigger>().onClick, (EventDelegate.Callback) (() => {
-      TreeTelmerioPlateComponent.ItemNumInfo itemNumInfo = this.itemRequireNum[(long) evolutionItem.item_id];
+    EventDelegate.Add(targetGameObject.AddComponent<UIEventTrigger>().onClick, () => {
+      TreeTelmerioPlateComponent.ItemNumInfo itemNumInfo = this.itemRequireNum[evolutionItem.item_id];
       int priceGold = (itemNumInfo.require_num - itemNumInfo.exists_num) * itemNumInfo.price;
       // long.Parse throws if the stored gold string is not numeric.
       long result = long.Parse(SingletonMonoBehaviour<UserDatas>.Instance.user_info.gold);
       int num = itemNumInfo.require_num - itemNumInfo.exists_num;
-      string str1 = string.Format(Localization.Get("COUNT_LABEL_PAIR_FORMAT"), (object) evolutionItem.item_name, (object) num);
-      string message = string.Format(Localization.Get("BUY_MESSAGE_FORMAT"), (object) str1, (object) priceGold, (object) result);
-      SingletonMonoBehaviour<AlertManager>.Instance.DisplayNormalPopup(message, (System.Action) (() => SingletonMonoBehaviour<LabVo>.Instance.PurchaseItemByGoldExecute((System.Action<int, long>) ((errcode, left_gold) => {
+      string str1 = string.Format(Localization.Get("COUNT_LABEL_PAIR_FORMAT"), evolutionItem.item_name, num);
+      string message = string.Format(Localization.Get("BUY_MESSAGE_FORMAT"), str1, priceGold, result);
+      SingletonMonoBehaviour<AlertManager>.Instance.DisplayNormalPopup(message, () => SingletonMonoBehaviour<LabVo>.Instance.PurchaseItemByGoldExecute((errcode, left_gold) => {
         // The gold from the server reply is stored before the error code is checked, so it is
         // updated even on failure.
         SingletonMonoBehaviour<UserDatas>.Instance.user_info.gold = left_gold.ToString();
@@ -283,8 +283,8 @@ public class TreeTelmerioPlateComponent:MonoBehaviour {
             return;
           SingletonMonoBehaviour<AlertManager>.Instance.DisplayResouceZoidGoldAlertPopup(priceGold, left_gold);
         }
-      }), UserSaveData.GetSessionId(), (int) evolutionItem.item_id, num)), null, null, PopupViewController.ButtonType.OK, true);
-    }));
+      }, UserSaveData.GetSessionId(), evolutionItem.item_id, num), null, null, PopupViewController.ButtonType.OK, true);
+    });
   }
 
   private bool CanEvolutionLevel() {
