@@ -161,7 +161,7 @@ public class ExpPopupController : MonoBehaviour
                 , () => { }
             );
 
-            // PlayTomography event.
+            // PartyTrack event.
             SingletonMonoBehaviour<TelmerioUtil>.Instance.PTSendEvent(TelmerioUtil.PT_EVENT_TUTRIAL_DIALOG_0100, true);
         }
     }
