@@ -5,7 +5,7 @@ using Xunit;
 
 public class ResultTests
 {
-	// The Result as a won battle leaves it, up to its first reward row (null if none shows and its replies end).
+	// The Result as a won battle leaves it, up to the reward row of the given item id (null unless it shows with the replies ended).
 	static ResultItemScript ToRewardRow(StandInServer server, string id)
 	{
 		GameHost.ToIsland(server);
