@@ -763,7 +763,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         GuardianEnemy enemy = new GuardianEnemy(_index, "GuardianEnemy_" + _index, _vo.ModelName, "Guardian"/*upper*/, new Vector3(0, 0, -(Field.outCircleRadius - Field.inCircleRadius * 4 + startpos.z))/*settingpos*/, _vo.Score, _vo.Type);
         enemy.SetPlayerStartPos(startpos);
         enemy.TelmerioID = _vo.ID;
-        enemy.SetEnemyDamageDelegate(new System.Action<Charactor, int>(GuardianDamageDelegate));
+        enemy.SetEnemyDamageDelegate((_attackChara, _damage) => GuardianDamageDelegate(enemy, _damage));
         enemy.SetEnemyType(_vo.Type);
 
         enemy.CharacterTransform.RotateAround(startpos, Vector3.up, _settingAngle);
@@ -842,6 +842,7 @@ public class ExecuteHantingBattle : BaseBehaviour
         AllBossCount = MissionConditionDatas.Instance.BossMasterDatas.Count;
 
         MyPlayer = CreatePlayerCharacter(Field, UserDatas.Instance.missionUserData, UserDatas.Instance.playerVo, MapEffecter.GetEffecter());
+        DropController = new DropItemController(GameObject.Find("Chara").gameObject.transform, MyPlayer, null);
 
         // These angles are 120° apart. The loop below uses exactly three entries of
         // BossMasterDatas, and the code also indexes BossStatusUI 0..2, so at least three bosses
@@ -1301,6 +1302,7 @@ public class ExecuteHantingBattle : BaseBehaviour
             )
             {
                 BossFinishFlag = true;
+                MissionFailedFlag = true;
                 BossFinishTime = Time.time - PauseTime - BossStartTime;
                 MyPlayer.ResetCameraAnimation();
                 MyPlayer.SetNonDamageFrame(9999, true);
@@ -1353,19 +1355,20 @@ public class ExecuteHantingBattle : BaseBehaviour
         }
     }
 
-    void GuardianDamageDelegate(Charactor _attackChara, int Damage)
+    void GuardianDamageDelegate(Charactor _damagedGuardian, int Damage)
     {
 
         int index = 0;
         foreach (GuardianEnemy enemy in GuardianEnemys)
         {
             BossStatusUI[index].setNowLife(enemy.GetStatus().LifePoint);
-            // For every guardian, the damage is scored against that guardian's own max life, with
-            // 1000 points for a full bar. 50 damage against 2000 life gives ceil(25) = 25.
+            // Every guardian's bar is refreshed; the damage is scored once, against the damaged
+            // guardian's own max life, with 1000 points for a full bar. 50 damage against 2000
+            // life gives ceil(25) = 25.
             float datio = (float)Damage / enemy.GetDefaultStatus().LifePoint;
 
             int drawscore = Mathf.CeilToInt(1000.0f * datio);
-            BossScore += drawscore;
+            if (enemy == _damagedGuardian) BossScore += drawscore;
 
             index++;
         }
