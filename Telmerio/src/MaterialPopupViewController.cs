@@ -19,9 +19,9 @@ public class MaterialPopupViewController: PopupViewController {
 			Object.Destroy(removeTransform.gameObject);
 		}
 
-		// Indexing starts at 9 and wraps modulo 12, so items 9 to 11 fill the first cells,
-		// followed by 0 to 8; indexes past the array length become blank cells.
-		int i = 0+9;
+		// Items fill the cells in order from the first; indexes past the array length become
+		// blank cells.
+		int i = 0;
 		int end = _items.Length;
 		int addcount = 0;
 		int totalcount = 12;

@@ -90,4 +90,19 @@ public class IslandTests
 			Assert.False(GameHost.RunUntil(() => server.Posts("EventService.receiveEventReward") > 0, 60));
 		}
 	}
+
+	// The material button's popup lists the player's materials from its first cell, then blank cells up to twelve.
+	[Fact]
+	public void Material_popup_lists_the_materials_from_its_first_cell()
+	{
+		string items = "\"item_info\":[{\"id\":1,\"type\":0,\"item_name\":\"Material 1\",\"info\":\"\",\"num\":5},{\"id\":2,\"type\":0,\"item_name\":\"Material 2\",\"info\":\"\",\"num\":3}]";
+		using (StandInServer server = new StandInServer(GameHost.Data("IslandService.getIslandList", "\"item_info\":[]", items))) {
+			GameHost.ToIsland(server);
+			ExecuteIsland island = GameHost.Exec<ExecuteIsland>();
+			island.SendMessage("OnClickMaterial");
+			MaterialPopupViewItem[] cells = island._materialPopup._uiGrid.GetChildList().Take(3).Select(t => t.GetComponent<MaterialPopupViewItem>()).ToArray();
+			Assert.Equal(new[] { "5", "3" }, cells.Take(2).Select(c => c.GetComponentInChildren<UILabel>().text));
+			Assert.Null(cells[2]);
+		}
+	}
 }
