@@ -50,4 +50,19 @@ public class GuardianTests
 		UIButton slot = GameObject.Find("ShieldSettingScrillViewItem0/ShieldTelmerio_01/Button").GetComponent<UIButton>();
 		Assert.Equal(new[] { slot }, GameHost.Exec<ExecuteShieldTelmerioSetting>().GetComponentsInChildren<UIButton>(true).Where(b => b.isEnabled));
 	}
+
+	// The removal's reply drops the island its guardian held from the cache of shielded islands.
+	[Fact]
+	public void A_removed_guardians_island_leaves_the_shield_cache()
+	{
+		GameHost.ToIsland(server);
+		bool done = false;
+		ShieldIslandDataVo.Instance.callGetHuntingPrepare(UserDatas.Instance.sessionId, 0, () => done = true);
+		Assert.True(GameHost.RunUntil(() => done));
+		Assert.NotNull(ShieldIslandDataVo.Instance.CheckIslandShieldTelmerio(1001));
+		done = false;
+		ShieldIslandDataVo.Instance.callRemoveGuardian(UserDatas.Instance.sessionId, 101, () => done = true);
+		Assert.True(GameHost.RunUntil(() => done));
+		Assert.Null(ShieldIslandDataVo.Instance.CheckIslandShieldTelmerio(1001));
+	}
 }

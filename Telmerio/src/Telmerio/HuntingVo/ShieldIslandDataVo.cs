@@ -136,8 +136,11 @@ namespace Telmerio.HuntingVo
 					ConnectionSupport conn = new ConnectionSupport(requestApiName,llist,  
 						(data) =>{
 							// do something after connection success.
-							if(ShieldTelmerioData.ContainsKey(userPlayerId)){ 
-								ShieldTelmerioData.Remove(userPlayerId);
+							// The cache is keyed by island: the island this unit guarded drops out.
+							foreach(var s in Result_HuntingPrepare.island_info){
+								if(Array.Exists(s.guardians_info, g => g.player_no == userPlayerId)){
+									ShieldTelmerioData.Remove(s.id);
+								}
 							}
 
 						},
