@@ -106,7 +106,11 @@ public class executeGachaTelmerio : BaseBehaviour
         }
         #endregion
 
-        StartCoroutine(CoSettingLineupTelmerioTexture());
+        // With no offer there is no banner to load.
+        if (SelectGachaProduct != null)
+        {
+            StartCoroutine(CoSettingLineupTelmerioTexture());
+        }
     }
     #endregion
 

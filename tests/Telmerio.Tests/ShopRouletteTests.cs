@@ -1,4 +1,4 @@
-// The shop roulette (GachaTelmerio): a spin shows the unit won; an offer dearer than the gold is not spun but shows the shortage; the offer spun stays the one retried; a stat redrawn shorter keeps no old digit.
+// The shop roulette (GachaTelmerio): a spin shows the unit won; a page without offers opens; an offer dearer than the gold is not spun but shows the shortage; the offer spun stays the one retried; a stat redrawn shorter keeps no old digit.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,6 +8,16 @@ public class ShopRouletteTests
 	// The roulette page from the shop top's roulette button, its first offer shown and its spin confirmed.
 	static executeGachaTelmerio ToGacha(StandInServer server)
 	{
+		executeGachaTelmerio gacha = OpenGacha(server);
+		Assert.True(GameHost.RunUntil(() => gacha._RouletteCost.text != ""));
+		gacha.OnConfirmRoulettePopup();
+		GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
+		return gacha;
+	}
+
+	// The roulette page from the shop top's roulette button.
+	static executeGachaTelmerio OpenGacha(StandInServer server)
+	{
 		GameHost.ToIsland(server);
 		GameHost.Exec<ExecuteIsland>().SendMessage("OnClickShop");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "Shop", 900));
@@ -16,11 +26,20 @@ public class ShopRouletteTests
 		Assert.True(GameHost.RunUntil(() => roulette.onClick.Count > 0));
 		roulette.SendMessage("OnClick");
 		Assert.True(GameHost.RunUntil(() => Application.loadedLevelName == "GachaTelmerio", 900));
-		executeGachaTelmerio gacha = GameHost.Exec<executeGachaTelmerio>();
-		Assert.True(GameHost.RunUntil(() => gacha._RouletteCost.text != ""));
-		gacha.OnConfirmRoulettePopup();
-		GameHost.Button(gacha._popup.gameObject, "_submitButton").SendMessage("OnClick");
-		return gacha;
+		return GameHost.Exec<executeGachaTelmerio>();
+	}
+
+	// With no offer the page opens without a banner to load: nothing fails after the banner's load has taken input away.
+	[Fact]
+	public void Page_without_offers_opens_without_a_failure()
+	{
+		using (StandInServer server = new StandInServer(GameHost.Data(("ShopService.getShopRouletteInfo", s => s.Substring(0, s.IndexOf('[') + 1) + "]}}")))) {
+			Assert.DoesNotContain("[exception]", GameHost.Printed(() => {
+				executeGachaTelmerio gacha = OpenGacha(server);
+				Assert.True(GameHost.RunUntil(() => GameHost.SceneIn() && gacha._UIRoot.activeSelf));
+				EngineHost.RunFrames(30);
+			}));
+		}
 	}
 
 	[Fact]
