@@ -200,8 +200,8 @@ public class NetworkVoBase<T>
 									{
 										// The element type needs a public parameterless
 										// constructor, because a new element is created for every
-										// entry.
-										object newObject = Activator.CreateInstance(fi.FieldType.GetElementType());
+										// object entry.
+										object newObject = o.GetType() == typeof(AMFObject) ? Activator.CreateInstance(fi.FieldType.GetElementType()) : o;
 										
 										if(o.GetType() == typeof(AMFObject))
 										{
