@@ -1,5 +1,6 @@
 // The hunting battle as the Player reaches it (Island, guardian setup, Hunting's attack): the guardians, each with its unit's
-// life from the hunting reply, lose it hit by hit, and the score sent is the damage's share of their life.
+// life from the hunting reply, lose it hit by hit, and the score sent is the damage's share of their life; a life under the
+// mission's limit fails the battle; a field enemy that drops is set up with the guardians.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
